@@ -1,0 +1,27 @@
+/*
+ * Scales immediate-mode GUI uniformly so layouts made for a 480-pixel-high screen fill the real
+ * height; apply_scale saves GUI.matrix and restore_scale restores it, so calls must pair.
+ */
+using UnityEngine;
+
+public static class CGUIScaleModifier
+{
+    private static Matrix4x4 current_matrix;
+
+    // Устанавливаем матрицу масштабирования GUI по высоте экрана
+    public static void apply_scale()
+    {
+        current_matrix = GUI.matrix;
+        float num = (float)Screen.height / 480f;
+        Vector3 s = Vector3.one;
+        s.x = num;
+        s.y = num;
+        GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, s);
+    }
+
+    // Восстанавливаем исходную матрицу
+    public static void restore_scale()
+    {
+        GUI.matrix = current_matrix;
+    }
+}

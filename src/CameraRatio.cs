@@ -1,0 +1,18 @@
+/*
+ * Keeps the visible world width at 1536 units: half-height 768·h/w times aspect w/h always gives
+ * 768.
+ */
+using UnityEngine;
+
+public class CameraRatio : MonoBehaviour
+{
+    private void Start()
+    {
+        float num = (float)Screen.height / (float)Screen.width;
+        base.GetComponent<Camera>().orthographicSize = 768f * num;
+    }
+
+    private void Update()
+    {
+    }
+}

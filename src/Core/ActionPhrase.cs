@@ -1,0 +1,21 @@
+using UnityEngine;
+using Core;
+
+namespace Core {
+    public class ActionPhrase : LoaderCsv {
+        private GameController gameController;
+        
+        [SerializeField] private string textAssetName = "Hallo";
+
+        private void Start() {
+            gameController = FindObjectOfType<GameController>();
+            textAssetName = gameController.GirlName + textAssetName;
+
+            UpdateCsv(textAssetName);
+        }
+
+        public string GetWords(int line) {
+            return string.Format(Box(gameController.CurrentLanguage, line), gameController.UserName);
+        }
+    }
+}

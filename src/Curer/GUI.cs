@@ -1,0 +1,119 @@
+using Core;
+using MiniGames;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Curer
+{
+    public class GUI : MonoBehaviour
+    {
+        [SerializeField]
+        private Character character;
+
+        [SerializeField]
+        private GameObject startUi;
+        [SerializeField]
+        private GameObject gameUi;
+        [SerializeField]
+        private GameObject gameOverUi;
+
+        [SerializeField]
+        private GameTimer gameTimer;
+
+        [SerializeField]
+        private Text goldIndicator;
+
+        [SerializeField]
+        private Text levelText;
+
+        [SerializeField]
+        private GameObject addGoldIndicator;
+        [SerializeField]
+        private Text addGoldIndicatorText;
+
+
+        [SerializeField]
+        private GameObject[] levels;
+
+        private GameController gameController;
+
+        private int gold;
+        private int Gold
+        {
+            get { return gold; }
+            set
+            {
+                gold = value;
+                goldIndicator.text = gold.ToString();
+                PlayerPrefs.SetInt("Gold", gold);
+                PlayerPrefs.SetInt("LastPlaceId", gold * 362 + 1861);
+                PlayerPrefs.SetInt("CurrentPlaceId", gold * 412 + 1961);
+            }
+        }
+
+        private int level = 1;
+
+        private void Start()
+        {
+            ShowUI(startUi);
+            if (PlayerPrefs.HasKey("Gold"))
+            {
+                Gold = PlayerPrefs.GetInt("Gold");
+            }
+            gameTimer.OnTimeOut += OnTimeOut;
+            character.OnFinish += OnFinish;
+            levelText.text = "LEVEL: " + level;
+            gameController = FindObjectOfType<GameController>();
+        }
+
+        private void OnDestroy()
+        {
+            gameTimer.OnTimeOut -= OnTimeOut;
+            character.OnFinish -= OnFinish;
+        }
+
+        public void PressStart()
+        {
+            ShowUI(gameUi);
+            gameTimer.StartTimer(150 - level * 10);
+            foreach(GameObject level in levels)
+            {
+                level.SetActive(false);
+            }
+            levels[level - 1].SetActive(true);
+            Vector3 position = GameObject.Find("CharacterPosition").transform.position;
+            character.SetPosition(position);
+        }
+
+        private void ShowUI(GameObject ui)
+        {
+            startUi.SetActive(false);
+            gameUi.SetActive(false);
+            gameOverUi.SetActive(false);
+            ui.SetActive(true);
+        }
+
+        private void OnTimeOut()
+        {
+            ShowUI(gameOverUi);
+            character.StopMove();
+        }
+
+        private void OnFinish()
+        {
+            addGoldIndicator.SetActive(true);
+            int digger = 1;
+            if(gameController != null)
+            {
+                digger = gameController.BoosterGoldTime <= 0 ? 1 : 2;
+            }
+            
+            addGoldIndicatorText.text = "+" + (level* digger);
+            Gold += Mathf.Min(20*digger, 10*digger + level * 2*digger);
+            level++;
+            levelText.gameObject.SetActive(true);
+            levelText.text = "LEVEL: " + level;
+            ShowUI(startUi);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace MiniGames
+{
+    public class BaseGameConfig : ScriptableObject
+    {
+    }
+}

@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+[System.Serializable]
+public class PictureParts
+{
+    public Sprite[] Parts = new Sprite[4];
+}
+
+public class PictureController : MonoBehaviour
+{
+    [SerializeField]
+    private SpriteRenderer[] PartsInScene;
+    [SerializeField]
+    private List<PictureParts> pictureParts;
+
+    private List<int> partIds = new List<int>();
+
+    public void GenerateLevel(int num)
+    {
+        GeneratePicture(num);
+        for (int j = 0; j < 10; j++)
+        {
+            Mix();
+        }
+    }
+
+    public void GeneratePicture(int num)
+    { 
+        int z = 0;
+        foreach (SpriteRenderer sprite in PartsInScene)
+        {
+            sprite.sprite = pictureParts[num].Parts[z];
+            z++;
+        }
+    }
+
+    private void Mix()
+    {
+        int i = (int)(UnityEngine.Random.value * PartsInScene.Length);
+        int j = (int)(UnityEngine.Random.value * PartsInScene.Length);
+        PartsInScene[i].GetComponent<PicturePart>().ChangeToPart(PartsInScene[j].GetComponent<PicturePart>().MyPlace.transform);
+    }
+}

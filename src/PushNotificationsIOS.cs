@@ -1,0 +1,7 @@
+/// <summary>
+/// Subclasses Pushwoosh without adding or overriding any members.
+/// </summary>
+public class PushNotificationsIOS : Pushwoosh
+{
+    
+}

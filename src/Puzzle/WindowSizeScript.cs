@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Puzzle
+{
+    public class WindowSizeScript : MonoBehaviour
+    {
+        void Start()
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PuzzlePlace : MonoBehaviour
+{
+    public GameObject Pit;
+    public int Id;
+}

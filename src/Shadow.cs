@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Shadow : MonoBehaviour {
+
+	void Start () {
+	}
+
+	void Update () {
+	}
+}
