@@ -3,13 +3,9 @@
  * window only when the Purchaser's gold covers the price; otherwise it shows the no-money window.
  */
 using UnityEngine;
-using GameVanilla.Core;
 using UnityEngine.UI;
-using GameVanilla.Game.Popups;
 using GameVanilla.Game.Common;
 
-using EasyMobile;
-using GameVanilla.Game.Scenes;
 using GameVanilla.Game.UI;
 
 public class ButtonBuySkin : MonoBehaviour

@@ -6,14 +6,10 @@
  * id.
  */
 using UnityEngine;
-using GameVanilla.Core;
 using UnityEngine.UI;
-using GameVanilla.Game.Popups;
 using GameVanilla.Game.Common;
 using Core;
 
-using EasyMobile;
-using GameVanilla.Game.Scenes;
 using GameVanilla.Game.UI;
 
 public class ButtonGoods : MonoBehaviour {

@@ -8,7 +8,6 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
-using GameVanilla.Core;
 using GameVanilla.Game.Common;
 using UnityEngine.SceneManagement;
 using Core;

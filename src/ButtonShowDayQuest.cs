@@ -5,10 +5,7 @@
 using UnityEngine;
 
 using Core;
-using GameVanilla.Core;
 using GameVanilla.Game.Common;
-using EasyMobile;
-using GameVanilla.Game.Scenes;
 using GameVanilla.Game.UI;
 
 public class ButtonShowDayQuest : MonoBehaviour {

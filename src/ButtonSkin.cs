@@ -6,10 +6,7 @@
  * if one exists. Pressing an unowned skin starts a preview and shows the buy button with its
  * price.
  */
-using GameVanilla.Game.Popups;
-using GameVanilla.Game.Scenes;
 using GameVanilla.Game.UI;
-using GameVanilla.Core;
 using UnityEngine;
 using Core;
 

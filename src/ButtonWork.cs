@@ -2,15 +2,11 @@
  * Loads a mini-game scene, saving it as LastMiniGame and saving Factor under the "Work" key.
  */
 using UnityEngine;
-using GameVanilla.Core;
 using UnityEngine.UI;
-using GameVanilla.Game.Popups;
 using GameVanilla.Game.Common;
 using Core;
 using UnityEngine.SceneManagement;
 
-using EasyMobile;
-using GameVanilla.Game.Scenes;
 using GameVanilla.Game.UI;
 
 public class ButtonWork : MonoBehaviour {
