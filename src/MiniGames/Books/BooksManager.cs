@@ -194,6 +194,17 @@ namespace MiniGames.Books
             _pause = false;
         }
 
+        // The arrow points at a book of the first colour that has a pair to join.
+        public bool TryGetPositionForArrow(out Vector3 position)
+        {
+            position = Vector3.zero;
+            if (_createdBlue > 1) position = FindBookPositionByColor(BookColor.Blue);
+            else if (_createdGreen > 1) position = FindBookPositionByColor(BookColor.Green);
+            else if (_createdRed > 1) position = FindBookPositionByColor(BookColor.Red);
+            else return false;
+            return true;
+        }
+
         private Vector3 FindBookPositionByColor(BookColor color)
         {
             foreach (var book in _books)
