@@ -8,7 +8,7 @@ namespace Core
 {
     public class ButtonBackToLogScreen : MonoBehaviour
     {
-        [SerializeField] private SelectGirl selectGirl;
+        [SerializeField] private SelectGirlMenu selectGirl;
         [SerializeField] private GameObject thisWindow;
 
         public void OnPress()

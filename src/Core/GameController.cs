@@ -423,7 +423,7 @@ namespace Core
 
 		void OnApplicationQuit(){
             lastVisitTime = (Int32)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
-            PlayerPrefs.SetInt ("LastVisit", lastVisitTime);
+            PlayerPrefs.SetInt ("LastVisit" + GirlName, lastVisitTime);
 			PlayerPrefs.SetFloat ("VolumeMusic", VolumeMusic);
 
 			float stat = PlayerPrefs.GetFloat ("SpendInApp");
@@ -461,7 +461,7 @@ namespace Core
 			Destroy (GameObject.Find ("Localization"));
 
 
-			PlayerPrefs.SetInt ("LastVisit", lastVisitTime);
+			PlayerPrefs.SetInt ("LastVisit" + GirlName, lastVisitTime);
 			PlayerPrefs.SetFloat (GirlName + "Mood", GirlMood);
 
 			Destroy (gameObject);

@@ -69,8 +69,9 @@ namespace Core
 
         private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
         {
-            if (scene.name == "1_Start")
+            if (scene.name == "2_Rooms")
             {
+                CheckRegime();
             }
         }
 

@@ -421,6 +421,9 @@ namespace Core
 
 			SetRandomBackground(roomName);
 			isSleep = false;
+			WishController wishController = FindObjectOfType<WishController>();
+			if (wishController != null)
+				wishController.NextPrase();
 
 			SetButtonsState(false);
 			Invoke("EnableActionButtons", currentPhraseLength);

@@ -61,6 +61,8 @@ namespace Core
 				item.gameObject.SetActive(false);
 			}
 			girlPortraits[currentGirl].gameObject.SetActive(true);
+			FindObjectOfType<GameController>().GirlName = currentGirl.ToString();
+			PlayerPrefs.SetInt("GirlName", currentGirl);
 		}
 
 		public void PressDown()
