@@ -29,6 +29,38 @@ public static class World
         return go.GetComponent<T>() ?? go.AddComponent<T>();
     }
 
+    // Wires a component as a scene would: every empty inspector field gets an object of its type, named after the
+    // field; a field of the game's own component types gets the one already in the scene, or a new wired one.
+    public static T Wire<T>(T component) where T : Component
+    {
+        for (Type type = component.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
+            foreach (var f in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+            {
+                if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(HideInInspector), false) || (f.GetValue(component) as UnityEngine.Object) != null) continue;
+                Type t = f.FieldType;
+                string name = char.ToUpper(f.Name[0]) + f.Name.Substring(1);
+                if (t == typeof(GameObject)) f.SetValue(component, Ui(name, component.transform));
+                else if (t == typeof(Transform)) f.SetValue(component, Obj(name, component.transform).transform);
+                else if (typeof(Component).IsAssignableFrom(t) && t.Assembly == typeof(GameController).Assembly)
+                {
+                    var found = (Component)typeof(UnityEngine.Object).GetMethod("FindObjectOfType", Type.EmptyTypes).MakeGenericMethod(t).Invoke(null, null);
+                    f.SetValue(component, found ?? Wire(Ui(name, null).AddComponent(t)));
+                }
+                else if (typeof(Component).IsAssignableFrom(t)) f.SetValue(component, Obj(name, component.transform).AddComponent(t));
+                else if (typeof(UnityEngine.Object).IsAssignableFrom(t) && !t.IsAbstract)
+                    f.SetValue(component, typeof(Resources).GetMethod("Load").MakeGenericMethod(t).Invoke(null, new object[] { name }));
+            }
+        return component;
+    }
+
+    // A scene object as the UI holds them: with its image, text, button, animator and sound.
+    public static GameObject Ui(string name, Transform parent)
+    {
+        GameObject go = Obj(name, parent);
+        go.AddComponent<Image>(); go.AddComponent<Text>(); go.AddComponent<Button>(); go.AddComponent<Animator>(); go.AddComponent<AudioSource>();
+        return go;
+    }
+
     public static GameObject Obj(string name, Transform parent = null) { return Make<Transform>(name, parent).gameObject; }
 
     public static Text Label(string name, Transform parent = null) { return Make<Text>(name, parent); }
@@ -84,6 +116,32 @@ public static class World
         });
         Engine.Frame();
         return game;
+    }
+
+    // Scene "2_Rooms" with the kept objects, loaded as the game loads it (its builder stays for later loads).
+    public static Room Rooms(string girlName = "0")
+    {
+        Keepers(girlName);
+        Engine.SceneBuilders["2_Rooms"] = () =>
+        {
+            var words = Make<GirlWords>("GirlWords");
+            Make<LoadBundle>("LoadBundle");
+            Make<WishController>("WishController");
+            var room = Make<Room>("Room");
+            room.gameObject.AddComponent<AudioSource>();
+            Transform t = room.transform;
+            Engine.Set(room, "loadCsv", words);
+            Engine.Set(room, "backgroundNames", new[] { "sad", "calm", "good", "happy", "super" });
+            Engine.Set(room, "girlWords", Label("WordsGirlText"));
+            Engine.Set(room, "answerButtonsText", new[] { Label("Answer1", t), Label("Answer2", t), Label("Answer3", t), Label("Answer4", t) });
+            Engine.Set(room, "actionButtons", new[] { Make<Button>("Talk", t), Make<Button>("Hand", t), Make<Button>("Tickle", t), Make<Button>("Kiss", t) });
+            Engine.Set(room, "actionPhrases", Array.ConvertAll(new[] { "Hallo", "LetsPlay", "Food", "Cosmetic", "Shampoo", "ThanksForResourses" }, a => Make<ActionPhrase>(a, t)));
+            Engine.Set(room, "answersContent", Make<RectTransform>("AnswersContent", t));
+            foreach (ActionPhrase phrase in room.GetComponentsInChildren<ActionPhrase>()) Engine.Set(phrase, "textAssetName", phrase.name);
+            Wire(room);
+        };
+        Engine.Open("2_Rooms");
+        return UnityEngine.Object.FindObjectOfType<Room>();
     }
 
     public static RoomPropetries Room(string name)
