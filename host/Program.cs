@@ -1,0 +1,21 @@
+using System;
+using Core;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+// The start: does Unity's part for the first scene, "1_Start", runs its frames and prints the engine log.
+public static class Program
+{
+    public static void Main()
+    {
+        SceneManager.BuildList.AddRange(StartScene.BuildList);
+        Engine.SceneBuilders["1_Start"] = StartScene.Build;
+        Engine.Open("1_Start");
+        Engine.Frame(50);
+
+        GameController game = UnityEngine.Object.FindObjectOfType<GameController>();
+        Debug.Log("Scene " + SceneManager.GetActiveScene().name + ", language " + game.LangPrefix + ", weather " + game.WeatherPath
+            + ", first start " + PlayerPrefs.GetInt("FirstStartTime") + ", mood " + game.GirlMood);
+        Engine.Broadcast("OnApplicationQuit");
+    }
+}
