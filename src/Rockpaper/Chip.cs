@@ -1,0 +1,9 @@
+// Stands in for the piece a Rockpaper Cell holds.
+using UnityEngine;
+
+namespace Rockpaper
+{
+    public class Chip : MonoBehaviour
+    {
+    }
+}
