@@ -73,8 +73,8 @@ public class PaperGenerator : MonoBehaviour
             goldIndicator.text = gold.ToString();
             goldIndicatorGameOver.text = addGold.ToString();
             PlayerPrefs.SetInt("Gold", gold);
-            PlayerPrefs.SetInt("LastPlaceId", gold * 362 + 1861);
-            PlayerPrefs.SetInt("CurrentPlaceId", gold * 412 + 1961);
+            PlayerPrefs.SetInt("LastPlaceId", gold * 12 + 1861);
+            PlayerPrefs.SetInt("CurrentPlaceId", gold * 14 + 1961);
         }
     }
     int gold;

@@ -46,8 +46,8 @@ namespace Curer
                 gold = value;
                 goldIndicator.text = gold.ToString();
                 PlayerPrefs.SetInt("Gold", gold);
-                PlayerPrefs.SetInt("LastPlaceId", gold * 362 + 1861);
-                PlayerPrefs.SetInt("CurrentPlaceId", gold * 412 + 1961);
+                PlayerPrefs.SetInt("LastPlaceId", gold * 12 + 1861);
+                PlayerPrefs.SetInt("CurrentPlaceId", gold * 14 + 1961);
             }
         }
 
