@@ -150,7 +150,7 @@ namespace Core
 				if (theCurrentTime - timeLasVisitDifference > 0) {
 					if (regimeHour > theCurrentTime - timeLasVisitDifference && regimeHour < theCurrentTime) {
 						string index = GirlName + regimes [CurrentRegime].regimes [int.Parse(GirlName)].girlsRegimes [i].RoomName;
-						if (PlayerPrefs.HasKey (index) && index != FolderName) {
+						if (PlayerPrefs.HasKey (index) && index != GirlName + FolderName) {
 							volumeHartOnNextRegime += PlayerPrefs.GetInt (index);
                             Debug.Log("Найдено " + PlayerPrefs.GetInt (index)+" сердечек в "+index);
 							PlayerPrefs.DeleteKey (index);

@@ -80,14 +80,14 @@ public class BooksTests
         Assert.Equal("1", Text("Level"));
         Assert.Equal(10, ControllerSaveLove.GetLove());
         Vector3 first = Object.FindObjectsOfType<BookController>().First().transform.position;
-        Assert.Equal(first, GameObject.Find("Arrow").transform.position);
+        Assert.Equal(first, GameObject.Find("Arrow(Clone)").transform.position);
 
         Engine.Frame(20);
         Assert.Equal("1", Text("Level"));
         JoinBooks();
         Assert.True(Engine.FramesUntil(() => Text("Level") == "2", 100));
         Assert.Equal(11, ControllerSaveLove.GetLove());
-        Assert.Null(GameObject.Find("Arrow"));
+        Assert.Null(GameObject.Find("Arrow(Clone)"));
 
         Assert.True(Engine.FramesUntil(() => GameObject.Find("LoseScreen") != null, 1000));
         Assert.Null(GameObject.Find("BottomPanel"));

@@ -106,13 +106,13 @@ public class LocationTests
         game.WeatherPath = "Rain";
         Spawner();
         Engine.Frame();
-        Assert.NotNull(GameObject.Find("Rain"));
-        Assert.Null(GameObject.Find("Snow"));
+        Assert.NotNull(GameObject.Find("Rain(Clone)"));
+        Assert.Null(GameObject.Find("Snow(Clone)"));
 
         World.Fresh();
         Spawner();
         Engine.Frame();
-        Assert.NotNull(GameObject.Find("Snow"));
+        Assert.NotNull(GameObject.Find("Snow(Clone)"));
     }
 
     static void Spawner()

@@ -241,7 +241,7 @@ public class OlderGamesTests
     // Waits for a falling bubble (not the combination's demo) of that note, or of another note.
     static PianoBubble Falling(int id, bool same = true)
     {
-        System.Func<PianoBubble> find = () => Object.FindObjectsOfType<PianoBubble>().FirstOrDefault(b => !b.Demo && (b.name == "Bubble" + id) == same);
+        System.Func<PianoBubble> find = () => Object.FindObjectsOfType<PianoBubble>().FirstOrDefault(b => !b.Demo && (b.name == "Bubble" + id + "(Clone)") == same);
         Engine.FramesUntil(() => find() != null);
         return find();
     }

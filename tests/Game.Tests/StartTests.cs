@@ -194,7 +194,7 @@ public class StartTests
         Assert.InRange(game.TimeToNextRoom, (hours[2] - now) * 3600 - 2, (hours[2] - now) * 3600 + 1);
         RegimeScroll scroll = room.GetRegimeScroll;
         ButtonRoom[] buttons = scroll.buttons.Select(b => b.GetComponent<ButtonRoom>()).ToArray();
-        Assert.Equal(rooms, scroll.buttons.Select(b => b.name));
+        Assert.Equal(rooms.Select(r => r + "(Clone)"), scroll.buttons.Select(b => b.name));
         Assert.Equal(new[] { hours[1], hours[2], 24f }, buttons.Select(b => b.TimeOut));
         Assert.Equal(hours[2], scroll.FindTimeOut(hours[1]));
         Assert.Equal(1, game.GetCurrentButtonNumber);
