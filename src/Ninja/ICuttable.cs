@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Ninja
+{
+    // Everything the sword can cut.
+    public interface ICuttable
+    {
+        void Cut(Vector3 direction);
+    }
+}
