@@ -20,11 +20,8 @@ public class TempGoods : MonoBehaviour
 		if (purchaser.Gold >= price)
 		{
 			purchaser.Gold -= price;
-			if (PlayerPrefs.HasKey("AddLove"))
-				addLove = PlayerPrefs.GetInt("AddLove");
-
 			addLove += addMood;
-			PlayerPrefs.SetInt("AddLove", addLove);
+			ControllerSaveLove.AddLove(addLove);
 			secondButton.SetActive(false);
 			gameObject.SetActive(false);
 		}

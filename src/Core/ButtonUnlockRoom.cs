@@ -69,7 +69,7 @@ namespace Core {
 
                     float timeGoodMoodForOpen = roomPropetries.TimeGoodMoodForOpen[Convert.ToInt32(gameController.GirlName)];
                     if (timeGoodMoodForOpen > 0) {
-                        string timeGoodMoodSaveString = gameController.GirlName + "GoodMoodTime";
+                        string timeGoodMoodSaveString = gameController.GirlName + "SuperMoodTime";
                         if (PlayerPrefs.HasKey(timeGoodMoodSaveString)) {
                             TimeSpan timeSpan = DateTime.UtcNow - new DateTime(1970, 1, 1);
                             hideRoom = ((int)timeSpan.TotalSeconds - PlayerPrefs.GetInt(timeGoodMoodSaveString)) < (timeGoodMoodForOpen * (60 * 60));
