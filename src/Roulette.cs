@@ -12,7 +12,7 @@ public class Roulette : MonoBehaviour
 	private Configurator configurator;
 	private int currentStep;
 
-	private void Start()
+	private void Awake() // Room.Start enters the room through EnterInRoom: ready before any Start
 	{
 		gameController = FindObjectOfType<GameController>();
 		configurator = gameController.GetComponent<Configurator>();

@@ -38,7 +38,7 @@ public class Visit : MonoBehaviour
 
     public event Action OnBuy;
 
-    void Start()
+    void Awake() // Room.Start may show the room (and this timer) before this Start
     {
         gameController = FindObjectOfType<Core.GameController>();
     }

@@ -675,7 +675,7 @@ namespace Core
 			girlWords.text = questionAndAnswersCsv.GetWords(ReadingLine);
 			int moodChange = System.Convert.ToInt32(questionAndAnswersCsv.GetWords(ReadingLine + 1));
 
-			if (moodChange < 0)
+			if (moodChange > 0) // the mood line's sign, as Reply reads it: above zero pleases her
 			{
 				roulette.ChangeMood(true);
 			}
