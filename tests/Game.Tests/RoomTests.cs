@@ -86,8 +86,8 @@ public class RoomTests
         Assert.Equal("Kitchen", PlayerPrefs.GetString("SelectedRoom"));
         Assert.Equal("Hi, Tom: line 1", Words(room).text);
         Assert.Equal("0/Actions/Hallo/Eng1", room.GetComponent<AudioSource>().clip.name);
-        Assert.Equal("sad1", Get<GameObject>(room, "currentAnimObject").name);
-        Assert.Equal("Cloudly", Get<GameObject>(room, "weatherObject").name);
+        Assert.Equal("sad1(Clone)", Get<GameObject>(room, "currentAnimObject").name);
+        Assert.Equal("Cloudly(Clone)", Get<GameObject>(room, "weatherObject").name);
         Assert.False(Get<GameObject>(Get<Visit>(room, "visit"), "window").activeSelf);
         Assert.False(Get<GameObject>(room, "regime").activeSelf);
 
@@ -99,11 +99,11 @@ public class RoomTests
         Assert.True(Get<GameObject>(room, "keyhole").activeSelf);
         Assert.False(Get<GameObject>(room, "heart").activeSelf);
         Assert.False(Get<GameObject>(Get<RoomUI>(room, "roomUi"), "wordsGirlText").activeSelf);
-        Assert.Equal("Badroom", Get<GameObject>(room, "currentAnimObject").name);
+        Assert.Equal("Badroom(Clone)", Get<GameObject>(room, "currentAnimObject").name);
 
         room.GoToOtherRoom("Kitchen");
         Assert.False(Get<GameObject>(room, "keyhole").activeSelf);
-        Assert.Equal("Kitchen", Get<GameObject>(room, "currentAnimObject").name);
+        Assert.Equal("Kitchen(Clone)", Get<GameObject>(room, "currentAnimObject").name);
     }
 
     // C7: a kiss the roulette grants raises her mood and steps the roulette; she says a line of the room's table with
