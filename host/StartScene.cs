@@ -58,7 +58,9 @@ public static class StartScene
         Engine.Set(buttonRoom, "miniGameIcons", new[] { Make<Transform>("Icon0", button.transform).gameObject, Make<Transform>("Icon1", button.transform).gameObject, Make<Transform>("Icon2", button.transform).gameObject });
         Engine.Set(buttonRoom, "trystIcon", Make<Transform>("TrystIcon", button.transform).gameObject);
         Engine.Set(buttonRoom, "keyhole", Make<Transform>("Keyhole", button.transform).gameObject);
-        Engine.Set(buttonRoom, "selectedLight", Make<Transform>("Light", button.transform).gameObject);
+        GameObject light = Make<Transform>("Light", button.transform).gameObject;
+        light.SetActive(false);
+        Engine.Set(buttonRoom, "selectedLight", light);
         return new RoomPropetries { RoomName = name, BundleName = name.ToLower(), buttonPrefab = button, Price = new[] { 0, 0, 0 } };
     }
 

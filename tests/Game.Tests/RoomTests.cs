@@ -22,31 +22,8 @@ public class RoomTests
 
     // What these jobs need of the rooms scene beyond World.Rooms (at each load): the roulette's step buttons, the
     // balloon prefab and the big heart, the wish pop-up (after two phrases).
-    static void Complete()
-    {
-        Engine.Set(Find<Roulette>(), "buttons", new[] { World.Obj("Step0"), World.Obj("Step1"), World.Obj("Step2"), World.Obj("Step3") });
-        GameObject balloon = Engine.Asset("Baloon");
-        var mood = balloon.AddComponent<BaloonMood>();
-        Engine.Set(mood, "thisRigidbody2D", balloon.AddComponent<Rigidbody2D>());
-        Engine.Set(mood, "maxSpeed", 10f);
-        balloon.AddComponent<Animator>(); balloon.AddComponent<AudioSource>();
-        var balloons = Find<BaloonsController>();
-        Engine.Set(balloons, "baloonPrefabs", new[] { balloon });
-        Engine.Set(balloons, "heart", World.Make<Animator>("BigHeart").transform);
-        Engine.Set(balloons, "border", new Rect(-2, -2, 2, 2));
-        var wish = Find<WishController>();
-        foreach (string button in new[] { "wishButton", "presentButton" })
-        {
-            var b = World.Make<Button>(button);
-            b.gameObject.SetActive(false);
-            Engine.Set(wish, button, b);
-        }
-        Engine.Set(wish, "minPrases", 2);
-        Engine.Set(wish, "maxPrases", 2);
-    }
-
     // Her day as RegimeConfigurator saved it today, the same at any hour: the kitchen, the bedroom from midnight.
-    // The player Tom (past the beta wipe) plays in English, the tutorial done; the schedule buttons' date lights are off.
+    // The player Tom (past the beta wipe) plays in English, the tutorial done.
     static Room Enter(bool lockBadroom = false)
     {
         World.Fresh();
@@ -60,11 +37,9 @@ public class RoomTests
         PlayerPrefs.SetString("0Room1", "Badroom");
         PlayerPrefs.SetFloat("0Hour1", 24);
         Room room = World.Rooms();
-        Complete();
-        Action rooms = Engine.SceneBuilders["2_Rooms"];
-        Engine.SceneBuilders["2_Rooms"] = () => { rooms(); Complete(); };
+        Engine.Set(Find<WishController>(), "minPrases", 2);
+        Engine.Set(Find<WishController>(), "maxPrases", 2);
         GameController game = Find<GameController>();
-        foreach (RoomPropetries r in game.roomPropetries) r.buttonPrefab.transform.Find("Light").gameObject.SetActive(false);
         if (lockBadroom) game.roomPropetries[1].Price = new[] { 100, 0, 0 };
         Engine.Frame(120); // her hello comes after a second and lasts a second
         return room;

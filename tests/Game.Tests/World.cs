@@ -100,6 +100,24 @@ public static class World
             Engine.Set(room, "answersContent", Make<RectTransform>("AnswersContent", t));
             foreach (ActionPhrase phrase in room.GetComponentsInChildren<ActionPhrase>()) Engine.Set(phrase, "textAssetName", phrase.name);
             Wire(room);
+
+            Engine.Set(UnityEngine.Object.FindObjectOfType<Roulette>(), "buttons", new[] { Obj("Step0"), Obj("Step1"), Obj("Step2"), Obj("Step3") });
+            GameObject balloon = Engine.Asset("Baloon");
+            var mood = balloon.AddComponent<BaloonMood>();
+            Engine.Set(mood, "thisRigidbody2D", balloon.AddComponent<Rigidbody2D>());
+            Engine.Set(mood, "maxSpeed", 10f);
+            balloon.AddComponent<Animator>(); balloon.AddComponent<AudioSource>();
+            var balloons = UnityEngine.Object.FindObjectOfType<BaloonsController>();
+            Engine.Set(balloons, "baloonPrefabs", new[] { balloon });
+            Engine.Set(balloons, "heart", Make<Animator>("BigHeart").transform);
+            Engine.Set(balloons, "border", new Rect(-2, -2, 2, 2));
+            var wish = UnityEngine.Object.FindObjectOfType<WishController>();
+            foreach (string button in new[] { "wishButton", "presentButton" })
+            {
+                var b = Make<Button>(button);
+                b.gameObject.SetActive(false);
+                Engine.Set(wish, button, b);
+            }
         };
         Engine.Open("2_Rooms");
         return UnityEngine.Object.FindObjectOfType<Room>();
