@@ -72,6 +72,7 @@ public static class StartScene
         configurator.gameObject.AddComponent<AudioSource>();
         GameController game = configurator.gameObject.AddComponent<GameController>();
         var regime = configurator.gameObject.AddComponent<RegimeConfigurator>();
+        configurator.gameObject.AddComponent<LoadBundle>();
         var zones = new GirlZones { Zones = new[] { Zone(0, 8, "Badroom"), Zone(8, 20, "Kitchen"), Zone(20, 24, "Badroom") } };
         Engine.Set(regime, "girlZones", new[] { zones, zones, zones });
         Engine.Set(regime, "gameController", game);

@@ -4,7 +4,8 @@ using UnityEngine;
 namespace Core {
     public enum PrefabType { Graphics, Weather }
 
-    // Downloads the girl's asset bundles from the bundle server and makes their prefabs and voice clips.
+    // Downloads the girl's asset bundles from the bundle server and makes their prefabs and voice clips; it lives on
+    // the GameController object, so a loaded bundle serves every scene.
     public class LoadBundle : MonoBehaviour {
         [SerializeField] private string url = "http://203.0.113.18/bundles/v1.70/";
         [SerializeField] private int version = 25;
@@ -13,12 +14,6 @@ namespace Core {
 
         private AssetBundle bundle;
         private AssetBundle actionsBundle;
-
-        private IEnumerator Start() {
-            WWW www = WWW.LoadFromCacheOrDownload(url + FindObjectOfType<GameController>().GirlName + "actions", version);
-            yield return www;
-            actionsBundle = www.assetBundle;
-        }
 
         // Loads the room's bundle, then shows the room.
         public void PressSelectRoom(string bundleName) {
@@ -31,7 +26,17 @@ namespace Core {
         }
 
         private IEnumerator Download(string bundleName, bool tutorial) {
-            WWW www = WWW.LoadFromCacheOrDownload(url + FindObjectOfType<GameController>().GirlName + bundleName, version);
+            string girlName = FindObjectOfType<GameController>().GirlName;
+            // her action phrases, once for each girl
+            if (actionsBundle == null || actionsBundle.name != girlName + "actions") {
+                if (actionsBundle != null) {
+                    actionsBundle.Unload(false);
+                }
+                WWW actions = WWW.LoadFromCacheOrDownload(url + girlName + "actions", version);
+                yield return actions;
+                actionsBundle = actions.assetBundle;
+            }
+            WWW www = WWW.LoadFromCacheOrDownload(url + girlName + bundleName, version);
             yield return www;
             if (!string.IsNullOrEmpty(www.error)) {
                 Debug.LogError("Bundle " + bundleName + ": " + www.error);

@@ -36,6 +36,7 @@ public class ShopTests
     {
         Engine.Set(Object.FindObjectOfType<Roulette>(), "buttons", new[] { World.Obj("Roulette0"), World.Obj("Roulette1") });
         Game().LoadRoom("Kitchen");
+        Engine.Frame(2); // the bundles come
         return Object.FindObjectOfType<Room>();
     }
 

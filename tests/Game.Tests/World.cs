@@ -86,7 +86,6 @@ public static class World
         Engine.SceneBuilders["2_Rooms"] = () =>
         {
             var words = Make<GirlWords>("GirlWords");
-            Make<LoadBundle>("LoadBundle");
             Make<WishController>("WishController");
             var room = Make<Room>("Room");
             room.gameObject.AddComponent<AudioSource>();
