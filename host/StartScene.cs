@@ -70,8 +70,9 @@ public static class StartScene
         var configurator = Make<Configurator>("GameController");
         configurator.GirlPropetries = new[] { Girl(), Girl(), Girl() };
         configurator.gameObject.AddComponent<AudioSource>();
-        GameController game = configurator.gameObject.AddComponent<GameController>();
+        // her day is built on a scene load before the controller counts the time away
         var regime = configurator.gameObject.AddComponent<RegimeConfigurator>();
+        GameController game = configurator.gameObject.AddComponent<GameController>();
         configurator.gameObject.AddComponent<LoadBundle>();
         var zones = new GirlZones { Zones = new[] { Zone(0, 8, "Badroom"), Zone(8, 20, "Kitchen"), Zone(20, 24, "Badroom") } };
         Engine.Set(regime, "girlZones", new[] { zones, zones, zones });

@@ -4,7 +4,7 @@ namespace Core {
     // Reads a text table from Resources: one line a row, columns split by ';'
     // (column 0 the background flags such as "1,2", columns 1 to 3 the Rus, Eng and Chi texts).
     public class LoaderCsv : MonoBehaviour {
-        private string[][] rows = new string[0][];
+        protected string[][] rows = new string[0][];
 
         public int LinesCount {
             get { return rows.Length; }

@@ -20,7 +20,7 @@ namespace Core {
         }
 
         public void ResetCsv() {
-            UpdateCsv(string.Empty);
+            rows = new string[0][];
         }
     }
 }
