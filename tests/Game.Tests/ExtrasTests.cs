@@ -196,7 +196,7 @@ public class ExtrasTests
         World.Fresh();
         Tutorial tutorial = TutorialRooms(8);
         GameController game = Find<GameController>();
-        game.regimes[1].regimes[0].girlsRegimes = new[] { World.Day()[0], World.Day()[1], World.Day()[2], new GirlRegime { Hour = 24, RoomName = "Window" } };
+        game.regimes[1].regimes[0].girlsRegimes = new[] { StartScene.Day()[0], StartScene.Day()[1], StartScene.Day()[2], new GirlRegime { Hour = 24, RoomName = "Window" } };
         var purchaser = Find<Purchaser>();
         var visit = Find<Visit>();
         var quests = Find<DayQuestController>();
