@@ -56,11 +56,12 @@ public static class StartScene
         Engine.Set(buttonRoom, "girlsChibi", new[] { Make<Image>("Chibi0", button.transform), Make<Image>("Chibi1", button.transform), Make<Image>("Chibi2", button.transform) });
         Engine.Set(buttonRoom, "sprites", new[] { Resources.Load<Sprite>("Girl0"), Resources.Load<Sprite>("Girl1"), Resources.Load<Sprite>("Girl2") });
         Engine.Set(buttonRoom, "miniGameIcons", new[] { Make<Transform>("Icon0", button.transform).gameObject, Make<Transform>("Icon1", button.transform).gameObject, Make<Transform>("Icon2", button.transform).gameObject });
-        Engine.Set(buttonRoom, "trystIcon", Make<Transform>("TrystIcon", button.transform).gameObject);
-        Engine.Set(buttonRoom, "keyhole", Make<Transform>("Keyhole", button.transform).gameObject);
-        GameObject light = Make<Transform>("Light", button.transform).gameObject;
-        light.SetActive(false);
-        Engine.Set(buttonRoom, "selectedLight", light);
+        foreach (string part in new[] { "trystIcon", "keyhole", "selectedLight" })
+        {
+            GameObject shown = Make<Transform>(part, button.transform).gameObject;
+            shown.SetActive(false);
+            Engine.Set(buttonRoom, part, shown);
+        }
         return new RoomPropetries { RoomName = name, BundleName = name.ToLower(), buttonPrefab = button, Price = new[] { 0, 0, 0 } };
     }
 

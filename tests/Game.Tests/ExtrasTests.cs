@@ -28,16 +28,7 @@ public class ExtrasTests
         Action rooms = Engine.SceneBuilders["2_Rooms"];
         Engine.SceneBuilders["2_Rooms"] = () =>
         {
-            var roulette = World.Make<Roulette>("Roulette");
-            var visit = World.Make<Visit>("Visit");
             rooms();
-            Engine.Set(roulette, "buttons", new[] { World.Ui("Roll", roulette.transform) });
-            Engine.Set(roulette, "chanceImages", new Image[0]);
-            World.Wire(roulette);
-            World.Wire(visit);
-            GameObject baloon = Engine.Asset("Baloon");
-            World.Wire(baloon.AddComponent<BaloonMood>());
-            Engine.Set(Find<BaloonsController>(), "baloonPrefabs", new[] { baloon });
             add();
         };
         Engine.Open("2_Rooms");
