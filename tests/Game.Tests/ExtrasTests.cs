@@ -18,9 +18,7 @@ public class ExtrasTests
         return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
     }
 
-    // Scene "2_Rooms" loaded again (its first load has run a frame) with the balloon prefab and what `add` makes.
-    // Roulette and Visit are made before the Room, so that their Start (which finds the GameController) runs before
-    // Room.Start enters her room and asks them.
+    // Scene "2_Rooms" loaded again (its first load has run a frame) with what `add` makes.
     static void Rooms(Action add)
     {
         World.Rooms();
