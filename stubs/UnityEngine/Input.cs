@@ -61,9 +61,7 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -71,14 +69,12 @@ namespace UnityEngine
     {
         Began = 0,
         Moved = 1,
-        Stationary = 2,
         Ended = 3,
         Canceled = 4
     }
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27,
         D = 100,
         R = 114
@@ -95,9 +91,6 @@ namespace UnityEngine
         public LocationServiceStatus statusAfterStart = LocationServiceStatus.Running;
 
         public void Start() { status = statusAfterStart; }
-        public void Start(float desiredAccuracyInMeters) { Start(); }
-        public void Start(float desiredAccuracyInMeters, float updateDistanceInMeters) { Start(); }
-        public void Stop() { status = LocationServiceStatus.Stopped; }
     }
 
     public struct LocationInfo
@@ -126,10 +119,7 @@ namespace UnityEngine
     public enum ScreenOrientation
     {
         Portrait = 1,
-        PortraitUpsideDown = 2,
-        LandscapeLeft = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5
+        LandscapeLeft = 3
     }
 
     public static class SleepTimeout
@@ -147,13 +137,9 @@ namespace UnityEngine
         public static bool quitCalled;
         public static string openedURL;
 
-        // Raised by Quit, so the frame loop can send OnApplicationQuit.
-        public static event System.Action quitting;
-
         public static void Quit()
         {
             quitCalled = true;
-            quitting?.Invoke();
         }
 
         public static void OpenURL(string url) { openedURL = url; }
@@ -161,13 +147,9 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
         OSXPlayer = 1,
-        WindowsPlayer = 2,
         WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
+        Android = 11
     }
 }
