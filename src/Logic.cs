@@ -1,4 +1,4 @@
-// Stands in for the old dress-up room's logic: the girl's mood picture, 0 (sad) to 4 (happy),
+// The old dress-up room's logic: the girl's mood picture, 0 (sad) to 4 (happy),
 // from the mood GlobalVariable keeps (0..100).
 using UnityEngine;
 
