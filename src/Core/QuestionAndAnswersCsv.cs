@@ -16,7 +16,8 @@ namespace Core {
         }
 
         public string GetWords(int line) {
-            return string.Format(Box(FindObjectOfType<GameController>().CurrentLanguage, line), FindObjectOfType<GameController>().UserName);
+            GameController gameController = FindObjectOfType<GameController>();
+            return string.Format(Box(gameController.CurrentLanguage, line), gameController.UserName);
         }
 
         public void ResetCsv() {
