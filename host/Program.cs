@@ -8,6 +8,8 @@ public static class Program
 {
     public static void Main()
     {
+        // every request of the game goes to the local stand-in of the outside servers
+        Environment.SetEnvironmentVariable(WWW.RedirectSetting, Services.StandInServer.Start());
         SceneManager.BuildList.AddRange(StartScene.BuildList);
         Engine.SceneBuilders["1_Start"] = StartScene.Build;
         Engine.Open("1_Start");
