@@ -13,13 +13,13 @@ public class CPlayerAgent
 
     public CellInfo run(List<short> board, List<CPlayer> players, List<short> attacker_cells, List<short> victim_cells)
     {
-        int total_best_score = 0;
+        int total_best_score = -1;
         List<CellInfo> cell_scores = new List<CellInfo>();
         attacker_cells.ForEach((cell) =>
         {
-            int best_score = 0;
-            // Stays 0 when no reachable cell scores above 0, since only a strictly higher score
-            // replaces it; ties keep the first in list order.
+            int best_score = -1;
+            // Starts below any score, so the first reachable cell is taken even when every move
+            // scores 0; only a strictly higher score replaces it, so ties keep the first in list order.
             short  cell_the_best = 0;
 
             List<short> available_cells = CHelper.find_available_cells(cell, board, players);
@@ -33,7 +33,7 @@ public class CPlayerAgent
                 }
             });
 
-            // Starts at 0, so when every move scores 0, all entries tie and any may be returned.
+            // Starts below any score too: an attacker with no reachable cell keeps -1 and loses to any that can move.
             if (total_best_score < best_score)
                 total_best_score = best_score;
 

@@ -23,7 +23,10 @@ public class RegimeScroll : MonoBehaviour {
                 if (room.RoomName != entries[i].RoomName) {
                     continue;
                 }
+                // the copy comes inactive: it shows its sprite on enable, once it has its hours
+                room.buttonPrefab.SetActive(false);
                 GameObject button = Instantiate(room.buttonPrefab, content);
+                room.buttonPrefab.SetActive(true);
                 ButtonRoom buttonRoom = button.GetComponent<ButtonRoom>();
                 buttonRoom.TimeIn = entries[i].Hour;
                 buttonRoom.TimeOut = FindTimeOut(entries[i].Hour);
@@ -32,6 +35,7 @@ public class RegimeScroll : MonoBehaviour {
                 buttonRoom.NumberZona = regimeConfigurator.GetZonaNumber(entries[i].Hour);
                 buttonRoom.TimeText.text = HourText(buttonRoom.TimeIn) + " - " + HourText(buttonRoom.TimeOut);
                 buttons.Add(button);
+                button.SetActive(true);
             }
         }
     }

@@ -63,7 +63,7 @@ namespace Core {
                 if (roomPropetries.RoomName == PlayerPrefs.GetString("SelectedRoom")) {
                     roomName = roomPropetries.BundleName;
                     priceCoins = roomPropetries.Price[Convert.ToInt32(gameController.GirlName)];
-                    price.GetComponentInChildren<UnityEngine.UI.Text>().text = priceCoins.ToString();
+                    price.GetComponentInChildren<UnityEngine.UI.Text>(true).text = priceCoins.ToString();
                     productId = roomPropetries.buttonPrefab.GetComponent<ButtonRoom>().productId;
 
 

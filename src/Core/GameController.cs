@@ -418,6 +418,8 @@ namespace Core
 		void OnSceneLoaded(Scene scene, LoadSceneMode mode) {
 			if (PlayerPrefs.GetInt("LastVisit" + GirlName) < (Int32)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds - 60*10) {
 				CountWishes ();
+			} else {
+				girlMood = PlayerPrefs.GetFloat (GirlName + "Mood", girlMood);
 			}
 		}
 

@@ -47,10 +47,11 @@ namespace Core
                 userNameText.text = inputName.text;
                 userNameText2.text = inputName.text;
                 gameController.UserName = inputName.text;
-                // Entering a name wipes every PlayerPrefs key, so the tutorial flag, the last
-                // mini-game and any stored daily regime are gone and the new player starts from
-                // scratch.
+                // Entering a name wipes every PlayerPrefs key but the one-time beta wipe's flag, so the
+                // tutorial flag, the last mini-game and any stored daily regime are gone and the new
+                // player starts from scratch.
                 PlayerPrefs.DeleteAll();
+                PlayerPrefs.SetInt("SecondBetaTest", 1);
             }
             userNamePanel.GetComponent<Animator>().SetTrigger("Move");
             selectGirlPanel.SetActive(true);

@@ -47,7 +47,7 @@ namespace Core
         private int number = 0;
         [SerializeField] private GirlZones[] girlZones = new GirlZones[3]; 
         private string keyNameDayGenerateRegime = "DGR";
-        private string keyNameRoom = "Room";
+        private string keyNameRoom = "RegimeRoom";
         private string keyNameHour = "Hour";
   
         private string previousRoom = string.Empty;

@@ -421,9 +421,7 @@ namespace Core
 
 			SetRandomBackground(roomName);
 			isSleep = false;
-			WishController wishController = FindObjectOfType<WishController>();
-			if (wishController != null)
-				wishController.NextPrase();
+			FindObjectOfType<WishController>().NextPrase();
 
 			SetButtonsState(false);
 			Invoke("EnableActionButtons", currentPhraseLength);
@@ -675,7 +673,7 @@ namespace Core
 			girlWords.text = questionAndAnswersCsv.GetWords(ReadingLine);
 			int moodChange = System.Convert.ToInt32(questionAndAnswersCsv.GetWords(ReadingLine + 1));
 
-			if (moodChange > 0) // the mood line's sign, as Reply reads it: above zero pleases her
+			if (moodChange < 0)
 			{
 				roulette.ChangeMood(true);
 			}

@@ -51,8 +51,8 @@ public class LegacyTests
         Assert.Equal(new Vector3(0.6f, 0.5f, 1f), message.DialogBox.transform.localScale);
     }
 
-    // X2: the AI moves beside the most victims, a one-step move scoring over a jump; on ties the
-    // first cell in board order wins.
+    // X2: the AI moves beside the most victims, a one-step move scoring over a jump; with nothing to score it
+    // still moves to a cell of the board.
     [Fact]
     public void BoardAgentPicksTheMoveThatCapturesMost()
     {
@@ -65,9 +65,13 @@ public class LegacyTests
         CellInfo move = new CPlayerAgent().run(board, players, me.cells, her.cells);
         Assert.Equal((0, 11, 3), (move.from_cell, move.to_cell, move.score));
 
-        board.Remove(11);
+        // every move scores 0 (only jumps, none beside her): still a cell of the board
+        board = new List<short> { 2, 4, 22, 42, 44 };
+        me.cells = new List<short> { 22 };
+        her.cells = new List<short> { 44 };
         move = new CPlayerAgent().run(board, players, me.cells, her.cells);
-        Assert.Equal((0, 10, 2), (move.from_cell, move.to_cell, move.score));
+        Assert.Equal((22, 0), (move.from_cell, move.score));
+        Assert.Contains(move.to_cell, board);
     }
 
     // X3: camera sizes, text width and GUI scale follow the screen (turned back to the default portrait).

@@ -32,9 +32,9 @@ public class RoomTests
         PlayerPrefs.SetString("UserName", "Tom");
         PlayerPrefs.SetInt("Language", 2);
         PlayerPrefs.SetInt("0DGR", DateTime.Now.Month * 31 + DateTime.Now.Day);
-        PlayerPrefs.SetString("0Room0", "Kitchen");
+        PlayerPrefs.SetString("0RegimeRoom0", "Kitchen");
         PlayerPrefs.SetFloat("0Hour0", 0);
-        PlayerPrefs.SetString("0Room1", "Badroom");
+        PlayerPrefs.SetString("0RegimeRoom1", "Badroom");
         PlayerPrefs.SetFloat("0Hour1", 24);
         Room room = World.Rooms();
         Engine.Set(Find<WishController>(), "minPrases", 2);

@@ -249,6 +249,7 @@ public class ShopTests
         Assert.True(F<GameObject>(unlock, "heart").activeSelf);
         Assert.Equal(950, game.GirlMood);
         Assert.True(F<GameObject>(unlock, "unlocked").activeSelf);
+        Object.FindObjectOfType<Room>().GoToOtherRoom("Kitchen"); // the bought room's price is hidden now
     }
 
     // E5: an unowned skin shows a preview and the buy button; buying is refused without the gold, then the skin

@@ -142,6 +142,12 @@ public class StartTests
         Assert.Equal(("1", "Anna"), (game.GirlName, PlayerPrefs.GetString("UserName")));
         Assert.True(PlayerPrefs.HasKey("1Mood"));
         Assert.Equal(Today, PlayerPrefs.GetInt("1DGR"));
+
+        Engine.Broadcast("OnApplicationQuit");
+        Engine.Reset();
+        game = Start();
+        Engine.Frame();
+        Assert.Equal("Anna", game.UserName); // the name stands: the beta wipe is not done again
     }
 
     // C4: the first load starts her (mood, needs, boosters, 30 gold); a load within 10 minutes counts nothing;
@@ -158,9 +164,14 @@ public class StartTests
         Assert.True(PlayerPrefs.HasKey("LastPlaceId") && PlayerPrefs.HasKey("CurrentPlaceId"));
         Assert.InRange(PlayerPrefs.GetInt("LastVisit0"), Now - 5, Now + 1);
 
-        PlayerPrefs.SetFloat("0Mood", 500);
+        // a start 2 minutes after the last visit counts nothing and restores her mood
+        game.GirlMood = 404;
+        Engine.Broadcast("OnApplicationQuit");
+        Engine.Reset();
+        PlayerPrefs.SetInt("LastVisit0", Now - 120);
+        game = World.Keepers("0");
         Engine.Open("2_Rooms");
-        Assert.Equal(50f, game.GirlMood);
+        Assert.Equal(404f, game.GirlMood);
 
         // Away since before midnight: she has passed the bedroom, her first room of the day.
         int hours = DateTime.Now.Hour + 2;
@@ -168,7 +179,7 @@ public class StartTests
         foreach (string need in new[] { "food", "cosmetic", "shampoo" }) PlayerPrefs.SetFloat("0" + need, 100);
         PlayerPrefs.SetInt("0Badroom", 10);
         Engine.Open("2_Rooms");
-        Assert.Equal(510f - 16 * hours, game.GirlMood);
+        Assert.Equal(414f - 16 * hours, game.GirlMood);
         Assert.Equal(100f - 2 * hours, PlayerPrefs.GetFloat("0shampoo"));
         Assert.False(PlayerPrefs.HasKey("0Badroom"));
         Assert.InRange(PlayerPrefs.GetInt("LastVisit0"), Now - 5, Now + 1);
@@ -184,7 +195,7 @@ public class StartTests
         string[] rooms = { "Badroom", "Kitchen", "Badroom" };
         PlayerPrefs.SetInt("SecondBetaTest", 1);
         PlayerPrefs.SetInt("0DGR", Today);
-        for (int i = 0; i < 3; i++) { PlayerPrefs.SetString("0Room" + i, rooms[i]); PlayerPrefs.SetFloat("0Hour" + i, hours[i]); }
+        for (int i = 0; i < 3; i++) { PlayerPrefs.SetString("0RegimeRoom" + i, rooms[i]); PlayerPrefs.SetFloat("0Hour" + i, hours[i]); }
         Room room = World.Rooms("0");
         Engine.Frame();
         GameController game = Object.FindObjectOfType<GameController>();
@@ -203,8 +214,19 @@ public class StartTests
         PlayerPrefs.SetInt("TutorialCompleted", 1);
         scroll.gameObject.SetActive(false);
         scroll.gameObject.SetActive(true);
-        Assert.Equal(new[] { false, true, false }, buttons.Select(b => b.GetComponentsInChildren<Image>(true).First(i => i.name.StartsWith("Chibi0")).gameObject.activeSelf));
+        Assert.Equal(new[] { false, true, false }, Chibi(buttons));
         Assert.Equal(1, game.GetCurrentButtonNumber);
+
+        // Shown first after the tutorial, the screen puts her only on the button of her current hour.
+        for (int i = 0; i < 3; i++) PlayerPrefs.SetFloat("0Hour" + i, now * i / 3);
+        Engine.Open("2_Rooms");
+        Engine.Frame();
+        Assert.Equal(new[] { false, false, true }, Chibi(Object.FindObjectOfType<RegimeScroll>().buttons.Select(b => b.GetComponent<ButtonRoom>())));
+    }
+
+    static bool[] Chibi(System.Collections.Generic.IEnumerable<ButtonRoom> buttons)
+    {
+        return buttons.Select(b => b.GetComponentsInChildren<Image>(true).First(i => i.name.StartsWith("Chibi0")).gameObject.activeSelf).ToArray();
     }
 
     // C5: a day saved on another day is built anew from her zones, one room each, and saved for today.
@@ -214,14 +236,19 @@ public class StartTests
         World.Fresh();
         PlayerPrefs.SetInt("SecondBetaTest", 1);
         PlayerPrefs.SetInt("0DGR", Today - 1);
-        PlayerPrefs.SetString("0Room5", "Kitchen");
+        PlayerPrefs.SetString("0RegimeRoom5", "Kitchen");
         GameController game = World.Keepers("0");
         Engine.Open("2_Rooms");
         GirlRegime[] day = game.regimes[1].regimes[0].girlsRegimes;
         Assert.Equal(new[] { "Badroom@0", "Kitchen@8.001", "Badroom@20.001" }, day.Select(r => r.RoomName + "@" + r.Hour.ToString(CultureInfo.InvariantCulture)));
-        Assert.Equal(("Kitchen", 8.001f), (PlayerPrefs.GetString("0Room1"), PlayerPrefs.GetFloat("0Hour1")));
-        Assert.False(PlayerPrefs.HasKey("0Room5"));
+        Assert.Equal(("Kitchen", 8.001f), (PlayerPrefs.GetString("0RegimeRoom1"), PlayerPrefs.GetFloat("0Hour1")));
+        Assert.False(PlayerPrefs.HasKey("0RegimeRoom5"));
         Assert.Equal(Today, PlayerPrefs.GetInt("0DGR"));
+
+        PlayerPrefs.SetString("SelectedRoom", "Room1");
+        ControllerSaveLove.SaveLove(5); // love in the room "Room1" leaves her saved day whole
+        Engine.Open("2_Rooms");
+        Assert.Equal("Kitchen", game.regimes[1].regimes[0].girlsRegimes[1].RoomName);
     }
 
     // C5: the scroll starts at its end; an arrow held moves it and hides at its end, showing the other;
