@@ -26,6 +26,7 @@ public class JsonTests
 
         var stream = new System.IO.MemoryStream();
         obj.Serialize(new System.IO.BinaryWriter(stream));
-        Assert.True(stream.Length > 0);
+        // the class tag, 4 entries, then the key "status" and its value's tag and "OK"
+        Assert.Equal("02-04-00-00-00-06-73-74-61-74-75-73-03-02-4F-4B", System.BitConverter.ToString(stream.ToArray(), 0, 16));
     }
 }
