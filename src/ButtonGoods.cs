@@ -48,8 +48,8 @@ public class ButtonGoods : MonoBehaviour {
     private void TrySelect()
     {
         purchaser.SelectGoods(id);
-        // The required gold is the price scaled by the Purchaser's Discount percentage.
-        if (purchaser.Gold >= price * (1 - (purchaser.Discount / 100)))
+        // The required gold is the price less the Purchaser's Discount percentage.
+        if (purchaser.Gold >= price * (100 - purchaser.Discount) / 100)
         {
             selected.SetActive(true);
             GetComponent<Animator>().SetTrigger("Select");
@@ -68,11 +68,11 @@ public class ButtonGoods : MonoBehaviour {
     {
         if (type == IconMoverType.Wishes)
         {
-            if (purchaser.Gold >= price * (1 - (purchaser.Discount / 100)))
+            if (purchaser.Gold >= price * (100 - purchaser.Discount) / 100)
             {
                 // Only wishes deduct gold in this class, and they do it before the icon animation
                 // starts.
-                purchaser.Gold -= price;
+                purchaser.Gold -= price * (100 - purchaser.Discount) / 100;
                 Buy();
             }
         }
@@ -82,7 +82,7 @@ public class ButtonGoods : MonoBehaviour {
             // Ids 41 and 42 check gold and id 43 checks diamonds; any other Gacha id does nothing.
             if (id == 41 || id == 42)
             {
-                if (purchaser.Gold >= price * (1 - (purchaser.Discount / 100)))
+                if (purchaser.Gold >= price * (100 - purchaser.Discount) / 100)
                     Buy();
             }
 

@@ -376,9 +376,9 @@ public class Purchaser : MonoBehaviour, IStoreListener
     //Buy skin emotion in chapter
     public void BuySkin(string _skinName)
     {
-        if (Gold >= price * (1 - Discount / 100))
+        if (Gold >= price * (100 - Discount) / 100)
         {
-            Gold -= price;
+            Gold -= price * (100 - Discount) / 100;
             PlayerPrefs.SetString(_skinName, PlayerPrefs.GetString("StartUserName").Length.ToString());
             PlayerPrefs.SetInt(_skinName+"On", 1);
             if (OnPurchase != null)

@@ -267,7 +267,7 @@ public class ShopTests
         Engine.Set(skins, "skinBuyWindow", buyWindow);
         skins.ButtonBuySkin.gameObject.SetActive(false);
         buyWindow.SetActive(false);
-        ButtonSkin wear = Make<ButtonSkin>("Wear", ("skinButtonsController", skins), ("defaultSkin", false), ("skinName", dress), ("price", 100), ("framesOthers", new GameObject[0]));
+        ButtonSkin wear = Make<ButtonSkin>("Wear", ("skinButtonsController", skins), ("defaultSkin", false), ("skinName", dress), ("price", 300), ("framesOthers", new GameObject[0]));
         ButtonSkin plain = Make<ButtonSkin>("Plain", ("skinButtonsController", skins), ("skinName", dress), ("framesOthers", new[] { F<GameObject>(wear, "frame") }));
         Engine.Frame();
 
@@ -278,16 +278,18 @@ public class ShopTests
         Assert.Equal(dress, room.PreviewSkinName);
         Assert.Equal(1, PlayerPrefs.GetInt(dress + "Preview"));
         Assert.True(skins.ButtonBuySkin.gameObject.activeSelf);
-        Assert.Equal(100, skins.ButtonBuySkin.Price);
+        Assert.Equal(300, skins.ButtonBuySkin.Price);
         skins.ButtonBuySkin.OnPress();
         Assert.True(NoMoney(shop));
         Assert.False(buyWindow.activeSelf);
 
-        shop.Gold = 150;
+        shop.Gold = 300;
         skins.ButtonBuySkin.OnPress();
         Assert.True(buyWindow.activeSelf);
+        shop.Gold = 250;
+        shop.Discount = 20; // 20% off: the 300-gold skin costs 240
         skins.PressPurchaseSkin();
-        Assert.Equal(50, shop.Gold);
+        Assert.Equal(10, shop.Gold);
         Assert.False(buyWindow.activeSelf);
         Assert.False(skins.ButtonBuySkin.gameObject.activeSelf);
         Assert.True(look.EnableObject.activeSelf && !look.DisableObject.activeSelf);
