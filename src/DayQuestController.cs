@@ -211,7 +211,6 @@ public class DayQuestController : MonoBehaviour
             if (dayQuest.DayQuestTask == DayQuestTask.Food)
             {
                 dayQuest.CheckComplete(dayQuest.CurrentCount += 1);
-                dayQuest.CurrentCount += 1;
             }
         }
 

@@ -106,6 +106,9 @@ public class ExtrasTests
         ControllerSaveLove.AddLove(5);
         float mood = game.GirlMood;
         game.GirlMood = mood + 50;
+        dayQuests[3].Count = 2;
+        quests.OnBuyFood(); // one purchase counts one
+        Assert.Equal(1, dayQuests[3].CurrentCount);
         quests.OnBuyFood();
         Engine.Open("2_Rooms"); // back from the game: the quests are marked done
         Assert.All(dayQuests, q => Assert.True(q.IsCompleted));
