@@ -52,6 +52,7 @@ namespace Blackjack
                 coins.Add(coin);
 
                 bet += 10;
+                controller.YouCoins -= 10;
 
             } else
             {
@@ -68,7 +69,6 @@ namespace Blackjack
                     AddBet();
                 }
                 
-                controller.YouCoins -= _value;
                 bidCoinsIndicator.text = Bet.ToString();
             }
             else
@@ -80,11 +80,10 @@ namespace Blackjack
 
         public void MaxBet()
         {
-            for (var i = 0; i < (config.MaximumBid - bet) / 10; i++)
+            for (var i = (config.MaximumBid - bet) / 10; i > 0; i--)
             {
                 AddBet();
             }
-            controller.YouCoins -= config.MaximumBid - bet;
             bidCoinsIndicator.text = Bet.ToString();
         }
 

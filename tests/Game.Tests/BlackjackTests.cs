@@ -63,7 +63,7 @@ public class BlackjackTests
 
     bool Ended() { return win.activeSelf || lose.activeSelf || draw.activeSelf; }
 
-    // G3: the player stands on a real deck and the girl draws past 21: a win pays twice the bet in gold; next round.
+    // G3: the player stands on a real deck and the girl draws past 21: a win pays twice the bet in gold; next round, max bet.
     [Fact]
     public void DealerBustIsWinThenNext()
     {
@@ -79,6 +79,9 @@ public class BlackjackTests
         Engine.Frame();
         Assert.False(win.activeSelf);
         Assert.Empty(Object.FindObjectsOfType<Card>());
+        Object.FindObjectOfType<Config>().MaximumBid = 50;
+        Object.FindObjectOfType<Coins>().MaxBet(); // from 0 to the maximum: 50 on the table, 50 taken
+        Assert.Equal((50, 60), (Object.FindObjectOfType<Coins>().Bet, game.YouCoins));
     }
 
     // G3: a hit past 21 loses the bet to the girl.
