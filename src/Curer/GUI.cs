@@ -108,8 +108,9 @@ namespace Curer
                 digger = gameController.BoosterGoldTime <= 0 ? 1 : 2;
             }
             
-            addGoldIndicatorText.text = "+" + (level* digger);
-            Gold += Mathf.Min(20*digger, 10*digger + level * 2*digger);
+            int gold = Mathf.Min(20*digger, 10*digger + level * 2*digger);
+            addGoldIndicatorText.text = "+" + gold;
+            Gold += gold;
             level++;
             levelText.gameObject.SetActive(true);
             levelText.text = "LEVEL: " + level;

@@ -78,6 +78,7 @@ public class OlderGamesTests
 
         Engine.Call(hero, "OnTriggerEnter2D", World.Make<BoxCollider2D>("Finish"));
         Assert.Equal(12, PlayerPrefs.GetInt("Gold"));
+        Assert.Equal("+12", GameObject.Find("AddGoldText").GetComponent<Text>().text);
         Assert.True(ui1.activeSelf);
         Assert.Equal("LEVEL: 2", GameObject.Find("Level").GetComponent<Text>().text);
         AssertBalanceKept(12);
