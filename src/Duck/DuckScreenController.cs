@@ -21,7 +21,7 @@ namespace Duck
 
         bool playing = false;
     
-        int currentLevel = 0;
+        int currentLevel = -1;
         LevelSettings levelSettings;
 
         float nextBadSpawn = 0;

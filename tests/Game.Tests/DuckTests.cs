@@ -18,7 +18,7 @@ public class DuckTests
         return bubble;
     }
 
-    // The Duck scene: camera, the duck, the hidden heart, the bubbles, the UI and the exit button.
+    // The Duck scene: camera, the duck, the hidden heart, the bubbles (the second level has none), the UI and the exit button.
     static DuckUIController Open()
     {
         DuckUIController ui = null;
@@ -30,7 +30,7 @@ public class DuckTests
             level.spawnGoodInSecond = 5;
             level.spawnBadInSecond = 5;
             level.duckAscendForceIncrease = 1;
-            screen.levelSettingsList = new List<LevelSettings> { level };
+            screen.levelSettingsList = new List<LevelSettings> { level, ScriptableObject.CreateInstance<LevelSettings>() };
             screen.bubblePrefab = Bubble();
             screen.duck = World.Make<DuckController>("Duck");
             screen.duck.gameObject.AddComponent<Rigidbody>();
