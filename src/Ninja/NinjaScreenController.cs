@@ -147,7 +147,8 @@ namespace Ninja
             
             int index = Mathf.Clamp(currentLevel - 1, 0, winScores.Count - 1);
             // Если собрали достаточно очков - выигрыш
-            if (score > winScores[index]) {
+            if (gameStarted && score > winScores[index]) {
+                gameStarted = false;
                 if (win != null) {
                     ControllerSaveLove.AddLove(GetRewardAmount());
                     win();

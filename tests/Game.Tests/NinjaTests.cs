@@ -62,7 +62,9 @@ public class NinjaTests
     {
         NinjaUIController ui = Scene();
         Input.SetMouseButton(0, true);
-        for (int i = 0; i < 3; i++) Assert.True(Cut<FruitController>() == null);
+        for (int i = 0; i < 2; i++) Assert.True(Cut<FruitController>() == null);
+        Engine.Frame(60); // two fruits in the air: the win, then one that pays nothing more
+        for (int i = 0; i < 2; i++) Assert.True(Cut<FruitController>() == null);
         Assert.True(ui.winWindow.activeSelf);
         Assert.Equal(5, ControllerSaveLove.GetLove());
 
