@@ -17,7 +17,7 @@ public static class Program
 
         GameController game = UnityEngine.Object.FindObjectOfType<GameController>();
         Debug.Log("Scene " + SceneManager.GetActiveScene().name + ", language " + game.LangPrefix + ", weather " + game.WeatherPath
-            + ", first start " + PlayerPrefs.GetInt("FirstStartTime") + ", mood " + game.GirlMood);
+            + ", city " + game.City + ", first start " + PlayerPrefs.GetInt("FirstStartTime") + ", mood " + game.GirlMood);
         Engine.Broadcast("OnApplicationQuit");
     }
 }

@@ -65,7 +65,7 @@ public static class StartScene
         return new RoomPropetries { RoomName = name, BundleName = name.ToLower(), buttonPrefab = button, Price = new[] { 0, 0, 0 } };
     }
 
-    // The GameController object (Configurator, RegimeConfigurator, music) and the interface texts.
+    // The GameController object (Configurator, RegimeConfigurator, music, Location and GPS) and the interface texts.
     public static GameController GameObjects()
     {
         var configurator = Make<Configurator>("GameController");
@@ -75,6 +75,13 @@ public static class StartScene
         var regime = configurator.gameObject.AddComponent<RegimeConfigurator>();
         GameController game = configurator.gameObject.AddComponent<GameController>();
         configurator.gameObject.AddComponent<LoadBundle>();
+        // her weather and city from the services (any key does for their stand-in); the game reads the weather in Russian
+        var location = configurator.gameObject.AddComponent<Location>();
+        configurator.gameObject.AddComponent<GPS>();
+        Engine.Set(location, "googleApiKey", "key");
+        Engine.Set(location, "openWeatherMapApiKey", "key");
+        Engine.Set(location, "infoLanguage", Location.languages.Russian);
+        Engine.Set(location, "getWeather", true);
         var zones = new GirlZones { Zones = new[] { Zone(0, 8, "Badroom"), Zone(8, 20, "Kitchen"), Zone(20, 24, "Badroom") } };
         Engine.Set(regime, "girlZones", new[] { zones, zones, zones });
         Engine.Set(regime, "gameController", game);

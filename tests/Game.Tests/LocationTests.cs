@@ -5,14 +5,13 @@ using Xunit;
 
 public class LocationTests
 {
-    // The Location object as the rooms scene holds it: Location and GPS beside the GameController.
-    static Location Place(GameController game, string key, bool getAll)
+    // The start scene's GameController object; its Location gets the keys and flags a test varies before it starts.
+    static Location Place(string key, bool getAll)
     {
-        var location = game.gameObject.AddComponent<Location>();
-        game.gameObject.AddComponent<GPS>();
+        Location location = null;
+        Engine.Build(() => location = StartScene.GameObjects().GetComponent<Location>());
         Engine.Set(location, "googleApiKey", key);
         Engine.Set(location, "openWeatherMapApiKey", key);
-        Engine.Set(location, "infoLanguage", Location.languages.Russian);
         foreach (string flag in new[] { "getGeoInfo", "getNearbyPlaces", "getElevation", "getWeather" })
             Engine.Set(location, flag, getAll);
         return location;
@@ -34,9 +33,9 @@ public class LocationTests
     public void DeviceFixGivesWeatherCityAndSunHours()
     {
         World.Fresh();
-        GameController game = World.Keepers();
         Device(0.5f, -7.5f);
-        Location location = Place(game, "key", false);
+        Location location = Place("key", false);
+        GameController game = location.GetComponent<GameController>();
 
         Assert.True(Engine.FramesUntil(() => game.City != string.Empty && AllAvailable(location), 200));
         Assert.Equal("ясно", location.CurrentWeather);
@@ -54,8 +53,8 @@ public class LocationTests
     public void IpLookupThenRefreshAndPanelReload()
     {
         World.Fresh();
-        GameController game = World.Keepers();
-        Location location = Place(game, "key", true);
+        Location location = Place("key", true);
+        GameController game = location.GetComponent<GameController>();
         location.Debugging = true;
 
         Assert.True(Engine.FramesUntil(() => game.City != string.Empty && AllAvailable(location), 200));
@@ -84,9 +83,9 @@ public class LocationTests
     public void WithoutKeysTheServicesRefuse()
     {
         World.Fresh();
-        GameController game = World.Keepers();
         Device(0.5f, -7.5f);
-        Location location = Place(game, string.Empty, false);
+        Location location = Place(string.Empty, false);
+        GameController game = location.GetComponent<GameController>();
 
         Engine.Frame(100);
         Assert.Contains("REQUEST_DENIED", location.GeoInfo.GeoResponse);

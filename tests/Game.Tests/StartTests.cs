@@ -322,9 +322,7 @@ public class StartTests
     {
         World.Fresh();
         GameController game = World.Keepers();
-        Location location = game.gameObject.AddComponent<Location>();
-        game.gameObject.AddComponent<GPS>();
-        Engine.Set(location, "openWeatherMapApiKey", "key");
+        Location location = game.GetComponent<Location>();
         Purchaser purchaser = null;
         WeatherFietdsTemp panel = null;
         Engine.Build(() =>
@@ -352,6 +350,7 @@ public class StartTests
         panel.PressResetProgress();
         Assert.Equal((cleared + 1, false), (Caching.Cleared, PlayerPrefs.HasKey("Gold")));
 
+        location.CurrentWeather = "unknown"; // the start's weather has come; the reload brings it again
         panel.OnPress();
         Assert.True(Engine.FramesUntil(() => location.CurrentWeather != "unknown", 100));
         Engine.Frame();

@@ -64,7 +64,8 @@ public static class World
     public static Text Label(string name, Transform parent = null) { return Make<Text>(name, parent); }
 
     // The objects the rooms keep across scene loads: those of the start scene's GameController object and texts,
-    // the day quests and the love store; one frame runs their Start, which keeps them.
+    // the day quests and the love store; their Start keeps them, and the frames until her city is known let the
+    // start's Location bring her weather before a test goes on.
     public static GameController Keepers(string girlName = "0")
     {
         GameController game = null;
@@ -75,7 +76,7 @@ public static class World
             Make<ControllerSaveLove>("ControllerSaveLove");
             DayQuests();
         });
-        Engine.Frame();
+        Engine.FramesUntil(() => game.City != string.Empty, 10);
         return game;
     }
 
