@@ -27,10 +27,10 @@ public static class StartScene
         return panel;
     }
 
-    // Her day: asleep, in the kitchen, asleep again.
+    // Her day: asleep, in the kitchen, at the window, asleep again.
     public static GirlRegime[] Day()
     {
-        return new[] { new GirlRegime { Hour = 0, RoomName = "Badroom" }, new GirlRegime { Hour = 8, RoomName = "Kitchen" }, new GirlRegime { Hour = 20, RoomName = "Badroom" } };
+        return new[] { new GirlRegime { Hour = 0, RoomName = "Badroom" }, new GirlRegime { Hour = 8, RoomName = "Kitchen" }, new GirlRegime { Hour = 14, RoomName = "Window" }, new GirlRegime { Hour = 20, RoomName = "Badroom" } };
     }
 
     static GirlPropetries Girl()
@@ -82,7 +82,7 @@ public static class StartScene
         Engine.Set(location, "openWeatherMapApiKey", "key");
         Engine.Set(location, "infoLanguage", Location.languages.Russian);
         Engine.Set(location, "getWeather", true);
-        var zones = new GirlZones { Zones = new[] { Zone(0, 8, "Badroom"), Zone(8, 20, "Kitchen"), Zone(20, 24, "Badroom") } };
+        var zones = new GirlZones { Zones = new[] { Zone(0, 8, "Badroom"), Zone(8, 14, "Kitchen"), Zone(14, 20, "Window"), Zone(20, 24, "Badroom") } };
         Engine.Set(regime, "girlZones", new[] { zones, zones, zones });
         Engine.Set(regime, "gameController", game);
         Engine.Set(game, "configurator", configurator);
@@ -94,7 +94,11 @@ public static class StartScene
             game.regimes[r] = new Regimes { regimes = new GirlsRegime[3] };
             for (int g = 0; g < 3; g++) game.regimes[r].regimes[g] = new GirlsRegime { girlsRegimes = Day() };
         }
-        game.roomPropetries = new[] { Room("Kitchen"), Room("Badroom") };
+        // the window, the tutorial's second room, is bought for coins
+        RoomPropetries window = Room("Window");
+        window.Price = new[] { 750, 750, 750 };
+        window.buttonPrefab.GetComponent<ButtonRoom>().productId = "unlock_window";
+        game.roomPropetries = new[] { Room("Kitchen"), Room("Badroom"), window };
         Engine.Set(Make<InterfaceLocalization>("Localization"), "gameController", game);
         return game;
     }

@@ -184,8 +184,7 @@ public class ExtrasTests
     {
         World.Fresh();
         Tutorial tutorial = TutorialRooms(8);
-        GameController game = Find<GameController>();
-        game.regimes[1].regimes[0].girlsRegimes = new[] { StartScene.Day()[0], StartScene.Day()[1], StartScene.Day()[2], new GirlRegime { Hour = 24, RoomName = "Window" } };
+        Find<ButtonUnlockRoom>().transform.SetParent(World.Obj("WindowUnlock").transform);
         var purchaser = Find<Purchaser>();
         var visit = Find<Visit>();
         var quests = Find<DayQuestController>();
@@ -377,6 +376,7 @@ public class ExtrasTests
         Engine.Frame();
         int gold = Find<Purchaser>().Gold;
         GameObject window = Field<GameObject>(Find<Room>(), "windowWork");
+        Find<GameController>().LoadRoom("Kitchen"); // work is chosen in a room (hers may be locked)
         Find<Room>().PressWorkFromRegime(false);
         var open = World.Make<ButtonSetActive>("ButtonWork");
         Engine.Set(open, "target", window);
@@ -412,7 +412,8 @@ public class ExtrasTests
         Engine.Build(() =>
         {
             door = World.Make<MiniGameButton>("MiniGameButton");
-            Engine.Set(door, "roomAndGames", new[] { new RoomAndGame { Room = "Kitchen", Game = "Sushi" }, new RoomAndGame { Room = "Badroom", Game = "Reversi", GirlName = "1" }, new RoomAndGame { Room = "Badroom", Game = "Racing" } });
+            Engine.Set(door, "roomAndGames", new[] { new RoomAndGame { Room = "Kitchen", Game = "Sushi" }, new RoomAndGame { Room = "Badroom", Game = "Reversi", GirlName = "1" }, new RoomAndGame { Room = "Badroom", Game = "Racing" },
+                new RoomAndGame { Room = "Window", Game = "Racing" } });
         });
         Engine.Frame();
         door.OnPress();

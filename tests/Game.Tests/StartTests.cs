@@ -218,7 +218,7 @@ public class StartTests
         GameController game = World.Keepers("0");
         Engine.Open("2_Rooms");
         GirlRegime[] day = game.regimes[1].regimes[0].girlsRegimes;
-        Assert.Equal(new[] { "Badroom@0", "Kitchen@8.001", "Badroom@20.001" }, day.Select(r => r.RoomName + "@" + r.Hour.ToString(CultureInfo.InvariantCulture)));
+        Assert.Equal(new[] { "Badroom@0", "Kitchen@8.001", "Window@14.001", "Badroom@20.001" }, day.Select(r => r.RoomName + "@" + r.Hour.ToString(CultureInfo.InvariantCulture)));
         Assert.Equal(("Kitchen", 8.001f), (PlayerPrefs.GetString("0Room1"), PlayerPrefs.GetFloat("0Hour1")));
         Assert.False(PlayerPrefs.HasKey("0Room5"));
         Assert.Equal(Today, PlayerPrefs.GetInt("0DGR"));
