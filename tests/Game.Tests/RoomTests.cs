@@ -24,19 +24,19 @@ public class RoomTests
     // balloon prefab and the big heart, the wish pop-up (after two phrases).
     // Her day as RegimeConfigurator saved it today, the same at any hour: the kitchen, the bedroom from midnight.
     // The player Tom (past the beta wipe) plays in English, the tutorial done.
-    static Room Enter(bool lockBadroom = false)
+    static Room Enter(bool lockBadroom = false, string girl = "0")
     {
         World.Fresh();
         PlayerPrefs.SetInt("SecondBetaTest", 1);
         PlayerPrefs.SetInt("TutorialCompleted", 1);
         PlayerPrefs.SetString("UserName", "Tom");
         PlayerPrefs.SetInt("Language", 2);
-        PlayerPrefs.SetInt("0DGR", DateTime.Now.Month * 31 + DateTime.Now.Day);
-        PlayerPrefs.SetString("0Room0", "Kitchen");
-        PlayerPrefs.SetFloat("0Hour0", 0);
-        PlayerPrefs.SetString("0Room1", "Badroom");
-        PlayerPrefs.SetFloat("0Hour1", 24);
-        Room room = World.Rooms();
+        PlayerPrefs.SetInt(girl + "DGR", DateTime.Now.Month * 31 + DateTime.Now.Day);
+        PlayerPrefs.SetString(girl + "Room0", "Kitchen");
+        PlayerPrefs.SetFloat(girl + "Hour0", 0);
+        PlayerPrefs.SetString(girl + "Room1", "Badroom");
+        PlayerPrefs.SetFloat(girl + "Hour1", 24);
+        Room room = World.Rooms(girl);
         Engine.Set(Find<WishController>(), "minPrases", 2);
         Engine.Set(Find<WishController>(), "maxPrases", 2);
         GameController game = Find<GameController>();
@@ -111,6 +111,16 @@ public class RoomTests
         Engine.Frame(26);
         Assert.False(wish.activeSelf);
         Assert.Equal(mood - 10, game.GirlMood, 3);
+    }
+
+    // C7 for another girl: girl 2 in the kitchen greets and talks from her own tables.
+    [Fact]
+    public void GirlTwoSaysLinesOfHerTables()
+    {
+        Room room = Enter(girl: "2");
+        Assert.Equal("Hi 2, Tom: line 1", Words(room).text);
+        room.Kiss();
+        Assert.StartsWith("Kitchen 2, Tom: line ", Words(room).text);
     }
 
     // C7: a refused tickle bans her touches for the step's ban time and lowers her mood; later she talks on her own.
