@@ -240,7 +240,7 @@ public class StartTests
         GameController game = World.Keepers("0");
         Engine.Open("2_Rooms");
         GirlRegime[] day = game.regimes[1].regimes[0].girlsRegimes;
-        Assert.Equal(new[] { "Badroom@0", "Kitchen@8.001", "Badroom@20.001" }, day.Select(r => r.RoomName + "@" + r.Hour.ToString(CultureInfo.InvariantCulture)));
+        Assert.Equal(new[] { "Badroom@0", "Kitchen@8.001", "Window@14.001", "Badroom@20.001" }, day.Select(r => r.RoomName + "@" + r.Hour.ToString(CultureInfo.InvariantCulture)));
         Assert.Equal(("Kitchen", 8.001f), (PlayerPrefs.GetString("0RegimeRoom1"), PlayerPrefs.GetFloat("0Hour1")));
         Assert.False(PlayerPrefs.HasKey("0RegimeRoom5"));
         Assert.Equal(Today, PlayerPrefs.GetInt("0DGR"));
@@ -349,9 +349,7 @@ public class StartTests
     {
         World.Fresh();
         GameController game = World.Keepers();
-        Location location = game.gameObject.AddComponent<Location>();
-        game.gameObject.AddComponent<GPS>();
-        Engine.Set(location, "openWeatherMapApiKey", "key");
+        Location location = game.GetComponent<Location>();
         Purchaser purchaser = null;
         WeatherFietdsTemp panel = null;
         Engine.Build(() =>
@@ -379,6 +377,7 @@ public class StartTests
         panel.PressResetProgress();
         Assert.Equal((cleared + 1, false), (Caching.Cleared, PlayerPrefs.HasKey("Gold")));
 
+        location.CurrentWeather = "unknown"; // the start's weather has come; the reload brings it again
         panel.OnPress();
         Assert.True(Engine.FramesUntil(() => location.CurrentWeather != "unknown", 100));
         Engine.Frame();
