@@ -5,10 +5,10 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable = 0, NonConsumable = 1, Subscription = 2 }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
-    public enum PurchaseProcessingResult { Complete = 0, Pending = 1 }
+    public enum ProductType { Consumable = 0, NonConsumable = 1 }
+    public enum InitializationFailureReason { }
+    public enum PurchaseFailureReason { PurchasingUnavailable = 0 }
+    public enum PurchaseProcessingResult { Complete = 0 }
 
     public interface IPurchasingModule { }
     public interface IExtensionProvider { }

@@ -121,7 +121,6 @@ namespace Services
                     Component(s.Postal, s.Postal, "postal_code")
                 },
                 formatted_address = s.Address,
-                geometry = new { location = new { lat, lng }, location_type = "ROOFTOP" },
                 types = types.Split('|')
             };
             return Json(new { results = new[] { result }, status = "OK" });
@@ -141,7 +140,7 @@ namespace Services
                     return GoogleError("INVALID_REQUEST", "Invalid request. Invalid 'locations' parameter.");
                 double elevation = Math.Round(300 + 900 * Math.Sin(lat * Math.PI / 60) * Math.Cos(lng * Math.PI / 45), 3);
                 double resolution = 4.771975 * (1 << (int)(Math.Abs(lat) / 30));
-                results.Add(new { elevation, location = new { lat, lng }, resolution });
+                results.Add(new { elevation, resolution });
             }
             return Json(new { results, status = "OK" });
         }
@@ -180,7 +179,7 @@ namespace Services
                     vicinity = s.Number + " " + s.Street + ", " + s.Town
                 });
             }
-            return Json(new { html_attributions = new string[0], results, status = "OK" });
+            return Json(new { results, status = "OK" });
         }
 
         // Weather: ?lat=LAT&lon=LON&mode=xml&lang=LANG&units=UNITS&appid=KEY -> the current weather as XML.
@@ -201,19 +200,11 @@ namespace Services
             // Temperature and wind in the requested units: metric, imperial, else Kelvin.
             string units = q["units"];
             Func<double, double> temp = c => Math.Round(c + 273.15, 2);
-            string tempUnit = "kelvin", windUnit = "m/s";
             double wind = 1 + Math.Abs(lon) % 10;
             if (units == "metric")
-            {
                 temp = c => c;
-                tempUnit = "celsius";
-            }
             else if (units == "imperial")
-            {
                 temp = c => Math.Round(c * 9 / 5 + 32, 2);
-                tempUnit = "fahrenheit";
-                windUnit = "mph";
-            }
             double windShown = Math.Round(units == "imperial" ? wind * 2.23694 : wind, 1);
             string windName = wind < 3.4 ? "Light breeze" : wind < 5.5 ? "Gentle Breeze" : wind < 8 ? "Moderate breeze" : "Fresh Breeze";
             double direction = Math.Round(((lat + lon) * 10 % 360 + 360) % 360);
@@ -225,8 +216,6 @@ namespace Services
             int sky = clouds < 20 ? 0 : clouds < 45 ? 1 : clouds < 70 ? 2 : clouds < 85 ? 3 : 4;
             if (sky >= 3 && celsius < 0)
                 sky += 2;
-            int[] numbers = { 800, 801, 803, 500, 501, 600, 601 };
-            string[] icons = { "01d", "02d", "04d", "10d", "10d", "13d", "13d" };
             string[] english = { "clear sky", "few clouds", "broken clouds", "light rain", "rain", "light snow", "snow" };
             string[] russian = { "ясно", "слегка облачно", "облачно с прояснениями", "легкий дождь", "дождь", "небольшой снегопад", "снег" };
             string description = q["lang"] == "ru" ? russian[sky] : english[sky];
@@ -238,30 +227,27 @@ namespace Services
             double dayLength = 12 + 8 * (lat / 90) * Math.Cos(2 * Math.PI * (now.DayOfYear - 172) / 365.25);
 
             var xml = new XElement("current",
-                new XElement("city", new XAttribute("id", Math.Abs((int)(lat * 100) * 100000 + (int)(lon * 100))),
-                    new XAttribute("name", s.Town),
+                new XElement("city", new XAttribute("name", s.Town),
                     new XElement("coord", new XAttribute("lon", Math.Round(lon, 2)), new XAttribute("lat", Math.Round(lat, 2))),
                     new XElement("country", s.CountryShort),
-                    new XElement("timezone", (int)Math.Round(lon / 15) * 3600),
                     new XElement("sun", new XAttribute("rise", Stamp(now.Date.AddHours(noon - dayLength / 2))),
                         new XAttribute("set", Stamp(now.Date.AddHours(noon + dayLength / 2))))),
                 new XElement("temperature", new XAttribute("value", temp(celsius)), new XAttribute("min", temp(celsius - 2)),
-                    new XAttribute("max", temp(celsius + 2)), new XAttribute("unit", tempUnit)),
+                    new XAttribute("max", temp(celsius + 2))),
                 new XElement("humidity", new XAttribute("value", 40 + clouds / 2), new XAttribute("unit", "%")),
                 new XElement("pressure", new XAttribute("value", 1013 + (int)(10 * Math.Cos(lat * Math.PI / 30)) - clouds / 10),
                     new XAttribute("unit", "hPa")),
                 new XElement("wind",
-                    new XElement("speed", new XAttribute("value", windShown), new XAttribute("unit", windUnit), new XAttribute("name", windName)),
+                    new XElement("speed", new XAttribute("value", windShown), new XAttribute("name", windName)),
                     new XElement("direction", new XAttribute("value", direction), new XAttribute("code", codes[point]),
                         new XAttribute("name", points[point]))),
                 new XElement("clouds", new XAttribute("value", clouds), new XAttribute("name", cloudName)),
-                new XElement("weather", new XAttribute("number", numbers[sky]), new XAttribute("value", description),
-                    new XAttribute("icon", icons[sky])),
+                new XElement("weather", new XAttribute("value", description)),
                 new XElement("lastupdate", new XAttribute("value", Stamp(now))));
             return (200, "application/xml; charset=UTF-8", "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n" + xml);
         }
 
-        // IP location: /geo?token=TOKEN -> a place computed from the requester's address. The token
+        // IP location: /geo?token=TOKEN -> a coordinate computed from the requester's address. The token
         // is optional, as on the real service (the game checks no token either).
         private static (int, string, string) IpLocation(IPAddress address)
         {
@@ -269,15 +255,10 @@ namespace Services
             uint v = (uint)(b[0] << 24 | b[1] << 16 | b[2] << 8 | b[3]);
             double lat = v % 17001 / 100.0 - 85;
             double lng = v / 17001 % 36001 / 100.0 - 180;
-            Spot s = new Spot(lat, lng);
             return Json(new
             {
                 ip = address.MapToIPv4().ToString(),
-                city = s.Town,
-                region = s.Region,
-                country = s.CountryShort,
-                loc = lat.ToString("0.0000", Inv) + "," + lng.ToString("0.0000", Inv),
-                postal = s.Postal
+                loc = lat.ToString("0.0000", Inv) + "," + lng.ToString("0.0000", Inv)
             });
         }
 

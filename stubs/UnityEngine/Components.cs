@@ -45,7 +45,6 @@ namespace UnityEngine
         public Vector2 mainTextureOffset { get; set; }
         public Vector2 mainTextureScale { get; set; }
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { float v; floats.TryGetValue(name, out v); return v; }
     }
 
     public class Texture : Object
@@ -136,41 +135,32 @@ namespace UnityEngine
 
     public class EllipsoidParticleEmitter : Component { }
 
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Acceleration = 5 }
 
     // No simulation: forces change the velocity at once, as one fixed step would.
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
-        public float mass { get; set; } = 1f;
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            if (mode == ForceMode.Force) velocity += force * (Time.fixedDeltaTime / mass);
-            else if (mode == ForceMode.Acceleration) velocity += force * Time.fixedDeltaTime;
-            else if (mode == ForceMode.Impulse) velocity += force * (1f / mass);
-            else velocity += force;
-        }
+        public void AddForce(Vector3 force, ForceMode mode) { velocity += force * Time.fixedDeltaTime; }
     }
 
     public class Rigidbody2D : Component
     {
         public Vector2 velocity { get; set; }
         public float gravityScale { get; set; } = 1f;
-        public float mass { get; set; } = 1f;
         public Vector2 position
         {
             get { return transform.position; }
             set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
         }
 
-        public void AddForce(Vector2 force) { velocity += force * (Time.fixedDeltaTime / mass); }
+        public void AddForce(Vector2 force) { velocity += force * Time.fixedDeltaTime; }
     }
 
     public class Collider : Component
     {
-        public bool enabled { get; set; } = true;
         public Bounds bounds { get { return Physics.Box(transform, Vector3.one); } }
 
         // Hits the collider's world box from outside, within maxDistance.
@@ -178,7 +168,7 @@ namespace UnityEngine
         {
             hitInfo = new RaycastHit();
             float d;
-            if (!enabled || !bounds.IntersectRay(ray, out d) || d < 0 || d > maxDistance) return false;
+            if (!bounds.IntersectRay(ray, out d) || d < 0 || d > maxDistance) return false;
             hitInfo = new RaycastHit { collider = this, point = ray.GetPoint(d), distance = d };
             return true;
         }
@@ -202,7 +192,6 @@ namespace UnityEngine
         public Collision(Collider collider) { this.collider = collider; }
         public Collider collider { get; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public class Collision2D
@@ -231,7 +220,7 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = -5;
 
-        // The nearest active, enabled collider on the mask's layers whose world box the ray enters.
+        // The nearest active collider on the mask's layers whose world box the ray enters.
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             hitInfo = new RaycastHit();
@@ -247,7 +236,7 @@ namespace UnityEngine
 
         internal static Bounds Box(Transform t, Vector3 size)
         {
-            Vector3 s = Vector3.Scale(t.lossyScale, size);
+            Vector3 s = Vector3.Scale(t.LossyScale, size);
             return new Bounds(t.position, new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)));
         }
     }
@@ -286,7 +275,7 @@ namespace UnityEngine
             get
             {
                 Camera[] all = Object.FindObjectsOfType<Camera>();
-                return all.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? all.FirstOrDefault();
+                return all.FirstOrDefault(c => c.tag == "MainCamera") ?? all.FirstOrDefault();
             }
         }
 
@@ -355,34 +344,27 @@ namespace UnityEngine
         public bool GetBool(string name) { object v; return Parameters.TryGetValue(name, out v) && v is bool b && b; }
     }
 
-    // A placeholder clip: one second at 44100 Hz unless made with Create.
+    // A placeholder clip: one second at 44100 Hz.
     public class AudioClip : Object
     {
         int sampleCount = 44100, rate = 44100;
         AudioClip() { }
 
         public int samples { get { return sampleCount; } }
-        public int frequency { get { return rate; } }
         public float length { get { return (float)sampleCount / rate; } }
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            return new AudioClip { name = name, sampleCount = lengthSamples, rate = frequency };
-        }
     }
 
-    // Records Play (the clip at each call, in Played) and Pause (PauseCount); plays silence.
+    // Records Play (the clip at each call, in Played); plays silence.
     public class AudioSource : Behaviour
     {
         public readonly List<AudioClip> Played = new List<AudioClip>();
-        public int PauseCount;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public int timeSamples { get; set; }
 
         public void Play() { Played.Add(clip); }
-        public void Pause() { PauseCount++; }
+        public void Pause() { }
         public void GetOutputData(float[] samples, int channel) { Array.Clear(samples, 0, samples.Length); }
     }
 
@@ -398,8 +380,7 @@ namespace UnityEngine
 
     public class GUIStyle
     {
-        public string name { get; set; }
-        public static implicit operator GUIStyle(string str) { return new GUIStyle { name = str }; }
+        public static implicit operator GUIStyle(string str) { return new GUIStyle(); }
     }
 
     // Plain immediate-mode layout: nothing is drawn.

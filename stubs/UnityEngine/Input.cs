@@ -87,10 +87,7 @@ namespace UnityEngine
         public LocationServiceStatus status { get; set; } = LocationServiceStatus.Stopped;
         public LocationInfo lastData { get; set; }
 
-        // Host/test: the status Start() reaches.
-        public LocationServiceStatus statusAfterStart = LocationServiceStatus.Running;
-
-        public void Start() { status = statusAfterStart; }
+        public void Start() { status = LocationServiceStatus.Running; }
     }
 
     public struct LocationInfo

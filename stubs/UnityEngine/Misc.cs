@@ -13,11 +13,10 @@ namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-    public class PropertyAttribute : Attribute { }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-    public class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-    public class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    public class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+    public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
+    public class SpaceAttribute : Attribute { }
+    public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     public class CreateAssetMenuAttribute : Attribute { public string menuName { get; set; } public string fileName { get; set; } public int order { get; set; } }
 
     public class ScriptableObject : Object
@@ -131,7 +130,6 @@ namespace UnityEngine
 
         // Every asset asked of a bundle is a blank placeholder named after its path.
         public T LoadAsset<T>(string path) where T : Object { return unloaded ? null : Resources.Placeholder<T>(assets, path); }
-        public Object LoadAsset(string path) { return LoadAsset<Object>(path); }
         public void Unload(bool unloadAllLoadedObjects) { unloaded = true; }
     }
 
@@ -147,9 +145,7 @@ namespace UnityEngine
         public const string RedirectSetting = "UNITY_WWW_REDIRECT";
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
-        public readonly string url;
         public string text { get; private set; }
-        public byte[] bytes { get; private set; }
         public string error { get; private set; }
         public bool isDone { get { return true; } }
         public float progress { get { return 1f; } }
@@ -157,7 +153,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             Uri uri = new Uri(url);
             string redirect = Environment.GetEnvironmentVariable(RedirectSetting);
             var request = new HttpRequestMessage(HttpMethod.Get, string.IsNullOrEmpty(redirect) ? uri : new Uri(new Uri(redirect), uri.PathAndQuery));
@@ -165,8 +160,7 @@ namespace UnityEngine
             try
             {
                 HttpResponseMessage response = client.Send(request);
-                bytes = response.Content.ReadAsByteArrayAsync().Result;
-                text = System.Text.Encoding.UTF8.GetString(bytes);
+                text = System.Text.Encoding.UTF8.GetString(response.Content.ReadAsByteArrayAsync().Result);
                 if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
             }
             catch (Exception e)
@@ -221,12 +215,11 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
     }
 
     public static class SceneManager
@@ -242,7 +235,7 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName) { Engine.pendingScene = sceneName; }
         public static void LoadScene(int sceneBuildIndex) { LoadScene(BuildList[sceneBuildIndex]); }
 
-        internal static void SetActive(string name) { active = new Scene { name = name, buildIndex = BuildList.IndexOf(name) }; }
+        internal static void SetActive(string name) { active = new Scene { name = name }; }
         internal static void RaiseLoaded() { sceneLoaded?.Invoke(active, LoadSceneMode.Single); }
         internal static void Reset() { active = new Scene(); sceneLoaded = null; }
     }

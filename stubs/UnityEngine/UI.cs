@@ -1,7 +1,5 @@
 // Stand-in for Unity's uGUI components (UnityEngine.UI) that src uses: they hold their values; nothing is drawn.
-// Clicks are sent by the host or a test through Button.onClick.Invoke().
-using System;
-using UnityEngine.Events;
+// No click goes through them: the host or a test calls the handler that a button would.
 
 namespace UnityEngine.UI
 {
@@ -10,9 +8,7 @@ namespace UnityEngine.UI
         public virtual Color color { get; set; } = Color.white;
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         float fill = 1f;
         public Sprite sprite { get; set; }
@@ -20,12 +16,12 @@ namespace UnityEngine.UI
         public float alphaHitTestMinimumThreshold { get; set; }
     }
 
-    public class RawImage : MaskableGraphic
+    public class RawImage : Graphic
     {
         public Texture texture { get; set; }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         string m_Text = "";
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
@@ -36,22 +32,12 @@ namespace UnityEngine.UI
         public bool interactable { get; set; } = true;
     }
 
-    public class Button : Selectable
-    {
-        // readonly: a copy made by Instantiate starts with its own, empty event.
-        readonly ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-        public ButtonClickedEvent onClick { get { return m_OnClick; } }
-
-        [Serializable]
-        public class ButtonClickedEvent : UnityEvent { }
-    }
+    public class Button : Selectable { }
 
     public class Slider : Selectable
     {
         float m_Value;
-        public float minValue { get; set; } = 0f;
-        public float maxValue { get; set; } = 1f;
-        public float value { get { return m_Value; } set { m_Value = Mathf.Clamp(value, minValue, maxValue); } }
+        public float value { get { return m_Value; } set { m_Value = Mathf.Clamp01(value); } }
     }
 
     public class Scrollbar : Selectable
