@@ -13,7 +13,7 @@ namespace SimpleJSON
         private List<JSONNode> m_List = new List<JSONNode>();
 
         /// <summary>
-        /// An index below zero, or at or past Count, reads as null; a write to it appends.
+        /// An index below zero, or at or past Count, reads as null.
         /// </summary>
         public override JSONNode this[int aIndex]
         {
@@ -22,13 +22,6 @@ namespace SimpleJSON
                 if (aIndex < 0 || aIndex >= this.m_List.Count)
                     return null;
                 return this.m_List[aIndex];
-            }
-            set
-            {
-                if (aIndex < 0 || aIndex >= this.m_List.Count)
-                    this.m_List.Add(value);
-                else
-                    this.m_List[aIndex] = value;
             }
         }
 
@@ -40,27 +33,6 @@ namespace SimpleJSON
         public override void Add(string aKey, JSONNode aItem)
         {
             this.m_List.Add(aItem);
-        }
-
-        public override JSONNode Remove(int aIndex)
-        {
-            if (aIndex < 0 || aIndex >= this.m_List.Count)
-                return null;
-            JSONNode tmp = this.m_List[aIndex];
-            this.m_List.RemoveAt(aIndex);
-            return tmp;
-        }
-
-        /// <summary>
-        /// Removes the first child that compares == to aNode; null when none does.
-        /// </summary>
-        public override JSONNode Remove(JSONNode aNode)
-        {
-            int index = this.m_List.FindIndex(n => n == aNode);
-            if (index < 0)
-                return null;
-            this.m_List.RemoveAt(index);
-            return aNode;
         }
 
         public override IEnumerable<JSONNode> Childs
@@ -88,20 +60,6 @@ namespace SimpleJSON
                 tmp += N.ToString();
             }
             tmp += "]";
-            return tmp;
-        }
-
-        // Each item on its own line, indented three spaces past aPrefix, like JSONClass.
-        public override string ToString(string aPrefix)
-        {
-            string tmp = "[ ";
-            foreach (JSONNode N in m_List)
-            {
-                if (tmp.Length > 2)
-                    tmp += ", ";
-                tmp += "\n" + aPrefix + "   " + N.ToString(aPrefix + "   ");
-            }
-            tmp += "\n" + aPrefix + "]";
             return tmp;
         }
 

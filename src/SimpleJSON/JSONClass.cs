@@ -1,12 +1,11 @@
 /*
  * Stores a JSON object as a string-keyed dictionary of child nodes and implements the JSONNode
- * operations over it. Keyed reads and writes go straight to the dictionary. Positional access,
- * removal by index and enumeration walk the dictionary in its enumeration order, so an index only
- * holds while the key set stays unchanged. ToString and Serialize call each child's own ToString
+ * operations over it. Keyed reads and writes go straight to the dictionary. Positional access and
+ * Childs walk the dictionary in its enumeration order, so an index only holds while the key set
+ * stays unchanged. ToString and Serialize call each child's own ToString
  * or Serialize, so calling them on the root writes the whole tree.
  */
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -14,7 +13,7 @@ using UnityEngine;
 
 namespace SimpleJSON
 {
-    public class JSONClass : JSONNode, IEnumerable
+    public class JSONClass : JSONNode
     {
         private Dictionary<string, JSONNode> m_Dict = new Dictionary<string, JSONNode>();
 
@@ -23,9 +22,8 @@ namespace SimpleJSON
         }
 
         /// <summary>
-        /// Reading a missing key returns a new JSONLazyCreator tied to this object and key instead
-        /// of null, so chained lookups such as root["a"]["b"] do not throw. Writing adds the key or
-        /// replaces its value.
+        /// Reading a missing key returns a new JSONLazyCreator instead of null, so chained lookups
+        /// such as root["a"]["b"] do not throw. Writing adds the key or replaces its value.
         /// </summary>
         public override JSONNode this[string aKey]
         {
@@ -34,7 +32,7 @@ namespace SimpleJSON
                 if (this.m_Dict.ContainsKey(aKey))
                     return this.m_Dict[aKey];
                 else
-                    return new JSONLazyCreator(this, aKey);
+                    return new JSONLazyCreator();
             }
             set
             {
@@ -47,7 +45,7 @@ namespace SimpleJSON
 
         /// <summary>
         /// ElementAt walks the dictionary step by step. An index below zero, or at or past Count,
-        /// reads as null, and a write to it is silently ignored.
+        /// reads as null.
         /// </summary>
         public override JSONNode this[int aIndex]
         {
@@ -56,13 +54,6 @@ namespace SimpleJSON
                 if (aIndex < 0 || aIndex >= this.m_Dict.Count)
                     return null;
                 return this.m_Dict.ElementAt(aIndex).Value;
-            }
-            set
-            {
-                if (aIndex < 0 || aIndex >= this.m_Dict.Count)
-                    return;
-                string key = this.m_Dict.ElementAt(aIndex).Key;
-                this.m_Dict[key] = value;
             }
         }
 
@@ -98,33 +89,6 @@ namespace SimpleJSON
             return tmp;
         }
 
-        public override JSONNode Remove(int aIndex)
-        {
-            if (aIndex < 0 || aIndex >= this.m_Dict.Count)
-                return null;
-            var item = this.m_Dict.ElementAt(aIndex);
-            this.m_Dict.Remove(item.Key);
-            return item.Value;
-        }
-
-        /// <summary>
-        /// Looks for the first entry whose value compares == to aNode. First throws when nothing
-        /// matches, and the catch turns that into a null return.
-        /// </summary>
-        public override JSONNode Remove(JSONNode aNode)
-        {
-            try
-            {
-                var item = this.m_Dict.Where(k => k.Value == aNode).First();
-                this.m_Dict.Remove(item.Key);
-                return aNode;
-            }
-            catch
-            {
-                return null;
-            }
-        }
-
         public override IEnumerable<JSONNode> Childs
         {
             get
@@ -132,12 +96,6 @@ namespace SimpleJSON
                 foreach (KeyValuePair<string, JSONNode> N in m_Dict)
                     yield return N.Value;
             }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            foreach (KeyValuePair<string, JSONNode> N in m_Dict)
-                yield return N;
         }
 
         public override string ToString()
@@ -153,23 +111,6 @@ namespace SimpleJSON
                 tmp += "\"" + JSONNode.Escape(N.Key) + "\":" + N.Value.ToString();
             }
             tmp += "}";
-            return tmp;
-        }
-
-        public override string ToString(string aPrefix)
-        {
-            string tmp = "{ ";
-            foreach (KeyValuePair<string, JSONNode> N in m_Dict)
-            {
-                // "{ " is two characters, so again only later entries get a comma. Each entry
-                // starts on a new line indented three spaces past aPrefix, and its child receives
-                // that deeper prefix.
-                if (tmp.Length > 3)
-                    tmp += ", ";
-                tmp += "\n" + aPrefix + "   ";
-                tmp += "\"" + JSONNode.Escape(N.Key) + "\" : " + N.Value.ToString(aPrefix + "   ");
-            }
-            tmp += "\n" + aPrefix + "}";
             return tmp;
         }
 

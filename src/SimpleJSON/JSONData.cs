@@ -29,17 +29,9 @@ namespace SimpleJSON
             get { return this.m_Tag; }
         }
 
-        /// <summary>
-        /// Setting the value makes the node a string.
-        /// </summary>
         public override string Value
         {
             get { return this.m_Data; }
-            set
-            {
-                this.m_Data = value;
-                this.m_Tag = JSONBinaryTag.Value;
-            }
         }
 
         public override string ToString()

@@ -22,13 +22,11 @@ namespace SimpleJSON
         public virtual JSONNode this[int aIndex]
         {
             get { return null; }
-            set { }
         }
 
         public virtual string Value
         {
             get { return ""; }
-            set { }
         }
 
         public virtual int Count
@@ -53,16 +51,6 @@ namespace SimpleJSON
             return null;
         }
 
-        public virtual JSONNode Remove(int aIndex)
-        {
-            return null;
-        }
-
-        public virtual JSONNode Remove(JSONNode aNode)
-        {
-            return null;
-        }
-
         public virtual IEnumerable<JSONNode> Childs
         {
             get { yield break; }
@@ -71,11 +59,6 @@ namespace SimpleJSON
         public override string ToString()
         {
             return "";
-        }
-
-        public virtual string ToString(string aPrefix)
-        {
-            return ToString();
         }
 
         public virtual void Serialize(BinaryWriter aWriter)
@@ -129,11 +112,6 @@ namespace SimpleJSON
         public virtual JSONArray AsArray
         {
             get { return this as JSONArray; }
-        }
-
-        public static implicit operator JSONNode(string s)
-        {
-            return new JSONData(s);
         }
 
         /// <summary>
