@@ -1,8 +1,4 @@
-/*
- * Stands in for the capture board's geometry. A cell is row * 10 + column on a square grid; the
- * distance of two cells counts king steps (diagonals too). A piece reaches free cells up to two
- * steps away: one step keeps its own cell, two steps jump.
- */
+// The capture board's geometry: a cell is row * 10 + column, a distance counts king steps.
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Stands in for a player of the capture board: the cells its pieces hold.
+// A player of the capture board: the cells its pieces hold.
 using System.Collections.Generic;
 
 public class CPlayer

@@ -1,4 +1,4 @@
-// Stands in for the capture board's move record: the move CPlayerAgent.run picks and its score.
+// A move of the capture board (from cell, to cell) with its score, as CPlayerAgent.run picks it.
 public class CellInfo
 {
     public int score;

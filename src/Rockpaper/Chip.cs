@@ -1,4 +1,4 @@
-// Stands in for the piece a Rockpaper Cell holds.
+// The piece that a Rockpaper Cell holds.
 using UnityEngine;
 
 namespace Rockpaper
