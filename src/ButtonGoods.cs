@@ -49,7 +49,7 @@ public class ButtonGoods : MonoBehaviour {
     {
         purchaser.SelectGoods(id);
         // The required gold is the price less the Purchaser's Discount percentage.
-        if (purchaser.Gold >= price * (100 - purchaser.Discount) / 100)
+        if (purchaser.Gold >= purchaser.Discounted(price))
         {
             selected.SetActive(true);
             GetComponent<Animator>().SetTrigger("Select");
@@ -68,11 +68,12 @@ public class ButtonGoods : MonoBehaviour {
     {
         if (type == IconMoverType.Wishes)
         {
-            if (purchaser.Gold >= price * (100 - purchaser.Discount) / 100)
+            int cost = purchaser.Discounted(price);
+            if (purchaser.Gold >= cost)
             {
                 // Only wishes deduct gold in this class, and they do it before the icon animation
                 // starts.
-                purchaser.Gold -= price * (100 - purchaser.Discount) / 100;
+                purchaser.Gold -= cost;
                 Buy();
             }
         }
@@ -82,7 +83,7 @@ public class ButtonGoods : MonoBehaviour {
             // Ids 41 and 42 check gold and id 43 checks diamonds; any other Gacha id does nothing.
             if (id == 41 || id == 42)
             {
-                if (purchaser.Gold >= price * (100 - purchaser.Discount) / 100)
+                if (purchaser.Gold >= purchaser.Discounted(price))
                     Buy();
             }
 

@@ -140,6 +140,12 @@ public class Purchaser : MonoBehaviour, IStoreListener
             discountIndicator.text = discount.ToString();
         }
     }
+
+    // A price less today's Discount percentage.
+    public int Discounted(int _price)
+    {
+        return _price * (100 - Discount) / 100;
+    }
     #endregion
     void OnEnable()
     {
@@ -376,9 +382,10 @@ public class Purchaser : MonoBehaviour, IStoreListener
     //Buy skin emotion in chapter
     public void BuySkin(string _skinName)
     {
-        if (Gold >= price * (100 - Discount) / 100)
+        int cost = Discounted(price);
+        if (Gold >= cost)
         {
-            Gold -= price * (100 - Discount) / 100;
+            Gold -= cost;
             PlayerPrefs.SetString(_skinName, PlayerPrefs.GetString("StartUserName").Length.ToString());
             PlayerPrefs.SetInt(_skinName+"On", 1);
             if (OnPurchase != null)
