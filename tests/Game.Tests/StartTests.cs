@@ -214,19 +214,19 @@ public class StartTests
         PlayerPrefs.SetInt("TutorialCompleted", 1);
         scroll.gameObject.SetActive(false);
         scroll.gameObject.SetActive(true);
-        Assert.Equal(new[] { false, true, false }, Chibi(buttons));
+        Assert.Equal(new[] { false, true, false }, Chibi(scroll));
         Assert.Equal(1, game.GetCurrentButtonNumber);
 
         // Shown first after the tutorial, the screen puts her only on the button of her current hour.
         for (int i = 0; i < 3; i++) PlayerPrefs.SetFloat("0Hour" + i, now * i / 3);
         Engine.Open("2_Rooms");
         Engine.Frame();
-        Assert.Equal(new[] { false, false, true }, Chibi(Object.FindObjectOfType<RegimeScroll>().buttons.Select(b => b.GetComponent<ButtonRoom>())));
+        Assert.Equal(new[] { false, false, true }, Chibi(Object.FindObjectOfType<RegimeScroll>()));
     }
 
-    static bool[] Chibi(System.Collections.Generic.IEnumerable<ButtonRoom> buttons)
+    static bool[] Chibi(RegimeScroll scroll)
     {
-        return buttons.Select(b => b.GetComponentsInChildren<Image>(true).First(i => i.name.StartsWith("Chibi0")).gameObject.activeSelf).ToArray();
+        return scroll.buttons.Select(b => b.GetComponentsInChildren<Image>(true).First(i => i.name.StartsWith("Chibi0")).gameObject.activeSelf).ToArray();
     }
 
     // C5: a day saved on another day is built anew from her zones, one room each, and saved for today.
