@@ -173,8 +173,8 @@ public class DayQuestController : MonoBehaviour
             if(dayQuest.DayQuestTask == DayQuestTask.Score)
                 if (dayQuest.DayQuestGame.ToString() == PlayerPrefs.GetString("LastMiniGame") || dayQuest.DayQuestGame==DayQuestGame.Any)
             {
+                    dayQuest.CheckComplete(dayQuest.CurrentCount + _value);
                     dayQuest.CurrentCount += _value;
-                    dayQuest.CheckComplete(dayQuest.CurrentCount);
             }
         }
     }
@@ -185,8 +185,8 @@ public class DayQuestController : MonoBehaviour
         {
             if (dayQuest.DayQuestTask == DayQuestTask.Mood)
             {
+                dayQuest.CheckComplete(dayQuest.CurrentCount + (int)_value);
                 dayQuest.CurrentCount += (int)_value;
-                dayQuest.CheckComplete(dayQuest.CurrentCount);
             }
         }
     }
@@ -198,8 +198,8 @@ public class DayQuestController : MonoBehaviour
             if (dayQuest.DayQuestTask == DayQuestTask.Baloons)
                 if (dayQuest.DayQuestGame.ToString() == PlayerPrefs.GetString("LastMiniGame"))
             {
+                    dayQuest.CheckComplete(dayQuest.CurrentCount + _count);
                     dayQuest.CurrentCount += _count;
-                    dayQuest.CheckComplete(dayQuest.CurrentCount);
             }
         }
     }
@@ -210,7 +210,8 @@ public class DayQuestController : MonoBehaviour
         {
             if (dayQuest.DayQuestTask == DayQuestTask.Food)
             {
-                dayQuest.CheckComplete(dayQuest.CurrentCount += 1);
+                dayQuest.CheckComplete(dayQuest.CurrentCount + 1);
+                dayQuest.CurrentCount += 1;
             }
         }
 

@@ -328,7 +328,7 @@ namespace Core
             if (firstStart) {
 				int girlIndex = Convert.ToInt32 (GirlName);
 
-				GirlMood = configurator.GirlPropetries [girlIndex].StartMood;
+				girlMood = configurator.GirlPropetries [girlIndex].StartMood;
 				PlayerPrefs.SetFloat (GirlName + "Mood", GirlMood);
 				PlayerPrefs.SetFloat (GirlName + "food", (float)configurator.GirlPropetries [girlIndex].StartFood);
 				PlayerPrefs.SetFloat (GirlName + "cosmetic", (float)configurator.GirlPropetries [girlIndex].StartCosmetic);
@@ -394,7 +394,7 @@ namespace Core
 					}
 				}
 			}
-			GirlMood = PlayerPrefs.GetFloat(GirlName+"Mood");
+			girlMood = PlayerPrefs.GetFloat(GirlName+"Mood");
 			#region hearts
 			int hartCounter = GetBaloons ();
 			float multiplier = configurator.GirlPropetries[Convert.ToInt32(GirlName)].MoodPropetries[GirlMoodIndex((int) GirlMood)].MiniGameMoodFactor;
@@ -416,7 +416,7 @@ namespace Core
 			SceneManager.sceneLoaded -= OnSceneLoaded;
 		}
 		void OnSceneLoaded(Scene scene, LoadSceneMode mode) {
-			if (PlayerPrefs.GetInt("LastVisit" + GirlName) < (Int32)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds - 60*10) {
+			if (PlayerPrefs.GetInt("LastVisit" + GirlName) < (Int32)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds - 60*10 || !PlayerPrefs.HasKey(GirlName + "Mood")) {
 				CountWishes ();
 			} else {
 				girlMood = PlayerPrefs.GetFloat (GirlName + "Mood", girlMood);

@@ -47,11 +47,12 @@ namespace Core
                 userNameText.text = inputName.text;
                 userNameText2.text = inputName.text;
                 gameController.UserName = inputName.text;
-                // Entering a name wipes every PlayerPrefs key but the one-time beta wipe's flag, so the
-                // tutorial flag, the last mini-game and any stored daily regime are gone and the new
-                // player starts from scratch.
+                // Entering a name wipes every PlayerPrefs key but the one-time beta wipe's flag and the
+                // chosen language, so the tutorial flag, the last mini-game and any stored daily regime
+                // are gone and the new player starts from scratch.
                 PlayerPrefs.DeleteAll();
                 PlayerPrefs.SetInt("SecondBetaTest", 1);
+                PlayerPrefs.SetInt("Language", gameController.CurrentLanguage);
             }
             userNamePanel.GetComponent<Animator>().SetTrigger("Move");
             selectGirlPanel.SetActive(true);

@@ -201,6 +201,7 @@ public class ExtrasTests
         dayQuestButton.OnPress();
         Assert.Contains("line 9", words.text);
         Field<WishIndicator>(tutorial, "foodIndicator").Buy(1);
+        Assert.True(Field<DayQuest[]>(quests, "dayQuests")[3].ButtonReward.gameObject.activeSelf); // at once
         quests.PressTakeReward(3);
         quests.ShowWindow(false);
         Assert.Contains("line 10", words.text);

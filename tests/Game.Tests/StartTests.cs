@@ -114,7 +114,6 @@ public class StartTests
         Child<Text>(menu, "InputName").text = "Anna";
         menu.PressNextToSelectGirl();
         Assert.Equal(("Anna", "Anna"), (Child<Text>(menu, "UserNameText2").text, game.UserName));
-        Assert.False(PlayerPrefs.HasKey("Language"));
         Assert.Equal("Move", menu.transform.Find("UserNamePanel").GetComponent<Animator>().Triggers.Last());
 
         Engine.Frame();
@@ -150,6 +149,32 @@ public class StartTests
         Assert.Equal("Anna", game.UserName); // the name stands: the beta wipe is not done again
     }
 
+    // C3, C4: the language chosen stands through the name's wipe, and quitting on the menu before her first start
+    // does not lose it: back 2 minutes later, her room starts her.
+    [Fact]
+    public void QuitOnTheMenuKeepsLanguageAndHerFirstStart()
+    {
+        World.Fresh();
+        PlayerPrefs.SetInt("SecondBetaTest", 1);
+        GameController game = Start();
+        Engine.Frame();
+        game.SetLanguage(1);
+        MenuController menu = Object.FindObjectOfType<MenuController>();
+        Child<Text>(menu, "InputName").text = "Anna";
+        menu.PressNextToSelectGirl();
+        menu.PressNextToHome();
+        Engine.Broadcast("OnApplicationQuit");
+
+        Engine.Reset();
+        PlayerPrefs.SetInt("LastVisit" + game.GirlName, Now - 120);
+        game = Start();
+        Engine.Frame();
+        Assert.Equal(("Rus", Vector3.zero), (game.LangPrefix, GameObject.Find("LanguageScreen").transform.localScale));
+        Object.FindObjectOfType<MenuController>().GoToRoom();
+        Engine.Frame();
+        Assert.Equal((50f, 25f, 30), (game.GirlMood, PlayerPrefs.GetFloat("0food"), PlayerPrefs.GetInt("Gold")));
+    }
+
     // C4: the first load starts her (mood, needs, boosters, 30 gold); a load within 10 minutes counts nothing;
     // after hours away mood and needs fall per hour and the hearts left where she passed become mood.
     [Fact]
@@ -158,7 +183,7 @@ public class StartTests
         World.Fresh();
         GameController game = World.Keepers("0");
         Engine.Open("2_Rooms");
-        Assert.Equal((50f, 25f), (game.GirlMood, PlayerPrefs.GetFloat("0food")));
+        Assert.Equal((50f, 25f, 0), (game.GirlMood, PlayerPrefs.GetFloat("0food"), PlayerPrefs.GetInt("0DQ2CurrentCount")));
         Assert.True(PlayerPrefs.HasKey("RetsoobDlogEmit") && PlayerPrefs.HasKey("RetsoobDoomEmit"));
         Assert.Equal(30, PlayerPrefs.GetInt("Gold"));
         Assert.True(PlayerPrefs.HasKey("LastPlaceId") && PlayerPrefs.HasKey("CurrentPlaceId"));
@@ -183,6 +208,17 @@ public class StartTests
         Assert.Equal(100f - 2 * hours, PlayerPrefs.GetFloat("0shampoo"));
         Assert.False(PlayerPrefs.HasKey("0Badroom"));
         Assert.InRange(PlayerPrefs.GetInt("LastVisit0"), Now - 5, Now + 1);
+
+        // started anew 8 hours later under a mood booster: the mood restored is no gain, so neither doubled nor counted
+        PlayerPrefs.SetFloat("0Mood", 404);
+        foreach (string need in new[] { "food", "cosmetic", "shampoo" }) PlayerPrefs.SetFloat("0" + need, 100);
+        PlayerPrefs.SetInt("RetsoobDoomEmit", Now + 3600);
+        PlayerPrefs.DeleteKey("0DQ2CurrentCount");
+        Engine.Reset();
+        PlayerPrefs.SetInt("LastVisit0", Now - 8 * 3600 - 60);
+        game = World.Keepers("0");
+        Engine.Open("2_Rooms");
+        Assert.Equal((404f - 16 * 8, 0), (game.GirlMood, PlayerPrefs.GetInt("0DQ2CurrentCount")));
     }
 
     // C5: today's saved walk loads on the rooms' load; the controller and the schedule screen answer from it.
