@@ -76,11 +76,13 @@ public static class StartScene
         GameController game = configurator.gameObject.AddComponent<GameController>();
         configurator.gameObject.AddComponent<LoadBundle>();
         // her weather and city from the services (any key does for their stand-in); the game reads the weather in Russian
+        // and the temperature in Celsius
         var location = configurator.gameObject.AddComponent<Location>();
         configurator.gameObject.AddComponent<GPS>();
         Engine.Set(location, "googleApiKey", "key");
         Engine.Set(location, "openWeatherMapApiKey", "key");
         Engine.Set(location, "infoLanguage", Location.languages.Russian);
+        Engine.Set(location, "temperatureUnits", Location.units.Celsius);
         Engine.Set(location, "getWeather", true);
         var zones = new GirlZones { Zones = new[] { Zone(0, 8, "Badroom"), Zone(8, 14, "Kitchen"), Zone(14, 20, "Window"), Zone(20, 24, "Badroom") } };
         Engine.Set(regime, "girlZones", new[] { zones, zones, zones });

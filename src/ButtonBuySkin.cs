@@ -1,6 +1,7 @@
 /*
  * Skin purchase button whose Price setter also updates its label. A press opens the buy-skin
- * window only when the Purchaser's gold covers the price; otherwise it shows the no-money window.
+ * window only when the Purchaser's gold covers the discounted price; otherwise it shows the
+ * no-money window.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -24,7 +25,7 @@ public class ButtonBuySkin : MonoBehaviour
     public void OnPress()
     {
         Purchaser purchaser = FindObjectOfType<Purchaser>();
-        if (purchaser.Gold >= Price)
+        if (purchaser.Gold >= purchaser.Discounted(Price))
             windowBuySkin.SetActive(true);
         else
             purchaser.ShowWindowNoMoney();                              

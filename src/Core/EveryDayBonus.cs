@@ -241,6 +241,11 @@ public class EveryDayBonus : MonoBehaviour
 				CountRegular = triesCount[ everyday ];
 			}
 
+			if( _today )
+			{
+				everyday = Mathf.Clamp(PlayerPrefs.GetInt( "EDB_Evereday" ), 0, triesCount.Length - 1);
+			}
+
 			if( ( !_today ) && ( !_yesterday ) )
 			{
 				Debug.LogWarning("Прошлый визит был давнее чем вчера");

@@ -22,6 +22,7 @@ namespace Ninja
         bool gameStarted = false;
 
         int currentLevel = 0;
+        int loadedLevel = 0;
         List<int> spawnPreset;
         float lastSpawn;
         float lastBombSpawn;
@@ -72,6 +73,7 @@ namespace Ninja
         {
             // Заполняем спавнпресет
             spawnPreset = new List<int>();
+            loadedLevel = level;
             List<int> l = spawnSettings[level].preset;
 
             for (int i = 0; i < l.Count; i++)
@@ -87,7 +89,7 @@ namespace Ninja
 
         public int GetRewardAmount()
         {
-            int index = Mathf.Clamp(currentLevel - 1, 0, rewards.Count - 1);
+            int index = Mathf.Clamp(loadedLevel, 0, rewards.Count - 1);
             return rewards[index];
         }
 
@@ -145,7 +147,7 @@ namespace Ninja
         {
             score++;
             
-            int index = Mathf.Clamp(currentLevel - 1, 0, winScores.Count - 1);
+            int index = Mathf.Clamp(loadedLevel, 0, winScores.Count - 1);
             // Если собрали достаточно очков - выигрыш
             if (gameStarted && score > winScores[index]) {
                 gameStarted = false;

@@ -46,6 +46,20 @@ public class LocationTests
         Assert.NotEmpty(location.NearbyPlaces.Places);
     }
 
+    // L1 at a cold fix: a clear sky below 0 C gives the snow backdrop.
+    [Fact]
+    public void ClearSkyBelowFreezingGivesSnow()
+    {
+        World.Fresh();
+        Device(60, -135);
+        Location location = Place(false);
+        GameController game = location.GetComponent<GameController>();
+
+        Assert.True(Engine.FramesUntil(() => game.City != string.Empty, 200));
+        Assert.Equal(("ясно", "Snow"), (location.CurrentWeather, game.WeatherPath));
+        Assert.True(location.Temperature < 0);
+    }
+
     // L1 from the IP lookup when the device's location is off; then Refresh and the debug panel's custom reload.
     [Fact]
     public void IpLookupThenRefreshAndPanelReload()

@@ -56,7 +56,8 @@ public class NinjaTests
         return thrown;
     }
 
-    // G11: swinging the sword through three fruits wins the level's love; next level; exit to the rooms.
+    // G11: swinging the sword through three fruits wins the level's love; the next, last level wins at its own score
+    // and pays its own love; exit to the rooms.
     [Fact]
     public void CuttingFruitsWinsLoveThenNextLevelAndExit()
     {
@@ -72,6 +73,11 @@ public class NinjaTests
         Engine.Frame();
         Assert.Equal("0", ui.scoreText.text);
         Assert.True(ui.playWindow.activeSelf);
+        for (int i = 0; i < 4; i++) Cut<FruitController>(); // the last level wants its own score, more than 4
+        Assert.True(ui.playWindow.activeSelf);
+        Cut<FruitController>();
+        Assert.False(ui.playWindow.activeSelf);
+        Assert.Equal(5 + 7, ControllerSaveLove.GetLove());
 
         ui.Exit();
         Engine.Frame();

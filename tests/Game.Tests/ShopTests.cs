@@ -284,11 +284,10 @@ public class ShopTests
         Assert.True(NoMoney(shop));
         Assert.False(buyWindow.activeSelf);
 
-        shop.Gold = 300;
-        skins.ButtonBuySkin.OnPress();
-        Assert.True(buyWindow.activeSelf);
         shop.Gold = 250;
         shop.Discount = 20; // 20% off: the 300-gold skin costs 240
+        skins.ButtonBuySkin.OnPress();
+        Assert.True(buyWindow.activeSelf);
         skins.PressPurchaseSkin();
         Assert.Equal(10, shop.Gold);
         Assert.False(buyWindow.activeSelf);
@@ -389,6 +388,11 @@ public class ShopTests
         Assert.Equal(new[] { bar + 2, bar + 2, bar + 2 }, new[] { PlayerPrefs.GetFloat("0food"), PlayerPrefs.GetFloat("0cosmetic"), PlayerPrefs.GetFloat("0shampoo") });
         bonus.PressExit();
         Assert.False(F<GameObject>(bonus, "windowGame").activeSelf);
+
+        Engine.Open("2_Rooms"); // again the same day: the streak's day stays marked
+        Engine.Frame();
+        Object.FindObjectOfType<EveryDayBonus>().PressStartGame();
+        Assert.True(GameObject.Find("Day2") != null && GameObject.Find("Day1") == null);
 
         PlayerPrefs.SetInt("EDB_LastVisit", PlayerPrefs.GetInt("EDB_LastVisit") - 3 * 86400);
         Engine.Open("2_Rooms");
