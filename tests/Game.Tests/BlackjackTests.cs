@@ -50,9 +50,9 @@ public class BlackjackTests
             Engine.Set(game, "youCardPositions", Enumerable.Range(0, 5).Select(i => World.Obj("You" + i).transform).ToArray());
             foreach (string b in new[] { "Hit", "Stand", "Bet1", "Bet5", "Bet20", "Deal" })
                 Engine.Set(game, "button" + b, World.Make<Button>(b));
-            Engine.Set(game, "windowWin", win = Window.Hidden("Win"));
-            Engine.Set(game, "windowLose", lose = Window.Hidden("Lose"));
-            Engine.Set(game, "windowDraw", draw = Window.Hidden("Draw"));
+            Engine.Set(game, "windowWin", win = MiniGameUI.Hidden("Win"));
+            Engine.Set(game, "windowLose", lose = MiniGameUI.Hidden("Lose"));
+            Engine.Set(game, "windowDraw", draw = MiniGameUI.Hidden("Draw"));
         });
         game.YouCoins = 100;
         Engine.Frame();

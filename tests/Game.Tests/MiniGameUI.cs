@@ -11,11 +11,14 @@ public static class MiniGameUI
     public static void Windows(object ui)
     {
         Engine.Set(ui, "playWindow", World.Obj("Play"));
-        foreach (string name in new[] { "winWindow", "loseWindow" })
-        {
-            GameObject window = World.Obj(name);
-            window.SetActive(false);
-            Engine.Set(ui, name, window);
-        }
+        foreach (string name in new[] { "winWindow", "loseWindow" }) Engine.Set(ui, name, Hidden(name));
+    }
+
+    // A result window: in the scene, hidden until the game ends.
+    public static GameObject Hidden(string name)
+    {
+        GameObject window = World.Obj(name);
+        window.SetActive(false);
+        return window;
     }
 }

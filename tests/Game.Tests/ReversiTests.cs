@@ -36,8 +36,8 @@ public class ReversiTests
             common = World.Make<CommonUIController>("UI");
             common.screenController = ui;
             common.playWindow = play;
-            common.winWindow = Window.Hidden("Win");
-            common.loseWindow = Window.Hidden("Lose");
+            common.winWindow = MiniGameUI.Hidden("Win");
+            common.loseWindow = MiniGameUI.Hidden("Lose");
             common.winScoreText = World.Label("WinScore");
             common.loseScoreText = World.Label("LoseScore");
         });
@@ -110,16 +110,5 @@ public class ReversiTests
         Assert.False(game.HavePossibleMoves());
         Engine.Frame();
         Assert.Equal(ChipType.BLACK, game.currentPlayer);
-    }
-}
-
-// A mini-game's result window: in the scene, hidden until the game ends.
-static class Window
-{
-    public static GameObject Hidden(string name)
-    {
-        GameObject window = World.Obj(name);
-        window.SetActive(false);
-        return window;
     }
 }

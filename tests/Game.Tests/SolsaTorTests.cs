@@ -38,8 +38,8 @@ public class SolsaTorTests
             common = World.Make<CommonUIController>("UI");
             common.screenController = game;
             common.playWindow = play;
-            common.winWindow = Window.Hidden("Win");
-            common.loseWindow = Window.Hidden("Lose");
+            common.winWindow = MiniGameUI.Hidden("Win");
+            common.loseWindow = MiniGameUI.Hidden("Lose");
             common.winScoreText = World.Label("WinScore");
         });
         Engine.Frame();

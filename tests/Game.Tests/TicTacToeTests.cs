@@ -39,8 +39,8 @@ public class TicTacToeTests
             }
             foreach (string line in new[] { "Hor", "Ver", "DiagDown", "DiagUp" })
                 Engine.Set(field, "finishLine" + line + "Prefab", Engine.Asset("TicTacToe/" + line));
-            Engine.Set(field, "winUI", winUI = Window.Hidden("Win"));
-            Engine.Set(field, "loseUI", loseUI = Window.Hidden("Lose"));
+            Engine.Set(field, "winUI", winUI = MiniGameUI.Hidden("Win"));
+            Engine.Set(field, "loseUI", loseUI = MiniGameUI.Hidden("Lose"));
             Engine.Set(field, "bothUI", World.Obj("Both"));
             Engine.Set(field, "addLoveIndicatorWin", loveText = World.Label("WinLove"));
         });
