@@ -164,6 +164,7 @@ public class Localize
         // no IP lookup starts.
         if (Latitude != 0 && Longitude != 0)
         {
+            Available = true;
             if (GetGeoInfo)
                 GeoInfo.Refresh(Latitude, Longitude);
 
@@ -210,6 +211,7 @@ public class Localize
 
             Latitude = double.Parse(latLong[0], CultureInfo.InvariantCulture);
             Longitude = double.Parse(latLong[1], CultureInfo.InvariantCulture);
+            Available = true;
 
             if (Debugging)
                 Debug.Log("#LWI# IP: " + Ip);

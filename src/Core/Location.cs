@@ -98,6 +98,9 @@ namespace Core
 		}
 
 		void Update(){
+			if(Localize == null){
+				return;
+			}
 			if(!hasMyGpsCoordinates && gps.IsDone){
 				Invoke("OnceGetWeather", 1f);
 				hasMyGpsCoordinates = true;
@@ -120,7 +123,7 @@ namespace Core
 
 					gameController.WeatherPath = "Rain";
 				}
-				if (CurrentWeather == "небольшой снегопад" || CurrentWeather == "снег" || Weather.Info.Temperature.Current < 0)
+				if (CurrentWeather == "небольшой снегопад" || CurrentWeather == "снег" || GetTemperatureCelsium < 0)
 				{
 
 					gameController.WeatherPath = "Snow";
@@ -161,10 +164,10 @@ namespace Core
 					Longitude = GUILayout.TextField(Longitude);
 					GUILayout.EndHorizontal();
 					if(GUILayout.Button("Reload Everything From Custom Lat and Lng")){
-						if(string.IsNullOrEmpty(Latitude)){
+						if(!double.TryParse(Latitude, out _)){
 							Latitude = "0";
 						}
-						if(string.IsNullOrEmpty(Longitude)){
+						if(!double.TryParse(Longitude, out _)){
 							Longitude = "0";
 						}
 
@@ -178,10 +181,10 @@ namespace Core
 						GUILayout.BeginVertical("Box");
 						GUILayout.Label("Available: " + GeoInfo.Available);
 						if(GUILayout.Button("Reload GEO Info")){
-							if(string.IsNullOrEmpty(Latitude)){
+							if(!double.TryParse(Latitude, out _)){
 								Latitude = "0";
 							}
-							if(string.IsNullOrEmpty(Longitude)){
+							if(!double.TryParse(Longitude, out _)){
 								Longitude = "0";
 							}
 							GeoInfo.Refresh(double.Parse(Latitude), double.Parse(Longitude));
@@ -223,10 +226,10 @@ namespace Core
 						}
 						GUILayout.EndHorizontal();
 						if(GUILayout.Button("Reload Weather")){
-							if(string.IsNullOrEmpty(Latitude)){
+							if(!double.TryParse(Latitude, out _)){
 								Latitude = "0";
 							}
-							if(string.IsNullOrEmpty(Longitude)){
+							if(!double.TryParse(Longitude, out _)){
 								Longitude = "0";
 							}
 							Weather.Units = TemperatureToString(true);
@@ -469,7 +472,16 @@ namespace Core
 		{
 			get
 			{
-				return ((float)Weather.Info.Temperature.Current);
+				double temperature = Weather.Info.Temperature.Current;
+				if (Weather.Units == "imperial")
+				{
+					temperature = (temperature - 32) * 5 / 9;
+				}
+				if (Weather.Units == "kelvin")
+				{
+					temperature -= 273.15;
+				}
+				return ((float)temperature);
 			}	
 		}
 		public enum languages {

@@ -43,7 +43,6 @@ namespace WeatherInfo
         public Coordinates Coordinates;
         
         [XmlElement("country")]
-        [XmlText]
         public string Country;
         
         [XmlElement("sun")]

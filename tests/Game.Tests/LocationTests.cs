@@ -46,18 +46,35 @@ public class LocationTests
         Assert.NotEmpty(location.NearbyPlaces.Places);
     }
 
-    // L1 at a cold fix: a clear sky below 0 C gives the snow backdrop.
-    [Fact]
-    public void ClearSkyBelowFreezingGivesSnow()
+    // L1 at a cold fix: a clear sky below 0 C gives the snow backdrop, in whichever units the weather is asked.
+    [Theory]
+    [InlineData(Location.units.Celsius)]
+    [InlineData(Location.units.Fahrenheit)]
+    [InlineData(Location.units.Kelvin)]
+    public void ClearSkyBelowFreezingGivesSnow(Location.units units)
     {
         World.Fresh();
         Device(60, -135);
         Location location = Place(false);
+        Engine.Set(location, "temperatureUnits", units);
         GameController game = location.GetComponent<GameController>();
 
         Assert.True(Engine.FramesUntil(() => game.City != string.Empty, 200));
         Assert.Equal(("ясно", "Snow"), (location.CurrentWeather, game.WeatherPath));
-        Assert.True(location.Temperature < 0);
+        Assert.Equal(-1, location.GetTemperatureCelsium, 1);
+    }
+
+    // L1 without the maps key: Start warns and stops, and the frames after it run on without the services.
+    [Fact]
+    public void MissingKeyLeavesTheServicesOff()
+    {
+        World.Fresh();
+        Device(0.5f, -7.5f);
+        Location location = Place(true);
+        Engine.Set(location, "googleApiKey", "");
+
+        Engine.Frame(100);
+        Assert.Null(location.Weather);
     }
 
     // L1 from the IP lookup when the device's location is off; then Refresh and the debug panel's custom reload.
@@ -89,6 +106,13 @@ public class LocationTests
         Assert.Equal(location.GeoInfo.Locality, location.Weather.Info.City.Name);
         Assert.NotEqual(town, location.GeoInfo.Locality);
         Engine.Call(location, "OnGUI");
+
+        // a typed latitude that is no number reloads from 0, as an empty field does
+        location.Latitude = "north";
+        GUILayout.Press = "Reload Everything From Custom Lat and Lng";
+        Engine.Call(location, "OnGUI");
+        Assert.Equal("0", location.Latitude);
+        Assert.True(Engine.FramesUntil(() => AllAvailable(location), 50));
     }
 
     // L2: the backdrop of the game's weather; snow when there is no GameController.
