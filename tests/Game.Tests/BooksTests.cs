@@ -115,6 +115,7 @@ public class BooksTests
         JoinBooks();
         Engine.Frame(3);
         Assert.Equal("2", Text("Level"));
+        Assert.Equal(11, ControllerSaveLove.GetLove());
         BookController[] again = Object.FindObjectsOfType<BookController>();
         Assert.Equal(3, again.Length);
         Assert.Empty(again.Intersect(set));

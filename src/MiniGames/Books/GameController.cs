@@ -60,7 +60,7 @@ namespace MiniGames.Books
             StopTimer();
             _curLevelCount--;
             _curBooksCount--;
-            LevelCompleted();       
+            CreateBooks();       
         }
 
         void CreateBooks()
