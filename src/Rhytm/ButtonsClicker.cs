@@ -23,6 +23,8 @@ namespace Rhytm
 
                     pickedButton = button;
 
+                    button.swipeLeft -= OnButtonSwipeLeft;
+                    button.swipeRight -= OnButtonSwipeRight;
                     button.swipeLeft += OnButtonSwipeLeft;
                     button.swipeRight += OnButtonSwipeRight;
                 }

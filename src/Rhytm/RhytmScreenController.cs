@@ -56,7 +56,7 @@ namespace Rhytm
 
         public int GetGameTimeLeft()
         {
-            return (int)(gameDuration - (Time.time - startTime));
+            return Mathf.FloorToInt(gameDuration - (Time.time - startTime));
         }
 
         private void ClearFlyingNotes()
@@ -159,7 +159,7 @@ namespace Rhytm
         {
             if (CheckFillingOfWaves())
             {
-                if (win != null)
+                if (win != null && !gameStopped)
                 {
                     currentLevel = Mathf.Clamp(currentLevel + 1, 0, difficulties.Count - 1);
                     gameStopped = true;
@@ -170,7 +170,7 @@ namespace Rhytm
 
         private void OnCollided()
         {
-            if (lose != null)
+            if (lose != null && !gameStopped)
             {
                 currentLevel = Mathf.Clamp(currentLevel - 1, 0, difficulties.Count - 1);
                 gameStopped = true;

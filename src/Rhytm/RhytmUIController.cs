@@ -41,12 +41,16 @@ namespace Rhytm
         public void RestartLevel()
         {
             playWindow.SetActive(true);
+            winWindow.SetActive(false);
+            loseWindow.SetActive(false);
             screenController.RestartLevel();
         }
 
         public void NextLevel()
         {
             playWindow.SetActive(true);
+            winWindow.SetActive(false);
+            loseWindow.SetActive(false);
             screenController.RestartLevel();
         }
 

@@ -94,6 +94,7 @@ public class RhythmTests
 
         ui.NextLevel();
         Engine.Frame();
+        Assert.False(ui.winWindow.activeSelf);
         Assert.All(Object.FindObjectsOfType<LineCell>(), c => Assert.False(c.IsFilled()));
         Assert.True(Engine.FramesUntil(() => ui.loseWindow.activeSelf, 3200));
         Assert.Equal("0", ui.loseScoreText.text);
@@ -101,6 +102,7 @@ public class RhythmTests
         ui.RestartLevel();
         Engine.Frame();
         Assert.True(ui.playWindow.activeSelf);
+        Assert.False(ui.loseWindow.activeSelf);
         Assert.Equal("59", ui.timerText.text);
         ui.Exit();
         Engine.Frame();
@@ -108,7 +110,7 @@ public class RhythmTests
     }
 
     [Fact]
-    public void NoteOfTheCellsColourFillsItAnotherColourOnAFilledCellLoses()
+    public void NoteOfTheCellsColourFillsItAnotherColourOnAFilledCellLosesOnceAndLateNotesDoNotWin()
     {
         World.Fresh();
         World.Keepers();
@@ -126,5 +128,14 @@ public class RhythmTests
 
         Hit(green, cells[0]);
         Assert.True(ui.loseWindow.activeSelf);
+
+        // Notes still flying after the loss: one on a filled cell, one filling the last cell.
+        int losses = 0;
+        ui.screenController.lose += () => losses++;
+        Hit(green, cells[0]);
+        Hit(red, cells[1]);
+        Assert.Equal(0, losses);
+        Assert.False(ui.winWindow.activeSelf);
+        Assert.Equal(0, ControllerSaveLove.GetLove());
     }
 }
