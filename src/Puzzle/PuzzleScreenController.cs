@@ -156,6 +156,7 @@ namespace Puzzle
                 {
                     if (parts[y, x] != null)
                     {
+						Destroy(parts[y, x].image.texture);
 						Destroy(parts[y, x].gameObject);
                     }
                 }

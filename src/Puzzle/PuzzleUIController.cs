@@ -42,12 +42,16 @@ namespace Puzzle
         public void RestartLevel()
         {
             playWindow.SetActive(true);
+            winWindow.SetActive(false);
+            loseWindow.SetActive(false);
             screenController.RestartLevel();
         }
 
         public void NextLevel()
         {
             playWindow.SetActive(true);
+            winWindow.SetActive(false);
+            loseWindow.SetActive(false);
             screenController.RestartLevel();
         }
 

@@ -73,6 +73,7 @@ public class PuzzleTests
         ui.NextLevel();
         Engine.Frame();
         Assert.True(ui.playWindow.activeSelf);
+        Assert.False(ui.winWindow.activeSelf);
         Assert.Equal(9, Parts().Length);
 
         ui.Exit();
@@ -99,5 +100,6 @@ public class PuzzleTests
         Assert.Equal(0, ControllerSaveLove.GetLove());
         ui.RestartLevel();
         Assert.True(ui.playWindow.activeSelf);
+        Assert.False(ui.loseWindow.activeSelf);
     }
 }
