@@ -1,7 +1,7 @@
 /*
  * Turns a left-button press and release into a four-way swipe: the press records where it started,
  * the release measures the straight-line distance in screen pixels, and if it exceeds
- * dragMinLength the dominant axis picks the direction handed to OnDrop.
+ * dragMinLength within dragMaxTime of the press the dominant axis picks the direction handed to OnDrop.
  */
 using System;
 using UnityEngine;
@@ -26,7 +26,7 @@ namespace MiniGames
 			{
 				// Only the endpoints count; the path between press and release is ignored.
 				this.currentDragLength = Vector3.Distance(Input.mousePosition, this.startDragPosition);
-				if (this.currentDragLength > this.dragMinLength)
+				if (this.isDrag && this.currentDragLength > this.dragMinLength)
 				{
 					Vector3 vector = Input.mousePosition - this.startDragPosition;
 					// Equal horizontal and vertical travel counts as vertical.
@@ -69,6 +69,7 @@ namespace MiniGames
 				this.currentDragTime += Time.deltaTime;
 				if (this.currentDragTime > this.dragMaxTime)
 				{
+					this.isDrag = false;
 					this.currentDragLength = 0f;
 					this.currentDragTime = 0f;
 				}
