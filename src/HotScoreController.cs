@@ -56,7 +56,9 @@ public class HotScoreController : MonoBehaviour {
         addLoveIndicator.text = "+" + level.ToString();
         swoordHotSmoke.On = false;
         levelIndicator.text = level.ToString();
-        levelTime -= levelTimeStep;
+        if (levelTime > levelTimeStep) {
+            levelTime -= levelTimeStep;
+        }
     }
 
     public void PressStart() {
@@ -65,13 +67,13 @@ public class HotScoreController : MonoBehaviour {
 
         gameTimer.StartTimer(levelTime);
 
-        score = 0;
+        Score = 0;
 
         level++;
     }
 
     private void OnTimeOut() {
-        if (score > levelScore) {
+        if (score >= levelScore) {
             LevelComplete();
         } else {
             gameOverUi.SetActive(true);

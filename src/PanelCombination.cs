@@ -23,7 +23,7 @@ public class PanelCombination : MonoBehaviour
 
 		for (var i = 0; i < bubbleGenerator.Level + 2; i++)
 		{
-			Combination.Add( Random.Range( 0, bubbleGenerator.Level + 2 ) );
+			Combination.Add( Random.Range( 0, Mathf.Min( bubbleGenerator.Level + 2, bubbleGenerator.Bubbles.Length ) ) );
 			GameObject bubbleObj = bubbleGenerator.Bubbles[Combination[i]];
 			Vector3 bubblePosition = startPosition.position + Vector3.right * i * 120f;
 			GameObject instance = Instantiate(bubbleObj, bubblePosition, Quaternion.identity) as GameObject;

@@ -30,15 +30,15 @@ public class PictureController : MonoBehaviour
         int z = 0;
         foreach (SpriteRenderer sprite in PartsInScene)
         {
-            sprite.sprite = pictureParts[num].Parts[z];
+            sprite.sprite = pictureParts[num % pictureParts.Count].Parts[z];
             z++;
         }
     }
 
     private void Mix()
     {
-        int i = (int)(UnityEngine.Random.value * PartsInScene.Length);
-        int j = (int)(UnityEngine.Random.value * PartsInScene.Length);
+        int i = UnityEngine.Random.Range(0, PartsInScene.Length);
+        int j = UnityEngine.Random.Range(0, PartsInScene.Length);
         PartsInScene[i].GetComponent<PicturePart>().ChangeToPart(PartsInScene[j].GetComponent<PicturePart>().MyPlace.transform);
     }
 }

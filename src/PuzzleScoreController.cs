@@ -68,7 +68,10 @@ public class PuzzleScoreController : MonoBehaviour
         addLoveIndicator.text = "+" + level.ToString();
         level++;
         levelIndicator.text = level.ToString();
-        levelTime = levelTime - levelTimeStep;
+        if (levelTime > levelTimeStep)
+        {
+            levelTime = levelTime - levelTimeStep;
+        }
     }
 
     public void PressStart()

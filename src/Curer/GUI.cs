@@ -75,12 +75,13 @@ namespace Curer
         public void PressStart()
         {
             ShowUI(gameUi);
-            gameTimer.StartTimer(150 - level * 10);
+            int map = (level - 1) % levels.Length;
+            gameTimer.StartTimer(150 - (map + 1) * 10);
             foreach(GameObject level in levels)
             {
                 level.SetActive(false);
             }
-            levels[level - 1].SetActive(true);
+            levels[map].SetActive(true);
             Vector3 position = GameObject.Find("CharacterPosition").transform.position;
             character.SetPosition(position);
         }

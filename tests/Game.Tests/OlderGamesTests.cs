@@ -107,6 +107,24 @@ public class OlderGamesTests
         Assert.Equal(new Vector3(1, 2, 0), hero.transform.position);
     }
 
+    [Fact]
+    public void MazePastTheLastLevelStartsTheMapsAgain()
+    {
+        World.Fresh();
+        Curer.GUI gui = Maze();
+        Collider2D finish = World.Make<BoxCollider2D>("Finish");
+        for (int i = 0; i < 15; i++)
+        {
+            gui.PressStart();
+            Assert.True(timer.MyTime > 0);
+            Engine.Call(hero, "OnTriggerEnter2D", finish);
+        }
+        Assert.Equal("LEVEL: 16", GameObject.Find("Level").GetComponent<Text>().text);
+        gui.PressStart();
+        Assert.Equal(new Vector3(3, 4, 0), hero.transform.position);
+        Assert.Equal(130f, timer.MyTime);
+    }
+
     // ---------- G14 Paper sorting ----------
     static Container[] folders;
 
@@ -291,6 +309,23 @@ public class OlderGamesTests
         Assert.Equal(0, ControllerSaveLove.GetLove());
     }
 
+    [Fact]
+    public void BubblesLevelsGoOnPastTheNotesThereAre()
+    {
+        World.Fresh();
+        BubbleGenerator game = Bubbles();
+        for (int level = 1; level <= 3; level++)
+        {
+            game.ButtonStartPress();
+            foreach (int id in panel.Combination.ToArray()) Engine.Call(Falling(id), "OnMouseDown");
+        }
+        Assert.Equal(4, game.Level);
+        Assert.Equal(6, panel.Combination.Count);
+        game.ButtonStartPress();
+        Engine.Frame(100);
+        Assert.Contains(Object.FindObjectsOfType<PianoBubble>(), b => !b.Demo);
+    }
+
     // ---------- G16 Wipe the steam ----------
     static SwoordHotSmoke sword;
     static GameObject[] girls;
@@ -439,6 +474,22 @@ public class OlderGamesTests
         Assert.Equal(1, ControllerSaveLove.GetLove());
         Assert.Equal("2", GameObject.Find("Level").GetComponent<Text>().text);
         Assert.False(ui3.activeSelf);
+    }
+
+    [Fact]
+    public void PicturePastTheLastPictureStartsThemAgain()
+    {
+        World.Fresh();
+        PuzzleScoreController game = Picture();
+        for (int level = 1; level <= 2; level++)
+        {
+            game.PressStart();
+            foreach (PuzzlePlace place in places) Drag(parts[place.Id], place.transform);
+            Assert.True(Engine.FramesUntil(() => ui1.activeSelf, 200));
+        }
+        game.PressStart();
+        Assert.False(game.Paused);
+        Assert.Equal("Picture/3", parts[3].GetComponent<SpriteRenderer>().sprite.name);
     }
 
     [Fact]
