@@ -40,7 +40,7 @@ namespace Blackjack
 
         private void AddBet()
         {
-            if (bet < config.MaximumBid && bet < controller.GirlCoins)
+            if (bet + 10 <= config.MaximumBid && bet + 10 <= controller.GirlCoins)
             {
                 Vector3 position = transform.position + new Vector3(0, interval * bet / 10f, 0);
 

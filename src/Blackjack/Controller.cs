@@ -201,6 +201,7 @@ namespace Blackjack
             {
                 buttonHit.interactable = true;
             }
+            buttonStand.interactable = true;
 
             if (YouScore > 21)
             {
@@ -431,6 +432,7 @@ namespace Blackjack
         public void PressHit()
         {
             buttonHit.interactable = false;
+            buttonStand.interactable = false;
 
             youStep++;
             var pr = cardPropetries;

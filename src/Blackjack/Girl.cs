@@ -82,6 +82,7 @@ namespace Blackjack
                 if (PlayerPrefs.GetInt(keyNameTrystGirlState) > 0)
                 {
                     thisAnimator.SetInteger("State", PlayerPrefs.GetInt(keyNameTrystGirlState));
+                    State = PlayerPrefs.GetInt(keyNameTrystGirlState);
                 }
 
                 controller.GirlCoins = PlayerPrefs.GetInt(keyNameTrystGirlCoins);

@@ -15,6 +15,12 @@ public class BlackjackTests
     {
         World.Fresh();
         Random.InitState(seed);
+        Table(points);
+    }
+
+    // The table as the scene loads it, then a bet of 10 dealt.
+    void Table(int[] points)
+    {
         GameObject card = Engine.Asset("Blackjack/Card");
         card.AddComponent<SpriteRenderer>();
         card.AddComponent<Card>();
@@ -79,17 +85,21 @@ public class BlackjackTests
         Engine.Frame();
         Assert.False(win.activeSelf);
         Assert.Empty(Object.FindObjectsOfType<Card>());
+        game.PressBid(10);
+        game.PressBid(10); // a second 10 would pass the maximum of 12: refused, nothing taken
+        Assert.Equal((10, 100), (Object.FindObjectOfType<Coins>().Bet, game.YouCoins));
         Object.FindObjectOfType<Config>().MaximumBid = 50;
-        Object.FindObjectOfType<Coins>().MaxBet(); // from 0 to the maximum: 50 on the table, 50 taken
+        Object.FindObjectOfType<Coins>().MaxBet(); // from 10 to the maximum: 50 on the table, 50 taken
         Assert.Equal((50, 60), (Object.FindObjectOfType<Coins>().Bet, game.YouCoins));
     }
 
-    // G3: a hit past 21 loses the bet to the girl.
+    // G3: a hit past 21 loses the bet to the girl; Stand waits for the hit card's score.
     [Fact]
     public void HitPast21Loses()
     {
         Scene(1, Enumerable.Repeat(10, 13).ToArray());
         game.PressHit();
+        Assert.False(GameObject.Find("Stand").GetComponent<Button>().interactable);
         Assert.True(Engine.FramesUntil(Ended, 500));
         Assert.True(lose.activeSelf);
         Assert.Equal("30", youScore.text);
@@ -113,5 +123,17 @@ public class BlackjackTests
         Assert.Equal("18", girlScore.text);
         Assert.True(draw.activeSelf);
         Assert.Equal(100, game.YouCoins);
+    }
+
+    // A return within the hour restores the girl's state as she was left.
+    [Fact]
+    public void ReturnWithinHourRestoresGirl()
+    {
+        Scene(1, Enumerable.Repeat(10, 13).ToArray());
+        Object.FindObjectOfType<Girl>().Remove();
+        game.PressExit();
+        Engine.Frame();
+        Table(Enumerable.Repeat(10, 13).ToArray());
+        Assert.Equal(1, Object.FindObjectOfType<Girl>().State);
     }
 }
