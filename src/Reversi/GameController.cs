@@ -34,6 +34,7 @@ namespace Reversi
         public void ResetGame()
         {
             board = new Board(boardSize);
+            currentPlayer = ChipType.WHITE;
         }
 
         public void MakeMove(Point position)

@@ -135,6 +135,7 @@ namespace Reversi
         {
             // Очищаем доску и ставим текущий ход тем, кто начинает
             gameController.ResetGame();
+            enabled = true;
 
             // Обновляем графику
             UpdateUIBoard();
@@ -145,6 +146,7 @@ namespace Reversi
         {
             // Ход начинается игроком
             gameController.currentPlayer = ChipType.WHITE;
+            enabled = false;
 
             int whitechips = gameController.board.WhiteCount;
             int blackchips = gameController.board.BlackCount;

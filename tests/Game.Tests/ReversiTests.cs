@@ -54,14 +54,16 @@ public class ReversiTests
         Input.SetMouseButton(0, false);
     }
 
-    // G2: the player's last move takes every black disc: a win, three times the reward banked; restart resets the board.
+    // G2: the player's last move takes every black disc: a win, three times the reward banked once, even with the
+    // board beside the play window; restart resets the board.
     [Fact]
     public void WinBanksLoveThenRestart()
     {
         Scene();
+        game.transform.SetParent(null);
         game.board.MakeMove(ChipType.WHITE, 5, 3);
         Click(3, 5);
-        Engine.Frame();
+        Engine.Frame(3);
         Assert.True(common.winWindow.activeSelf);
         Assert.False(common.playWindow.activeSelf);
         Assert.Equal("3", common.winScoreText.text);
@@ -89,7 +91,8 @@ public class ReversiTests
         Assert.Equal(0, ControllerSaveLove.GetLove());
     }
 
-    // A move flips every bracketed line at once and no other disc; a side without a move passes the turn.
+    // A move flips every bracketed line at once and no other disc; a reset gives White the first move; a side without
+    // a move passes the turn.
     [Fact]
     public void FlipsBracketedLinesAndPasses()
     {
@@ -102,8 +105,8 @@ public class ReversiTests
         Assert.Equal(ChipType.BLACK, game.board[3, 4]);
         Assert.Equal(6, game.board.WhiteCount);
 
-        game.ResetGame();
-        game.currentPlayer = ChipType.WHITE;
+        game.ResetGame(); // Black to move: the new game still starts with White
+        Assert.Equal(ChipType.WHITE, game.currentPlayer);
         int[] moves = { 4, 2, 5, 2, 6, 2, 6, 1, 2, 4, 7, 2, 7, 0, 5, 0 };
         for (int i = 0; i < moves.Length; i += 2)
             game.MakeMove(moves[i], moves[i + 1]);
