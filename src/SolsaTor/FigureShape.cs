@@ -178,6 +178,7 @@ namespace SolsaTor
                 shape.Add(new Vector2Int(0, 1));
                 shape.Add(new Vector2Int(0, 2));
                 shape.Add(new Vector2Int(0, 3));
+                shape.Add(new Vector2Int(0, 4));
                 FillDictionary(figure, shape);
             }
 

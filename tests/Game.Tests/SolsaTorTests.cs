@@ -60,7 +60,7 @@ public class SolsaTorTests
     public void WinBanksLoveThenNextLevel()
     {
         Scene();
-        LeaveFree(0, 0, 0, 1, 0, 2, 0, 3);
+        LeaveFree(0, 0, 0, 1, 0, 2, 0, 3, 0, 4);
         game.SelectFigure(6);
         player.MoveLeft(); player.MoveLeft(); player.MoveUp(); player.MoveUp();
         player.ApplyMove();
@@ -80,7 +80,7 @@ public class SolsaTorTests
     public void ComputerTakesLastPlaceThenRestart()
     {
         Scene();
-        LeaveFree(0, 0, 0, 1, 0, 2, 0, 3, 5, 4, 4, 5, 5, 5, 6, 5, 5, 6);
+        LeaveFree(0, 0, 0, 1, 0, 2, 0, 3, 0, 4, 5, 4, 4, 5, 5, 5, 6, 5, 5, 6);
         game.SelectFigure(10);
         player.MoveRight(); player.MoveRight(); player.MoveDown(); player.MoveDown();
         player.ApplyMove();
@@ -110,6 +110,7 @@ public class SolsaTorTests
         player.MoveUp(); player.MoveUp(); player.MoveUp(); player.MoveUp();
         player.ApplyMove();
         Assert.Equal(new[] { 6 }, player.table.usedFigures);
+        Assert.Equal(6, player.table.cells[2, 7]); // the straight five: rows 3 to 7
         player.SelectFigure(10);
         Assert.False(player.applyButton.interactable);
         player.ApplyMove();
