@@ -242,6 +242,7 @@ namespace TicTacToe
 				winPos = ToeFields[line].PlaceLine[0].transform.position.y;
 				Invoke("WinHorizontal", 1.3f);
 				IsGameOver = true;
+				CancelInvoke("ShowWinUI");
 				Invoke("ShowWinUI", 2);
 			}
 		}
@@ -297,6 +298,7 @@ namespace TicTacToe
 				winPos = ToeFields[0].PlaceLine[column].transform.position.x;
 				Invoke("WinVertical", 1.3f);
 				IsGameOver = true;
+				CancelInvoke("ShowWinUI");
 				Invoke("ShowWinUI", 2);
 			}
 		}
@@ -350,6 +352,7 @@ namespace TicTacToe
 			{
 				Invoke("WinDiagonalDown", 1.3f);
 				IsGameOver = true;
+				CancelInvoke("ShowWinUI");
 				Invoke("ShowWinUI", 2);
 			}
 		}
@@ -403,6 +406,7 @@ namespace TicTacToe
 			{
 				Invoke("WinDiagonalUp", 1.3f);
 				IsGameOver = true;
+				CancelInvoke("ShowWinUI");
 				Invoke("ShowWinUI", 2);
 			}
 		}
