@@ -37,6 +37,7 @@ public class ButtonRoomTutorial : MonoBehaviour {
         {
             purchaser = FindObjectOfType<Purchaser>();
             // Only locked rooms subscribe, so OnDestroy unsubscribes only when purchaser was set.
+            purchaser.OnPurchase -= OnPurchase;
             purchaser.OnPurchase += OnPurchase;
             bool isLocked = gameController.IsRoomLocked(roomName);
             keyhole.SetActive(isLocked && !PlayerPrefs.HasKey(productId + gameController.GirlName));

@@ -250,6 +250,8 @@ public class EveryDayBonus : MonoBehaviour
 			{
 				Debug.LogWarning("Прошлый визит был давнее чем вчера");
 				PlayerPrefs.SetInt("EDB_Evereday", 0);
+				everyday = 0;
+				CountRegular = triesCount[ everyday ];
 			}
 
 			SetCountMarker();

@@ -129,7 +129,7 @@ namespace Core
 						return result;
 					}
 				}
-				result = (23-System.DateTime.Now.Hour) * 3600 + (59-System.DateTime.Now.Minute) * 60 + 59-System.DateTime.Now.Second + regimes [CurrentRegime].regimes [int.Parse (GirlName)].girlsRegimes [0].Hour;
+				result = (23-System.DateTime.Now.Hour) * 3600 + (59-System.DateTime.Now.Minute) * 60 + 59-System.DateTime.Now.Second + regimes [CurrentRegime].regimes [int.Parse (GirlName)].girlsRegimes [0].Hour * 3600;
 				return result;
 			}
 		}
@@ -231,6 +231,7 @@ namespace Core
 		{
 			if (GameObject.Find ("GameController") != null && GameObject.Find ("GameController") != gameObject) {
 				Destroy (gameObject);
+				return;
 			}
 			DontDestroyOnLoad (this);
 

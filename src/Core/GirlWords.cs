@@ -57,9 +57,10 @@ namespace Core {
             } else if (Box(0, line) == "2,3") {
                 return (UnityEngine.Random.value > 0.5f) ? "2" : "3";
             } else if (Box(0, line) == "1,2,3") {
-                if (UnityEngine.Random.value < 0.33f) {
+                float value = UnityEngine.Random.value;
+                if (value < 0.33f) {
                     return "1";
-                } else if (UnityEngine.Random.value < 0.66f) {
+                } else if (value < 0.66f) {
                     return "2";
                 } else {
                     return "3";

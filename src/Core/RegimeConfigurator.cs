@@ -104,8 +104,8 @@ namespace Core
             string newRoomName = string.Empty; 
             bool roomIsNotRepeat = false;
             // The inner loop draws until it hits an unused room and marks that room used. The
-            // outer loop draws again when the room equals the previous entry, and the rejected
-            // room stays marked used.
+            // outer loop draws again when the room equals the previous entry, unless it was the
+            // zone's last unused room, and the rejected room stays marked used.
             while (!roomIsNotRepeat)
             {
                 bool chooseRoom = false;
@@ -119,7 +119,7 @@ namespace Core
                         zona.ZonaRooms[roomId].Used = true;
                     }
                 }
-                roomIsNotRepeat = newRoomName != previousRoom;
+                roomIsNotRepeat = newRoomName != previousRoom || getZonaFreeRoomsCount(zona) == 0;
             }
             previousRoom = newRoomName;
             girlsRegimes[number].RoomName = newRoomName;
@@ -253,9 +253,9 @@ namespace Core
             int i = 0;
             foreach (var zonaTime in girlZones[Convert.ToInt32(gameController.GirlName)].Zones)
             {
-                // Here both bounds are exclusive, unlike CurrentZona, so a time exactly at a
-                // zone's TimeIn does not fall in that zone. The result -1 means no zone matched.
-                if (_time > zonaTime.TimeIn && _time < zonaTime.TimeOut)
+                // As in CurrentZona, TimeIn is inclusive and TimeOut exclusive. The result -1 means
+                // no zone matched.
+                if (_time >= zonaTime.TimeIn && _time < zonaTime.TimeOut)
                 {
                     return i;
                 }

@@ -146,7 +146,7 @@ namespace Core
 
 			if (hasFocus == false)
 			{
-				CancelInvoke();
+				CancelInvoke("GirlComeInRoom");
             }
 		}
 

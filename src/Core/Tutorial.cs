@@ -410,8 +410,7 @@ namespace Core
                     readingLine = 2;
                     NewPhrase();
                 }
-
-                if (readingLine >= 2 && readingLine <= 3 && PlayerPrefs.GetInt ("TutorialHasBaloon") == 1 && firstRoom)
+                else if (readingLine >= 2 && readingLine <= 3 && PlayerPrefs.GetInt ("TutorialHasBaloon") == 1 && firstRoom)
                 {
                     readingLine += 1;                    
                     NewPhrase();

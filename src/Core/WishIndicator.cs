@@ -78,7 +78,7 @@ namespace Core
                 filled.color = Color.green;
             }
 
-            if (value < 40 && value > 20)
+            if (value <= 40 && value >= 20)
             {
                 filled.color = Color.yellow;
             }
@@ -95,7 +95,7 @@ namespace Core
             {
                 if(this.gameController == null)
                 {
-                    this.Start();
+                    this.gameController = FindObjectOfType<GameController>();
                 }
                 if (PlayerPrefs.HasKey(gameController.GirlName + key))
                 {

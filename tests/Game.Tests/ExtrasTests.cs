@@ -178,6 +178,11 @@ public class ExtrasTests
         Assert.Contains("line 2", words.text);
         tutorial.PressNextButton();
         Assert.Equal(2, PlayerPrefs.GetInt("TutorialStep"));
+
+        PlayerPrefs.SetInt("TutorialStep", 1); // balloons made before her first line: one press, one step
+        PlayerPrefs.SetInt("TutorialHasBaloon", 1);
+        tutorial.PressNextButton();
+        Assert.Equal(2, PlayerPrefs.GetInt("TutorialStep"));
     }
 
     // E10 resumed at her eighth line: the day quest, food and its reward, the second room bought and entered, a visit

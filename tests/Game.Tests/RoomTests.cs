@@ -99,6 +99,7 @@ public class RoomTests
         Assert.Equal("0/Kitchen/Sounds/Eng" + Words(room).text.Substring(19), room.GetComponent<AudioSource>().clip.name);
         Assert.False(menu.activeSelf);
         Assert.False(Get<Button[]>(room, "actionButtons")[3].interactable);
+        Engine.Call(room, "OnApplicationFocus", false); // the app loses focus while she speaks
         Engine.Frame(60);
         Assert.True(menu.activeSelf);
         Assert.True(Get<Button[]>(room, "actionButtons")[3].interactable);

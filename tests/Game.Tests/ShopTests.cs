@@ -346,7 +346,8 @@ public class ShopTests
     }
 
     // E7: the day after a visit the streak gives its tries; each regular gacha sends three balloons, one shot wins
-    // a prize (a second shot is refused) and AddBonus pays every kind; a visit after a gap restarts the streak.
+    // a prize (a second shot is refused) and AddBonus pays every kind; a visit after a gap restarts the streak
+    // with its first day's tries.
     [Fact]
     public void DailyBonusStreakAndEveryPrize()
     {
@@ -398,6 +399,6 @@ public class ShopTests
         Engine.Open("2_Rooms");
         Engine.Frame();
         Assert.Equal(0, PlayerPrefs.GetInt("EDB_Evereday"));
-        Assert.Equal(2, Object.FindObjectOfType<EveryDayBonus>().CountRegular);
+        Assert.Equal(1, Object.FindObjectOfType<EveryDayBonus>().CountRegular);
     }
 }

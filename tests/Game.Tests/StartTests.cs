@@ -254,10 +254,12 @@ public class StartTests
         Assert.Equal(1, game.GetCurrentButtonNumber);
 
         // Shown first after the tutorial, the screen puts her only on the button of her current hour.
-        for (int i = 0; i < 3; i++) PlayerPrefs.SetFloat("0Hour" + i, now * i / 3);
+        for (int i = 0; i < 3; i++) PlayerPrefs.SetFloat("0Hour" + i, now * (i + 1) / 4);
         Engine.Open("2_Rooms");
         Engine.Frame();
         Assert.Equal(new[] { false, false, true }, Chibi(Object.FindObjectOfType<RegimeScroll>()));
+        // past her last hour: the first room tomorrow comes at its hour after midnight
+        Assert.InRange(game.TimeToNextRoom, (24 - now + now / 4) * 3600 - 3, (24 - now + now / 4) * 3600 + 1);
     }
 
     static bool[] Chibi(RegimeScroll scroll)
@@ -285,6 +287,13 @@ public class StartTests
         ControllerSaveLove.SaveLove(5); // love in the room "Room1" leaves her saved day whole
         Engine.Open("2_Rooms");
         Assert.Equal("Kitchen", game.regimes[1].regimes[0].girlsRegimes[1].RoomName);
+
+        // a zone whose only room is the one she was just in: she stays there rather than the draw going on forever
+        var bedroom = new[] { new Zona { TimeIn = 0, TimeOut = 12, ZonaRooms = new[] { new ZonaRoom { Name = "Badroom" } } }, new Zona { TimeIn = 12, TimeOut = 24, ZonaRooms = new[] { new ZonaRoom { Name = "Badroom" } } } };
+        Engine.Set(game.GetComponent<RegimeConfigurator>(), "girlZones", new[] { new GirlZones { Zones = bedroom } });
+        PlayerPrefs.SetInt("0DGR", Today - 1);
+        Engine.Open("2_Rooms");
+        Assert.Equal(new[] { "Badroom@0", "Badroom@12.001" }, game.regimes[1].regimes[0].girlsRegimes.Select(r => r.RoomName + "@" + r.Hour.ToString(CultureInfo.InvariantCulture)));
     }
 
     // C5: the scroll starts at its end; an arrow held moves it and hides at its end, showing the other;
