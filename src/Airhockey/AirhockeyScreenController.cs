@@ -87,7 +87,7 @@ namespace Airhockey
             scoreChanged?.Invoke();
             puck.ResetVelocity();
 
-            float x = Random.Range(-2, 2);
+            float x = Random.Range(-2f, 2f);
             float z = Random.Range(-0.1f, -2f);
             puck.transform.position = new Vector3(x, puck.transform.position.y, z);
 

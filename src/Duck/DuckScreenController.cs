@@ -53,7 +53,7 @@ namespace Duck
         }
 
         public void RestartLevel() {
-            currentLevel = -1;
+            currentLevel -= 1;
             NextLevel();
         }
 
@@ -80,6 +80,7 @@ namespace Duck
             nextGoodSpawn = float.MaxValue;
 
             duck.Reset();
+            heart.gameObject.SetActive(false);
         }
 
         void SpawnCycle()

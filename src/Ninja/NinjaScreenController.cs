@@ -65,7 +65,7 @@ namespace Ninja
 
         public void RestartLevel()
         {
-            currentLevel = 0;
+            currentLevel = loadedLevel;
             NextLevel();
         }
 

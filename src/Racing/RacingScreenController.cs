@@ -245,11 +245,10 @@ namespace Racing
             {
                 spawn = spawnPoints[i];
                 // The SpawnTimeout setter already put the boundary one timeout past now, so this
-                // moves it to two timeouts ahead. The first nextSpawnTime is the scaled timeout
-                // alone, with no Time.time added, so once the clock is beyond it a vehicle appears
-                // on the next UpdateVehicles call.
+                // moves it to two timeouts ahead. The first nextSpawnTime falls within the first
+                // timeout from now.
                 spawn.nextSpawnInterval += spawn.SpawnTimeout;
-                spawn.nextSpawnTime = spawn.SpawnTimeout * (1 - UnityEngine.Random.value * spawn.spawnDispersion);
+                spawn.nextSpawnTime = Time.time + spawn.SpawnTimeout * (1 - UnityEngine.Random.value * spawn.spawnDispersion);
             }
         }
 

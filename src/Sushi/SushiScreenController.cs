@@ -31,8 +31,8 @@ namespace Sushi
 		private void Update()
 		{
 			// Clicks are ignored while the dishes are still on show: a round started at 10 s with
-			// a 3 s timeout accepts input only from 13 s.
-			if (RoundStartTime + ShowDishesTimeout > Time.time) return;
+			// a 3 s timeout accepts input only from 13 s; and once lose has fired.
+			if (RoundStartTime + ShowDishesTimeout > Time.time || AvailablePenalties < 0) return;
 
 			if (Input.GetMouseButtonDown(0))
 			{
@@ -41,7 +41,7 @@ namespace Sushi
 				if (Physics.Raycast(ray, out hit))
 				{
 					Dish newDish = hit.collider.GetComponent<Dish>();
-					if(newDish == null) return;
+					if(newDish == null || newDish.IsOpened) return;
 
 					// A different skin counts as a mistake, and both picks are dropped so the next
 					// click starts a new pair.

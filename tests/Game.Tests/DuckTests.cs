@@ -83,6 +83,8 @@ public class DuckTests
         ui.RestartLevel();
         Assert.True(ui.playWindow.activeSelf);
         Assert.Equal(Vector3.zero, ui.screenController.duck.transform.position);
+        Engine.Frame(60);
+        Assert.Empty(Object.FindObjectsOfType<BubbleController>()); // still the second level, with no bubbles
         Input.SetKey(KeyCode.Escape);
         Engine.Frame();
         Assert.Equal("2_Rooms", SceneManager.GetActiveScene().name);
@@ -98,6 +100,12 @@ public class DuckTests
         Assert.Equal(0, ui.screenController.score);
         Assert.False(ui.screenController.heart.gameObject.activeSelf);
         Assert.True(ui.screenController.duck.additionalArchimedesForce > 0);
+
+        Catch(ui, true, () => ui.screenController.heart.gameObject.activeSelf);
+        ui.screenController.duck.transform.position = new Vector3(0, 4, 0);
+        Engine.Frame();
+        ui.RestartLevel();
+        Assert.False(ui.screenController.heart.gameObject.activeSelf);
 
         ui.screenController.duck.transform.position = new Vector3(0, 4, 0);
         Engine.Frame();

@@ -57,7 +57,7 @@ public class NinjaTests
     }
 
     // G11: swinging the sword through three fruits wins the level's love; the next, last level wins at its own score
-    // and pays its own love; exit to the rooms.
+    // and pays its own love, also when restarted after a loss; exit to the rooms.
     [Fact]
     public void CuttingFruitsWinsLoveThenNextLevelAndExit()
     {
@@ -74,6 +74,10 @@ public class NinjaTests
         Assert.Equal("0", ui.scoreText.text);
         Assert.True(ui.playWindow.activeSelf);
         for (int i = 0; i < 4; i++) Cut<FruitController>(); // the last level wants its own score, more than 4
+        Assert.True(ui.playWindow.activeSelf);
+        Cut<BombController>();
+        ui.RestartLevel(); // the lost level again
+        for (int i = 0; i < 4; i++) Cut<FruitController>();
         Assert.True(ui.playWindow.activeSelf);
         Cut<FruitController>();
         Assert.False(ui.playWindow.activeSelf);

@@ -62,6 +62,9 @@ public class SushiTests
         foreach (Dish d in Dishes().OrderBy(d => d.SkinIndex)) Tap(d);
         Assert.True(ui.winWindow.activeSelf);
         Assert.Equal(15, PlayerPrefs.GetInt("Gold"));
+        Tap(Dishes()[0]);
+        Tap(Dishes()[0]);
+        Assert.Equal(15, PlayerPrefs.GetInt("Gold"));
 
         ui.NextLevel();
         Engine.Frame();
@@ -73,8 +76,8 @@ public class SushiTests
         Assert.Equal("1_Start", SceneManager.GetActiveScene().name);
     }
 
-    // Taps during the show do nothing; a wrong pair costs a penalty and both close after a second, a right pair stays
-    // open; the mistake past the allowance loses; a restart deals a new board with the allowance back.
+    // Taps during the show do nothing; a wrong pair costs a penalty and both close after a second; the mistake past
+    // the allowance loses and ends the round; a restart deals a new board with the allowance back; a right pair stays open.
     [Fact]
     public void WrongPairsCostPenaltiesUntilLoss()
     {
@@ -85,27 +88,34 @@ public class SushiTests
         Assert.False(bySkin[0].IsOpened);
 
         Tap(bySkin[0]);
+        Tap(bySkin[0]); // the same dish again is no pair
         Tap(bySkin[2]);
         Assert.Equal("0", ui.availablePenaltiesText.text);
         Assert.True(bySkin[0].IsOpened && bySkin[2].IsOpened);
         Engine.Frame(50);
         Assert.False(bySkin[0].IsOpened || bySkin[2].IsOpened);
 
-        Tap(bySkin[2]);
-        Tap(bySkin[3]);
-        Engine.Frame(50);
-        Assert.True(bySkin[2].IsOpened && bySkin[3].IsOpened);
-        Assert.False(ui.loseWindow.activeSelf);
-
         Tap(bySkin[0]);
-        Tap(bySkin[3]);
+        Tap(bySkin[2]);
         Assert.True(ui.loseWindow.activeSelf);
         Assert.Equal("", ui.availablePenaltiesText.text);
+        Engine.Frame(50);
+        foreach (Dish d in bySkin) Tap(d); // the lost board pays nothing
+        Assert.False(ui.winWindow.activeSelf);
         Assert.Equal(0, PlayerPrefs.GetInt("Gold"));
 
         ui.RestartLevel();
         Engine.Frame();
         Assert.Equal("1", ui.availablePenaltiesText.text);
         Assert.All(Dishes(), d => Assert.True(d.IsOpened));
+        Engine.Frame(150);
+        bySkin = Dishes().OrderBy(d => d.SkinIndex).ToArray();
+        Tap(bySkin[2]);
+        Tap(bySkin[3]);
+        Tap(bySkin[0]);
+        Tap(bySkin[3]); // an open dish is no pick
+        Engine.Frame(50);
+        Assert.True(bySkin[2].IsOpened && bySkin[3].IsOpened);
+        Assert.Equal("1", ui.availablePenaltiesText.text);
     }
 }
