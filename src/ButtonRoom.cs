@@ -51,6 +51,7 @@ public class ButtonRoom : MonoBehaviour {
         {
             purchaser = FindObjectOfType<Purchaser>();
             // Only locked rooms subscribe, so OnDestroy unsubscribes only when purchaser was set.
+            purchaser.OnPurchase -= OnPurchase;
             purchaser.OnPurchase += OnPurchase;
             bool isLocked = gameController.IsRoomLocked(roomName);
             // The keyhole stays hidden once PlayerPrefs holds productId plus the girl name, e.g.
