@@ -18,6 +18,7 @@ public class ClothB : MonoBehaviour
         if (Instance != null)
         {
             DestroyObject(gameObject);  
+            return;
         }
         _instance = this;
     }

@@ -42,6 +42,7 @@ public class CreateScence : MonoBehaviour {
     void Awake(){
         if (Instance != null){
             DestroyObject(gameObject);
+            return;
         }
         _instance = this;
     }

@@ -68,6 +68,7 @@ public class DayQuestController : MonoBehaviour
                         PlayerPrefs.DeleteKey(gameController.GirlName + dayQuest.ThisName + "IsRewardTaken");
                         PlayerPrefs.DeleteKey(gameController.GirlName + dayQuest.ThisName + "ParamIndex");
                         PlayerPrefs.DeleteKey(gameController.GirlName + dayQuest.ThisName + "DayCompleted");
+                        if (PlayerPrefs.HasKey("TutorialCompleted"))
                         paramIndex = GetDayQuestParams(dayQuest.DayQuestTask); ;
                         LoadQuest(dayQuest, paramIndex);
                         dayQuest.CurrentCount = 0;
@@ -257,7 +258,7 @@ public class DayQuestController : MonoBehaviour
        
         if (dayQuests[_id].DayQuestTask == DayQuestTask.Food)
         {
-            reward = tutorialQuestsParams[dayQuests[_id].ParamIndex].Reward;
+            reward = dayQuestParams.Reward;
             position = indicatorPositionScore.position;
             StartCoroutine(AddRewardCoins(0.5f, reward));
             if (OnTakeRewardFood != null) OnTakeRewardFood();

@@ -14,12 +14,16 @@ public class GlobalVariable : MonoBehaviour {
         if (Instance != null)
         {
             DestroyObject(gameObject);
+            return;
         }
         _instance = this;
     }
 
     // Use this for initialization
     void Start () {
+        if (Instance != this){
+            return;
+        }
         ButtonActivate = null;
 
         if (!PlayerPrefs.HasKey("Mood")){

@@ -39,7 +39,11 @@ public class Message : MonoBehaviour {
             int Y = 0;
             X = SourceText.LastIndexOf(" ", i);
             Y = SourceText.IndexOf(" ", i);
-            if ((i - X) > (Y - i))
+            if (X < 0 && Y < 0)
+            {
+                break;
+            }
+            if (X >= 0 && (i - X) > (Y - i))
             {
                 SourceText = SourceText.Insert(X, "\n");
             }else{

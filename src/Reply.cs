@@ -149,9 +149,9 @@ public class Reply : MonoBehaviour
         Debug.LogWarning("ShowQuestion " + qaIndex);
         questionAndAnswersCsv.LoadThisCsv("Tryst", qaIndex);
 
+        girlWords.text = questionAndAnswersCsv.GetWords(1);
         if (questionAndAnswersCsv.GetWords(2) != "0")
         {
-            girlWords.text = questionAndAnswersCsv.GetWords(1);
             int num = 10;
             try
             {
@@ -167,10 +167,10 @@ public class Reply : MonoBehaviour
             {
                 Debug.LogWarning("ERROR:  The {0} value '{1}' is not in a recognizable format.");
             }
-            // If parsing fails no clip plays, and the delay falls back to whatever
-            // currentPhraseLength already held.
-            Invoke("ShowAnswers", currentPhraseLength);
         }
+        // If parsing fails, or the question is unvoiced ("0"), no clip plays, and the delay falls
+        // back to whatever currentPhraseLength already held.
+        Invoke("ShowAnswers", currentPhraseLength);
     }
     private void ShowAnswers()
     {

@@ -83,7 +83,7 @@ public class SkinButtonsController : MonoBehaviour
 		foreach (GameObject _buttonGroup in buttonGroups)
 		{
 
-			if (_buttonGroup.name == gamecontroller.GirlName + PlayerPrefs.GetString("SelectedRoom"))
+			if (_buttonGroup.name == gamecontroller.GirlName + _roomName)
 			{
 				Debug.LogWarning("_buttonGroup.name - " + _buttonGroup.name);
 				Debug.LogWarning(("gamecontroller.GirlName + PlayerPrefs.GetString(SelectedRoom) - " + gamecontroller.GirlName + PlayerPrefs.GetString("SelectedRoom")));

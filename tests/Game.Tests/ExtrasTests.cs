@@ -125,15 +125,34 @@ public class ExtrasTests
         Assert.True(main.ButtonReward.gameObject.activeSelf);
         quests.PressTakeReward(0);
         quests.PressTakeReward(1);
+        Engine.Set(quests, "tutorialQuestsParams", new[] { new DayQuestParams { DayQuestTask = DayQuestTask.Food, Reward = 50 } });
+        quests.PressTakeReward(3); // food pays from the day's table, not the tutorial's
         quests.PressTakeRewardMain();
         Engine.Frame(30);
-        Assert.Equal(100 + 200, purchaser.Gold);
+        Assert.Equal(100 + 10 + 200, purchaser.Gold);
         Assert.Equal(mood + 100, game.GirlMood);
         Assert.False(dayQuests[0].ButtonReward.gameObject.activeSelf);
 
         quests.ShowWindow(false);
         quests.ShowWindow(true);
         Assert.False(main.ButtonReward.gameObject.activeSelf);
+    }
+
+    // E9 in the tutorial: a quest done on an earlier day starts again from the tutorial's table.
+    [Fact]
+    public void DayQuestOfAnEarlierDayRestartsInTheTutorial()
+    {
+        World.Fresh();
+        World.Rooms();
+        Engine.Frame();
+        var quests = Find<DayQuestController>();
+        DayQuest mood = Field<DayQuest[]>(quests, "dayQuests")[1];
+        mood.CurrentCount = 50;
+        PlayerPrefs.SetInt("0DQ2DayCompleted", 1);
+        var day = Field<DayQuestParams[]>(quests, "dayQuestsParams");
+        Engine.Set(quests, "dayQuestsParams", new[] { new DayQuestParams { DayQuestTask = DayQuestTask.Mood, Count = 80 }, day[0], day[2], day[3] });
+        Engine.Open("2_Rooms");
+        Assert.Equal((DayQuestTask.Mood, 50, 0), (mood.DayQuestTask, mood.Count, mood.CurrentCount));
     }
 
     // Scene "2_Rooms" before the tutorial is done, at its saved step: the Tutorial with its lines, its steps and the
@@ -359,6 +378,26 @@ public class ExtrasTests
         Assert.Equal(14 / 15f, Field<Image>(Find<TrystProgress>(), "progressBar").fillAmount, 3);
         Assert.True(Field<GameObject>(Find<MatchKitGirlSelector>(), "happy").activeSelf);
         Assert.False(Field<GameObject>(Find<MatchKitGirlSelector>(), "normal").activeSelf);
+    }
+
+    // E12: an unvoiced question (voice number 0) is shown, and its answers follow.
+    [Fact]
+    public void DateUnvoicedQuestionShowsItsAnswers()
+    {
+        World.Fresh();
+        string table = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", "0TrystQA2.csv");
+        System.IO.File.WriteAllText(table, "0;;Do you dance?\n0;0;0\n0;;Yes\n0;;Great!\n0;10;10\n0;;Oh\n0;0;0\n");
+        try
+        {
+            World.Keepers();
+            Reply question = DateScene(15)[1];
+            Engine.Set(question, "qaCount", 2);
+            UnityEngine.Random.InitState(3); // she asks the second question
+            Engine.Frame(100);
+            Assert.Equal("Do you dance?", Field<Text>(question, "girlWords").text);
+            Assert.Equal("1. Yes", Field<Text[]>(question, "answerButtonsText")[0].text);
+        }
+        finally { System.IO.File.Delete(table); }
     }
 
     // E13: the work window rates its three games 1, 1.5 and 2 by the day; the game's coins count times that rate, and

@@ -49,6 +49,24 @@ public class LegacyTests
         Assert.True(Engine.FramesUntil(() => message.gameObject.activeSelf, 3));
         Assert.Contains(message.Text3D.GetComponent<TextMesh>().text.Replace("\n", ""), Lang.ArrayMassageGirl_3_5);
         Assert.Equal(new Vector3(0.6f, 0.5f, 1f), message.DialogBox.transform.localScale);
+
+        // a first word of 19 letters or more: the line breaks after it, or not at all when it is alone
+        foreach (string line in new[] { "Supercalifragilistic is long", "Supercalifragilisticexpialidocious" })
+        {
+            message.gameObject.SetActive(false);
+            scene.AddMessage(line, 1);
+            Engine.Frame();
+            Assert.Equal(line.Replace("c is", "c\n is"), message.Text3D.GetComponent<TextMesh>().text);
+        }
+
+        // a second set woken beside the first leaves the first in charge, with her mood
+        GlobalVariable global = GlobalVariable.Instance;
+        ClothB cloth = ClothB.Instance;
+        global.SetMood(-60);
+        Engine.Build(() => { World.Make<GlobalVariable>("Global2"); World.Make<ClothB>("Cloth2"); World.Make<CreateScence>("Scene2"); });
+        Engine.Frame();
+        Assert.True(GlobalVariable.Instance == global && ClothB.Instance == cloth && CreateScence.Instance == scene);
+        Assert.Equal(40, global.Mood);
     }
 
     // X2: the AI moves beside the most victims, a one-step move scoring over a jump; with nothing to score it
