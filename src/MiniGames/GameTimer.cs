@@ -50,11 +50,7 @@ namespace MiniGames
 				if (this.MyTime < 0f)
 				{
 					this.MyTime = 0f;
-					Action onTimeOut = this.OnTimeOut;
-					if (onTimeOut != null)
-					{
-						onTimeOut();
-					}
+					this.OnTimeOut?.Invoke();
 					this.IsWork = false;
 				}
 			}

@@ -28,14 +28,13 @@ namespace MiniGames
 				this.currentDragLength = Vector3.Distance(Input.mousePosition, this.startDragPosition);
 				if (this.isDrag && this.currentDragLength > this.dragMinLength)
 				{
-					Vector3 vector = Input.mousePosition - this.startDragPosition;
+					Vector3 dragVector = Input.mousePosition - this.startDragPosition;
 					// Equal horizontal and vertical travel counts as vertical.
-					bool flag = Mathf.Abs(vector.x) > Mathf.Abs(vector.y);
-					if (flag)
+					if (Mathf.Abs(dragVector.x) > Mathf.Abs(dragVector.y))
 					{
 						// For example, a drag of (400, -100) pixels is mostly horizontal and
 						// positive, so it reports right.
-						if (vector.x > 0f)
+						if (dragVector.x > 0f)
 						{
 							this.dragResultVector = Vector3.right;
 						}
@@ -44,7 +43,7 @@ namespace MiniGames
 							this.dragResultVector = Vector3.left;
 						}
 					}
-					else if (vector.y > 0f)
+					else if (dragVector.y > 0f)
 					{
 						this.dragResultVector = Vector3.up;
 					}
@@ -53,11 +52,7 @@ namespace MiniGames
 						this.dragResultVector = Vector3.down;
 					}
 					Debug.LogWarning("dragType" + this.dragResultVector);
-					Action<Vector3> onDrop = this.OnDrop;
-					if (onDrop != null)
-					{
-						onDrop(this.dragResultVector);
-					}
+					this.OnDrop?.Invoke(this.dragResultVector);
 				}
 				// Reset on every release, whether or not a swipe fired.
 				this.isDrag = false;

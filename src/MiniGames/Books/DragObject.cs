@@ -20,8 +20,7 @@ namespace MiniGames.Books
             if (_pause) return;
 
             var position = new Vector3(Input.mousePosition.x, Input.mousePosition.y, _distance);
-            var objPosition = Camera.main.ScreenToWorldPoint(position);
-            transform.position = objPosition;
+            transform.position = Camera.main.ScreenToWorldPoint(position);
         }
 
         public void Pause()
