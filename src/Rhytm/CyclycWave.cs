@@ -90,16 +90,16 @@ namespace Rhytm
         {
             if (!swipeAllowed) return;
 
-            bool prevoiusCellIsFilled = cells[id].IsFilled();
-            NoteColor prevoiusNoteColor = GetNoteColorById(id);
+            bool currentCellIsFilled = cells[id].IsFilled();
+            NoteColor currentNoteColor = GetNoteColorById(id);
 
             int nextId = (id + 1) % (maxId + 1);
 
-            bool currentCellIsFilled = cells[nextId].IsFilled();
-            NoteColor currentNoteColor = GetNoteColorById(nextId);
+            bool nextCellIsFilled = cells[nextId].IsFilled();
+            NoteColor nextNoteColor = GetNoteColorById(nextId);
 
-            SetColor(id, currentNoteColor, currentCellIsFilled);
-            SetColor(nextId, prevoiusNoteColor, prevoiusCellIsFilled);
+            SetColor(id, nextNoteColor, nextCellIsFilled);
+            SetColor(nextId, currentNoteColor, currentCellIsFilled);
         }
 
         private void OnSwipeLeft(int id)

@@ -63,18 +63,18 @@ namespace Rhytm
                     GameObject projectile = notes[i];
                     projectile.SetActive(true);
                     projectile.transform.position = this.transform.position + Vector3.forward * 0.5f;
-                    NoteFlying n = projectile.GetComponent<NoteFlying>();
-                    n.speed = noteFlightSpeed;
+                    NoteFlying note = projectile.GetComponent<NoteFlying>();
+                    note.speed = noteFlightSpeed;
                     return;
                 }
             }
 
-            GameObject obj = GameObject.Instantiate(noteFlyingPrefab, this.transform);
-            NoteFlying n1 = obj.GetComponent<NoteFlying>();
-            n1.NoteColor = noteColor;
-            n1.speed = noteFlightSpeed;
-            notes.Add(obj);
-            obj.transform.position = this.transform.position + Vector3.forward * 0.5f;
+            GameObject noteObject = GameObject.Instantiate(noteFlyingPrefab, this.transform);
+            NoteFlying newNote = noteObject.GetComponent<NoteFlying>();
+            newNote.NoteColor = noteColor;
+            newNote.speed = noteFlightSpeed;
+            notes.Add(noteObject);
+            noteObject.transform.position = this.transform.position + Vector3.forward * 0.5f;
         }
 
         public void DisableFlyingNotes()

@@ -130,29 +130,29 @@ namespace Rhytm
         private void OnButtonSwipeRight(NoteButton button)
         {
             Debug.Log("Swipe right");
-            int id1 = buttons.IndexOf(button);
-            int id2 = ((id1 + 1) % (buttons.Count));
+            int index = buttons.IndexOf(button);
+            int neighbourIndex = ((index + 1) % (buttons.Count));
 
-            Vector3 pos1 = buttons[id2].transform.position;
-            buttons[id2].transform.position = button.transform.position;
-            button.transform.position = pos1;
+            Vector3 neighbourPosition = buttons[neighbourIndex].transform.position;
+            buttons[neighbourIndex].transform.position = button.transform.position;
+            button.transform.position = neighbourPosition;
 
-            buttons[id1] = buttons[id2];
-            buttons[id2] = button;
+            buttons[index] = buttons[neighbourIndex];
+            buttons[neighbourIndex] = button;
         }
 
         private void OnButtonSwipeLeft(NoteButton button)
         {
             Debug.Log("Swipe left");
-            int id1 = buttons.IndexOf(button);
-            int id2 = ((id1 + buttons.Count - 1) % (buttons.Count));
+            int index = buttons.IndexOf(button);
+            int neighbourIndex = ((index + buttons.Count - 1) % (buttons.Count));
 
-            Vector3 pos1 = buttons[id2].transform.position;
-            buttons[id2].transform.position = button.transform.position;
-            button.transform.position = pos1;
+            Vector3 neighbourPosition = buttons[neighbourIndex].transform.position;
+            buttons[neighbourIndex].transform.position = button.transform.position;
+            button.transform.position = neighbourPosition;
 
-            buttons[id1] = buttons[id2];
-            buttons[id2] = button;
+            buttons[index] = buttons[neighbourIndex];
+            buttons[neighbourIndex] = button;
         }
 
         private void OnFilled()
@@ -180,12 +180,12 @@ namespace Rhytm
 
         private bool CheckFillingOfWaves()
         {
-            bool win = true;
+            bool allFilled = true;
             for (int i = 0; i < waves.Count; i++)
             {
-                win = win && waves[i].IsFilled();
+                allFilled = allFilled && waves[i].IsFilled();
             }
-            return win;
+            return allFilled;
         }
     }
 }
