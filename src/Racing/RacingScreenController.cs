@@ -36,7 +36,7 @@ namespace Racing
         /// Index into difficulties; RestartLevel keeps it and NextLevel raises it, so it carries
         /// over from level to level.
         /// </summary>
-        private int difficulty;
+        private int difficultyIndex;
         /// <summary>
         /// False after a crash or a finished level; it blocks coin pickups and the level-finish
         /// checks until a restart.
@@ -70,7 +70,7 @@ namespace Racing
 
             levelStartTime = Time.time;
             score = 0;
-            SetDifficulty(difficulties[difficulty]);
+            SetDifficulty(difficulties[difficultyIndex]);
             player.Restore();
 
             while (vehicles.Count > 0)
@@ -100,8 +100,8 @@ namespace Racing
 
             // Clamped so that the last difficulty repeats once reached; with three entries, index
             // 2 stays 2.
-            difficulty = Mathf.Clamp(difficulty + 1, 0, difficulties.Count - 1);
-            SetDifficulty(difficulties[difficulty]);
+            difficultyIndex = Mathf.Clamp(difficultyIndex + 1, 0, difficulties.Count - 1);
+            SetDifficulty(difficulties[difficultyIndex]);
             player.Restore();
         }
 
@@ -265,7 +265,7 @@ namespace Racing
 
         private void CheckLevelTime()
         {
-            var currentDiff = difficulties[difficulty];
+            var currentDiff = difficulties[difficultyIndex];
             var newFinish = finishLine.transform.position;
             float timeLeft = currentDiff.levelDuration + currentDiff.bonusDuration - (Time.time - levelStartTime);
             var speed = player.Speed;
