@@ -171,10 +171,10 @@ namespace Puzzle
                 {
 					var currentPart = parts[y, x];
 
-					Vector2Int directionToSwap = new Vector2Int(UnityEngine.Random.Range(0, slices), UnityEngine.Random.Range(0, slices));
-                    if (IsPosValid(directionToSwap) == false) return;
+					Vector2Int posToSwap = new Vector2Int(UnityEngine.Random.Range(0, slices), UnityEngine.Random.Range(0, slices));
+                    if (IsPosValid(posToSwap) == false) return;
 
-                    var partToSwap = parts[directionToSwap.x, directionToSwap.y];
+                    var partToSwap = parts[posToSwap.x, posToSwap.y];
                     SwapParts(currentPart, partToSwap);
                 }
             }
@@ -183,40 +183,40 @@ namespace Puzzle
         private void OnPartSwipeLeft(PuzzlePart part)
         {
             var pos = part.puzzleCurrentPosition;
-            var dirToSwap = new Vector2Int(pos.x - 1, pos.y);
-            if (IsPosValid(dirToSwap) == false) return;
+            var posToSwap = new Vector2Int(pos.x - 1, pos.y);
+            if (IsPosValid(posToSwap) == false) return;
 
-            var partToSwap = parts[dirToSwap.x, dirToSwap.y];
+            var partToSwap = parts[posToSwap.x, posToSwap.y];
             SwapParts(part, partToSwap);
         }
 
         private void OnPartSwipeRight(PuzzlePart part)
         {
             var pos = part.puzzleCurrentPosition;
-            var dirToSwap = new Vector2Int(pos.x + 1, pos.y);
-            if (IsPosValid(dirToSwap) == false) return;
+            var posToSwap = new Vector2Int(pos.x + 1, pos.y);
+            if (IsPosValid(posToSwap) == false) return;
 
-            var partToSwap = parts[dirToSwap.x, dirToSwap.y];
+            var partToSwap = parts[posToSwap.x, posToSwap.y];
             SwapParts(part, partToSwap);
         }
 
         private void OnPartSwipeUp(PuzzlePart part)
         {
             var pos = part.puzzleCurrentPosition;
-            var dirToSwap = new Vector2Int(pos.x, pos.y + 1);
-            if (IsPosValid(dirToSwap) == false) return;
+            var posToSwap = new Vector2Int(pos.x, pos.y + 1);
+            if (IsPosValid(posToSwap) == false) return;
 
-            var partToSwap = parts[dirToSwap.x, dirToSwap.y];
+            var partToSwap = parts[posToSwap.x, posToSwap.y];
             SwapParts(part, partToSwap);
         }
 
         private void OnPartSwipeDown(PuzzlePart part)
         {
             var pos = part.puzzleCurrentPosition;
-            var dirToSwap = new Vector2Int(pos.x, pos.y - 1);
-            if (IsPosValid(dirToSwap) == false) return;
+            var posToSwap = new Vector2Int(pos.x, pos.y - 1);
+            if (IsPosValid(posToSwap) == false) return;
 
-            var partToSwap = parts[dirToSwap.x, dirToSwap.y];
+            var partToSwap = parts[posToSwap.x, posToSwap.y];
             SwapParts(part, partToSwap);
         }
 
