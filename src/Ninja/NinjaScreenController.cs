@@ -74,11 +74,11 @@ namespace Ninja
             // Заполняем спавнпресет
             spawnPreset = new List<int>();
             loadedLevel = level;
-            List<int> l = spawnSettings[level].preset;
+            List<int> preset = spawnSettings[level].preset;
 
-            for (int i = 0; i < l.Count; i++)
+            for (int i = 0; i < preset.Count; i++)
             {
-                for (int j = 0; j < l[i]; j++)
+                for (int j = 0; j < preset[i]; j++)
                 {
                     spawnPreset.Add(i);
                 }

@@ -112,9 +112,9 @@ namespace Sushi
 			AvailablePenalties = difficulties[level].availablePenalties;
 
 			// Capped at 18 dishes (nine pairs), so placeholders needs at least that many entries.
-			int targetCountDouble = Mathf.Clamp(difficulties[level].dishes * 2, 0, 18);
+			int dishCount = Mathf.Clamp(difficulties[level].dishes * 2, 0, 18);
 
-			for (int i = 0; i < targetCountDouble; i++)
+			for (int i = 0; i < dishCount; i++)
 			{
 				GameObject newDish = Instantiate(dishPrefab, placeholders[i], false);
 				Dish dish = newDish.GetComponent<Dish>();
