@@ -46,11 +46,11 @@ namespace Core
 					return folderName;
 				}
 
-				foreach (GirlRegime poisk in regimes[CurrentRegime].regimes[int.Parse(GirlName)].girlsRegimes) {
-					if (theCurrentTime < poisk.Hour) {
+				foreach (GirlRegime regime in regimes[CurrentRegime].regimes[int.Parse(GirlName)].girlsRegimes) {
+					if (theCurrentTime < regime.Hour) {
 						break;
 					}
-					folderName = poisk.RoomName;
+					folderName = regime.RoomName;
 				}
 
 				if (folderName != lastRoom) {
@@ -136,10 +136,10 @@ namespace Core
 
 		public int GetBaloons(){
             float theCurrentTime = System.DateTime.Now.Hour + System.DateTime.Now.Minute / 60.0f + System.DateTime.Now.Second / 3600.0f;
-			int volumeHartOnNextRegime = 0;
+			int heartCount = 0;
 
 			float timeSeconds = (Int32)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds - PlayerPrefs.GetInt ("LastVisit"+GirlName)-(int)Time.time;
-			float timeLasVisitDifference = (float)timeSeconds / 3600.0f;
+			float timeLasVisitDifference = timeSeconds / 3600.0f;
 
             Debug.Log("Время с прошлого запуска: " + timeLasVisitDifference + "ч");
 
@@ -149,26 +149,26 @@ namespace Core
 
 				if (theCurrentTime - timeLasVisitDifference > 0) {
 					if (regimeHour > theCurrentTime - timeLasVisitDifference && regimeHour < theCurrentTime) {
-						string index = GirlName + regimes [CurrentRegime].regimes [int.Parse(GirlName)].girlsRegimes [i].RoomName;
-						if (PlayerPrefs.HasKey (index) && index != GirlName + FolderName) {
-							volumeHartOnNextRegime += PlayerPrefs.GetInt (index);
-                            Debug.Log("Найдено " + PlayerPrefs.GetInt (index)+" сердечек в "+index);
-							PlayerPrefs.DeleteKey (index);
+						string heartsKey = GirlName + regimes [CurrentRegime].regimes [int.Parse(GirlName)].girlsRegimes [i].RoomName;
+						if (PlayerPrefs.HasKey (heartsKey) && heartsKey != GirlName + FolderName) {
+							heartCount += PlayerPrefs.GetInt (heartsKey);
+                            Debug.Log("Найдено " + PlayerPrefs.GetInt (heartsKey)+" сердечек в "+heartsKey);
+							PlayerPrefs.DeleteKey (heartsKey);
 						}
 					}
 				} else if (regimeHour < theCurrentTime || regimeHour > 24 + theCurrentTime - timeLasVisitDifference) {
-					string index = GirlName + regimes [CurrentRegime].regimes [int.Parse(GirlName)].girlsRegimes [i].RoomName;
+					string heartsKey = GirlName + regimes [CurrentRegime].regimes [int.Parse(GirlName)].girlsRegimes [i].RoomName;
 
-					if (PlayerPrefs.HasKey (index)) {
-						volumeHartOnNextRegime += PlayerPrefs.GetInt (index);
-                        Debug.Log("Найдено " + PlayerPrefs.GetInt (index)+" сердечек в "+index);
-						PlayerPrefs.DeleteKey (index);
+					if (PlayerPrefs.HasKey (heartsKey)) {
+						heartCount += PlayerPrefs.GetInt (heartsKey);
+                        Debug.Log("Найдено " + PlayerPrefs.GetInt (heartsKey)+" сердечек в "+heartsKey);
+						PlayerPrefs.DeleteKey (heartsKey);
 					}
 				}
 			}
 
-            Debug.Log("GetBaloons() Итого: найдено " + volumeHartOnNextRegime+" сердечек");
-			return volumeHartOnNextRegime;
+            Debug.Log("GetBaloons() Итого: найдено " + heartCount+" сердечек");
+			return heartCount;
 		}
 
 		public int CurrentRegime{
@@ -272,10 +272,10 @@ namespace Core
 				}
 
 				//автоопределение языка игрока
-				System.Globalization.CultureInfo c = System.Globalization.CultureInfo.CurrentCulture;
-				Debug.LogWarning ("CurrentLanguage (Culture): " + c.Name);
+				System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+				Debug.LogWarning ("CurrentLanguage (Culture): " + culture.Name);
 
-				if (c.ToString () == "ru-RU") {
+				if (culture.ToString () == "ru-RU") {
 					languageId = 1;
 				}
 				SetLanguage (languageId);
@@ -320,7 +320,7 @@ namespace Core
 		public void CountWishes(){
             Debug.Log(" CountWishes()");
             afterLastVisitTime = (Int32)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds - PlayerPrefs.GetInt ("LastVisit" + GirlName) - (int)Time.time;
-			int hourDifference = Mathf.FloorToInt ((float)(afterLastVisitTime / 3600));
+			int hourDifference = Mathf.FloorToInt (afterLastVisitTime / 3600);
             Debug.Log("Время с прошлого запуска: " + hourDifference + " ч.");
 
             //otherConsumptions
@@ -331,9 +331,9 @@ namespace Core
 
 				girlMood = configurator.GirlPropetries [girlIndex].StartMood;
 				PlayerPrefs.SetFloat (GirlName + "Mood", GirlMood);
-				PlayerPrefs.SetFloat (GirlName + "food", (float)configurator.GirlPropetries [girlIndex].StartFood);
-				PlayerPrefs.SetFloat (GirlName + "cosmetic", (float)configurator.GirlPropetries [girlIndex].StartCosmetic);
-				PlayerPrefs.SetFloat (GirlName + "shampoo", (float)configurator.GirlPropetries [girlIndex].StartShampoo);
+				PlayerPrefs.SetFloat (GirlName + "food", configurator.GirlPropetries [girlIndex].StartFood);
+				PlayerPrefs.SetFloat (GirlName + "cosmetic", configurator.GirlPropetries [girlIndex].StartCosmetic);
+				PlayerPrefs.SetFloat (GirlName + "shampoo", configurator.GirlPropetries [girlIndex].StartShampoo);
 
 				//на случай если, пользователь заходил в игру, но не нажимал кнопку купить выход в свет
 				if (!PlayerPrefs.HasKey ("RetsoobDlogEmit")) {
@@ -359,15 +359,15 @@ namespace Core
 
 
 			if (hourDifference > 0) {
-				string go6 = GirlName + "Mood";
+				string moodKey = GirlName + "Mood";
 
-				if (PlayerPrefs.HasKey (go6)) {
-					float mood = PlayerPrefs.GetFloat (go6);
+				if (PlayerPrefs.HasKey (moodKey)) {
+					float mood = PlayerPrefs.GetFloat (moodKey);
 					Debug.Log ("Настроение: " + mood+ ";  уменьшаем на: "+hourDifference*16);
 					mood -= hourDifference*16;
 
 					mood = Mathf.Clamp (mood, 0, 1000);
-					float go0 = 0;
+					float need = 0;
 					string[] needArray = {"food", "cosmetic", "shampoo"};
 					int girlIndex = Convert.ToInt32 (GirlName);
 					float[] speedFail = {configurator.GirlPropetries[girlIndex].FailFoodSpeed, configurator.GirlPropetries[girlIndex].FailCosmeticSpeed, configurator.GirlPropetries[girlIndex].FailShampooSpeed};
@@ -375,23 +375,23 @@ namespace Core
 
 					for (int i = 0; i < 3; i++) {
 						if (PlayerPrefs.HasKey (GirlName + needArray [i])){
-							go0 = PlayerPrefs.GetFloat (GirlName + needArray [i]);
+							need = PlayerPrefs.GetFloat (GirlName + needArray [i]);
 						} else {
 							Debug.LogError("! настроение д.б стартовое");
 						}
 
-						if (go0 - hourDifference * speedFail [i] > 0) {
-							go0 -= hourDifference * speedFail [i];
+						if (need - hourDifference * speedFail [i] > 0) {
+							need -= hourDifference * speedFail [i];
 						}
 						else {
-							int differenceBeetween = hourDifference - (int)(go0 / speedFail [i]);
-							go0 = 0;
+							int differenceBeetween = hourDifference - (int)(need / speedFail [i]);
+							need = 0;
 							mood -= differenceBeetween * moodFail[i];
 						}
-						PlayerPrefs.SetFloat (GirlName + needArray [i], go0);
+						PlayerPrefs.SetFloat (GirlName + needArray [i], need);
 
-						PlayerPrefs.SetFloat (go6, mood);
-						Debug.Log ("настроение итоговое: " + PlayerPrefs.GetFloat (go6));
+						PlayerPrefs.SetFloat (moodKey, mood);
+						Debug.Log ("настроение итоговое: " + PlayerPrefs.GetFloat (moodKey));
 					}
 				}
 			}
