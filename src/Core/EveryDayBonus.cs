@@ -301,9 +301,7 @@ public class EveryDayBonus : MonoBehaviour
 		if( gachaType == 1 ) { _prefab = prefabBaloonVip; }
 		if( gachaType == 2 ) { _prefab = prefabBaloonPremium; }
 
-		var _prize = getPrizes;
-
-		var _edbObject = ( GameObject )Instantiate( _prefab , position , Quaternion.identity );
+		var _edbObject = Instantiate( _prefab , position , Quaternion.identity );
 		var _baloonGacha = _edbObject.GetComponent<BaloonGacha>();
 		_baloonGacha.EveryDayBonus = this;
 		baloons.Add( _edbObject );
