@@ -50,9 +50,9 @@ public class Roulette : MonoBehaviour
 
 	public void StartRoulette(int _step)
 	{
-		foreach (GameObject roulette in buttons)
+		foreach (GameObject button in buttons)
 		{
-			roulette.SetActive(false);
+			button.SetActive(false);
 		}
 
 		var currentChance = configurator.GirlPropetries[System.Convert.ToInt32(gameController.GirlName)].MoodPropetries
@@ -85,9 +85,9 @@ public class Roulette : MonoBehaviour
 			SetBan();
 		}
 
-		var ozFactor = configurator.GirlPropetries[System.Convert.ToInt32(gameController.GirlName)].MoodPropetries[currentBlock].MoodFactor;
-		Debug.Log("Настроение изменено на: " + gameController.GirlMood * currentMoodFactor * ozFactor);
-		gameController.GirlMood += gameController.GirlMood * currentMoodFactor * ozFactor;
+		var moodFactor = configurator.GirlPropetries[System.Convert.ToInt32(gameController.GirlName)].MoodPropetries[currentBlock].MoodFactor;
+		Debug.Log("Настроение изменено на: " + gameController.GirlMood * currentMoodFactor * moodFactor);
+		gameController.GirlMood += gameController.GirlMood * currentMoodFactor * moodFactor;
 	}
 
 	private void SetBan()
