@@ -56,14 +56,14 @@ public class BaloonsController : MonoBehaviour {
 
         CreateBaloons(totalBaloons);
         
-        bool isRoomTryst = room.IsGirlHere();
+        bool canBoom = room.IsGirlHere();
 
         if (!PlayerPrefs.HasKey("TutorialCompleted")) {
-            isRoomTryst = PlayerPrefs.GetInt("TutorialCanBoomBaloons") == 1;
+            canBoom = PlayerPrefs.GetInt("TutorialCanBoomBaloons") == 1;
         }
 
         if (totalBaloons > 0) {
-             if (isRoomTryst) {
+             if (canBoom) {
                 StartBoomEffect();
             }
         }
@@ -80,12 +80,10 @@ public class BaloonsController : MonoBehaviour {
 
     private void StartHeartEffect() {
         room.AddLoveFromBaloons();
-        string nameTrigger = "heart_trigger_max";
-        heart.GetComponent<Animator>().SetTrigger(nameTrigger);
+        heart.GetComponent<Animator>().SetTrigger("heart_trigger_max");
     }
 
     public void StartSexEffect() {
-        string nameTrigger = "heart_trigger_max";
-        heart.GetComponent<Animator>().SetTrigger(nameTrigger);
+        heart.GetComponent<Animator>().SetTrigger("heart_trigger_max");
     }
 }
