@@ -27,9 +27,9 @@ public class DayQuest
         }
         set
         {
-            int illuminated = Mathf.Clamp(value, 0, Count);
-            PlayerPrefs.SetInt(GameController.GirlName + ThisName + "CurrentCount", illuminated);
-            CurrentCountIndicator.text = illuminated.ToString();
+            int clampedCount = Mathf.Clamp(value, 0, Count);
+            PlayerPrefs.SetInt(GameController.GirlName + ThisName + "CurrentCount", clampedCount);
+            CurrentCountIndicator.text = clampedCount.ToString();
             SetComletedMarkAndCup();
             GameObject.Find("CanvasDayQuest").GetComponent<DayQuestController>().SetMainCupReward();
         }

@@ -41,11 +41,11 @@ public class DayQuestController : MonoBehaviour
        
         SceneManager.sceneLoaded += OnSceneLoaded;
 
-        OrdenarQuests();
+        SetUpQuests();
     }
-    private void OrdenarQuests()
+    private void SetUpQuests()
     {
-        Debug.Log (name + " OrdenarQuests()");
+        Debug.Log (name + " SetUpQuests()");
         int index = 0;
         foreach (DayQuest dayQuest in dayQuests)
         {
@@ -155,7 +155,7 @@ public class DayQuestController : MonoBehaviour
         if (scene.name == "2_Rooms")
         {
             canvas.worldCamera = Camera.main;
-            OrdenarQuests();
+            SetUpQuests();
             cupRewardOn = true;
             SetMainCupReward();
         }
@@ -381,6 +381,6 @@ public class DayQuestController : MonoBehaviour
         PlayerPrefs.DeleteKey(gameController.GirlName + mainQuest.ThisName + "DayCompleted");
         PlayerPrefs.DeleteKey(gameController.GirlName + mainQuest.ThisName + "DayRewardTaken");
         mainQuest.IsCompleted = false;
-        OrdenarQuests();
+        SetUpQuests();
     }
 }
