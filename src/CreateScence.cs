@@ -133,36 +133,36 @@ public class CreateScence : MonoBehaviour {
     void CreateMessage(int TypeRoom, int TypeGirl){
         if (TypeRoom == 0){
             if (TypeGirl == 0){
-                AddMessage(Lang.ArrayMassageGirl_0_1[Random.Range(0, Lang.ArrayMassageGirl_0_1.Length)]);
+                AddMessage(Lang.ArrayMessageGirl_0_1[Random.Range(0, Lang.ArrayMessageGirl_0_1.Length)]);
             }
             if (TypeGirl == 1){
-                AddMessage(Lang.ArrayMassageGirl_0_2[Random.Range(0, Lang.ArrayMassageGirl_0_2.Length)]);
+                AddMessage(Lang.ArrayMessageGirl_0_2[Random.Range(0, Lang.ArrayMessageGirl_0_2.Length)]);
             }
             if (TypeGirl == 2){
-                AddMessage(Lang.ArrayMassageGirl_0_3[Random.Range(0, Lang.ArrayMassageGirl_0_3.Length)]);
+                AddMessage(Lang.ArrayMessageGirl_0_3[Random.Range(0, Lang.ArrayMessageGirl_0_3.Length)]);
             }
             if (TypeGirl == 3){
-                AddMessage(Lang.ArrayMassageGirl_0_4[Random.Range(0, Lang.ArrayMassageGirl_0_4.Length)]);
+                AddMessage(Lang.ArrayMessageGirl_0_4[Random.Range(0, Lang.ArrayMessageGirl_0_4.Length)]);
             }
             if (TypeGirl == 4){
-                AddMessage(Lang.ArrayMassageGirl_0_5[Random.Range(0, Lang.ArrayMassageGirl_0_5.Length)]);
+                AddMessage(Lang.ArrayMessageGirl_0_5[Random.Range(0, Lang.ArrayMessageGirl_0_5.Length)]);
             }
         }
         if (TypeRoom == 3){
             if (TypeGirl == 0){
-                AddMessage(Lang.ArrayMassageGirl_3_1[Random.Range(0, Lang.ArrayMassageGirl_3_1.Length)]);
+                AddMessage(Lang.ArrayMessageGirl_3_1[Random.Range(0, Lang.ArrayMessageGirl_3_1.Length)]);
             }
             if (TypeGirl == 1){
-                AddMessage(Lang.ArrayMassageGirl_3_2[Random.Range(0, Lang.ArrayMassageGirl_3_2.Length)]);
+                AddMessage(Lang.ArrayMessageGirl_3_2[Random.Range(0, Lang.ArrayMessageGirl_3_2.Length)]);
             }
             if (TypeGirl == 2){
-                AddMessage(Lang.ArrayMassageGirl_3_3[Random.Range(0, Lang.ArrayMassageGirl_3_3.Length)]);
+                AddMessage(Lang.ArrayMessageGirl_3_3[Random.Range(0, Lang.ArrayMessageGirl_3_3.Length)]);
             }
             if (TypeGirl == 3){
-                AddMessage(Lang.ArrayMassageGirl_3_4[Random.Range(0, Lang.ArrayMassageGirl_3_4.Length)]);
+                AddMessage(Lang.ArrayMessageGirl_3_4[Random.Range(0, Lang.ArrayMessageGirl_3_4.Length)]);
             }
             if (TypeGirl == 4){
-                AddMessage(Lang.ArrayMassageGirl_3_5[Random.Range(0, Lang.ArrayMassageGirl_3_5.Length)]);
+                AddMessage(Lang.ArrayMessageGirl_3_5[Random.Range(0, Lang.ArrayMessageGirl_3_5.Length)]);
             }
         }
     }

@@ -44,7 +44,7 @@ public class Lang : MonoBehaviour {
                                                    "Видимо ты ничему не учишься. " };
 
 
-    public static string[] ArrayMassageBlackjack = { "Я хочу тебя порадовать. Ты столько для меня сделал. Давай поиграем на раздевание. ",
+    public static string[] ArrayMessageBlackjack = { "Я хочу тебя порадовать. Ты столько для меня сделал. Давай поиграем на раздевание. ",
                                                      "Если ты хочешь меня победить, то тебе надо много везения. ",
                                                      "Мне жаль, но ты проиграл. ",
                                                      "Ты моя умничка. Открой мне секрет своей победы. " };
@@ -54,43 +54,43 @@ public class Lang : MonoBehaviour {
     public static string[] ArrayWordsOfCalendar = { "У тебя на сегодня какие-то планы? Не забудь и мне уделить чуть-чуть внимания! " };
 
 
-    public static string[] ArrayMassageGirl_0_1 = { " ",
+    public static string[] ArrayMessageGirl_0_1 = { " ",
                                                   " ",
                                                   " "};   
 
-    public static string[] ArrayMassageGirl_0_2 = { " ",
+    public static string[] ArrayMessageGirl_0_2 = { " ",
                                                   " ",
                                                   " "  };
 
-    public static string[] ArrayMassageGirl_0_3 = { " ",
+    public static string[] ArrayMessageGirl_0_3 = { " ",
                                                   " ",
                                                   " "  };
 
-    public static string[] ArrayMassageGirl_0_4 = { " ",
+    public static string[] ArrayMessageGirl_0_4 = { " ",
                                                   " ",
                                                   " "  };
 
-    public static string[] ArrayMassageGirl_0_5 = { " ",
+    public static string[] ArrayMessageGirl_0_5 = { " ",
                                                   " ",
                                                   " "  };
 
-    public static string[] ArrayMassageGirl_3_1 = { "Ты не милый. Почему так редко заходишь? ",
+    public static string[] ArrayMessageGirl_3_1 = { "Ты не милый. Почему так редко заходишь? ",
                                                   "Бу на тебя. ",
                                                   "Одиноко. "  };
 
-    public static string[] ArrayMassageGirl_3_2 = { "Девушке так долго быть одной вредно. ",
+    public static string[] ArrayMessageGirl_3_2 = { "Девушке так долго быть одной вредно. ",
                                                   "Ну где ты пропадал? ",
                                                   "Совсем меня забыл, да? "  };
 
-    public static string[] ArrayMassageGirl_3_3 = { "О, привет. У меня ванна с лавандой. Нравится? ",
+    public static string[] ArrayMessageGirl_3_3 = { "О, привет. У меня ванна с лавандой. Нравится? ",
                                                   "Привет. А я вот решила погреться. ",
                                                   "Здравствуй. Я уже скоро выхожу. "  };
 
-    public static string[] ArrayMassageGirl_3_4 = { "Приветик. Люблю пузыри. Из них можно сделать бороду или смешную шапку. ",
+    public static string[] ArrayMessageGirl_3_4 = { "Приветик. Люблю пузыри. Из них можно сделать бороду или смешную шапку. ",
                                                   "Упс, я, кажется, слегка переборщила с пеной. ",
                                                   "Ах, прекрасный способ отдохнуть. Тебе тоже стоит попробовать. "  };
 
-    public static string[] ArrayMassageGirl_3_5 = { "Я так рада, что ты пришел! Может, потрешь мне спинку? ",
+    public static string[] ArrayMessageGirl_3_5 = { "Я так рада, что ты пришел! Может, потрешь мне спинку? ",
                                                   "Привет! Соскучился? Смотри какие пузыри! ",
                                                   "Чувствую себя совсем ребенком, когда сижу в ванной. Так здорово! "  };
 

@@ -35,19 +35,19 @@ public class Message : MonoBehaviour {
         
         for (int i = 18; i < SourceText.Length; i = i + 19)
         {
-            int X;
-            int Y = 0;
-            X = SourceText.LastIndexOf(" ", i);
-            Y = SourceText.IndexOf(" ", i);
-            if (X < 0 && Y < 0)
+            int SpaceBefore;
+            int SpaceAfter = 0;
+            SpaceBefore = SourceText.LastIndexOf(" ", i);
+            SpaceAfter = SourceText.IndexOf(" ", i);
+            if (SpaceBefore < 0 && SpaceAfter < 0)
             {
                 break;
             }
-            if (X >= 0 && (i - X) > (Y - i))
+            if (SpaceBefore >= 0 && (i - SpaceBefore) > (SpaceAfter - i))
             {
-                SourceText = SourceText.Insert(X, "\n");
+                SourceText = SourceText.Insert(SpaceBefore, "\n");
             }else{
-                SourceText = SourceText.Insert(Y, "\n");
+                SourceText = SourceText.Insert(SpaceAfter, "\n");
             }
             CountTransfer++;
         }

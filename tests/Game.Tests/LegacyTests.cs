@@ -47,7 +47,7 @@ public class LegacyTests
         Assert.True(Engine.FramesUntil(() => !message.gameObject.activeSelf, 300));
         Assert.Equal("Bath4", girl.sprite.name);
         Assert.True(Engine.FramesUntil(() => message.gameObject.activeSelf, 3));
-        Assert.Contains(message.Text3D.GetComponent<TextMesh>().text.Replace("\n", ""), Lang.ArrayMassageGirl_3_5);
+        Assert.Contains(message.Text3D.GetComponent<TextMesh>().text.Replace("\n", ""), Lang.ArrayMessageGirl_3_5);
         Assert.Equal(new Vector3(0.6f, 0.5f, 1f), message.DialogBox.transform.localScale);
 
         // a first word of 19 letters or more: the line breaks after it, or not at all when it is alone
