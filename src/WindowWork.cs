@@ -11,34 +11,34 @@ public class WindowWork : MonoBehaviour
 
     private void Start()
     {
-        Vector3[] vector = new Vector3[3];
+        Vector3[] positions = new Vector3[3];
 
         for (int i = 0; i < 3; i++)
         {
-            vector[i] = xTransforms[i].position;
+            positions[i] = xTransforms[i].position;
         }
 
         for (int i = 0; i < 3; i++)
         {
-            buttonsWors[i].Factor = 1 + (index(i) * 0.5f);
+            buttonsWors[i].Factor = 1 + (ShiftedIndex(i) * 0.5f);
         }
 
-        if (index(0) == 1)
+        if (ShiftedIndex(0) == 1)
         {
-            xTransforms[0].position = vector[2];
-            xTransforms[1].position = vector[0];
-            xTransforms[2].position = vector[1];
+            xTransforms[0].position = positions[2];
+            xTransforms[1].position = positions[0];
+            xTransforms[2].position = positions[1];
         }
 
-        if (index(0) == 2)
+        if (ShiftedIndex(0) == 2)
         {
-            xTransforms[0].position = vector[1];
-            xTransforms[1].position = vector[2];
-            xTransforms[2].position = vector[0];
+            xTransforms[0].position = positions[1];
+            xTransforms[1].position = positions[2];
+            xTransforms[2].position = positions[0];
         }
     }
 
-    private int index (int _input)
+    private int ShiftedIndex(int _input)
     {
         int realInput = (_input + DateTime.Now.Day % 3);
 
