@@ -8,8 +8,8 @@ public class CameraRatio : MonoBehaviour
 {
     private void Start()
     {
-        float num = (float)Screen.height / (float)Screen.width;
-        base.GetComponent<Camera>().orthographicSize = 768f * num;
+        float heightToWidth = (float)Screen.height / Screen.width;
+        GetComponent<Camera>().orthographicSize = 768f * heightToWidth;
     }
 
     private void Update()

@@ -27,7 +27,7 @@ public class CurrentVolume : MonoBehaviour
 
         foreach (float volume in soundArray)
         {
-            cacheVolume += Mathf.Abs((float)volume);
+            cacheVolume += Mathf.Abs(volume);
         }
 
         return cacheVolume / 256;

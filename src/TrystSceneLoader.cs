@@ -12,7 +12,6 @@ public class TrystSceneLoader : MonoBehaviour
 	void Start ()
 	{
 		GameController gameController = FindObjectOfType<GameController>();
-		string trystSceneNameTemp = trystSceneNames[Convert.ToInt32(gameController.GirlName)];
-		SceneManager.LoadScene(trystSceneNameTemp);
+		SceneManager.LoadScene(trystSceneNames[Convert.ToInt32(gameController.GirlName)]);
 	}
 }
