@@ -183,13 +183,13 @@ public class Reply : MonoBehaviour
         for (int i = 0; i < 4; i++)
         {
             //до 4 вариантов ответов
-            bool isAva = (questionAndAnswersCsv.LinesCount > ((i * 5) + 6));
-            answerButtonsText[i].gameObject.SetActive(isAva);
-            if (isAva)
+            bool isAvailable = (questionAndAnswersCsv.LinesCount > ((i * 5) + 6));
+            answerButtonsText[i].gameObject.SetActive(isAvailable);
+            if (isAvailable)
             {
                 //выводим кнопку с ответом на экран
-                string q = (i + 1).ToString() + ". ";
-                answerButtonsText[i].text = q + questionAndAnswersCsv.GetWords((i * 5) + 3);
+                string answerNum = (i + 1).ToString() + ". ";
+                answerButtonsText[i].text = answerNum + questionAndAnswersCsv.GetWords((i * 5) + 3);
                 // Runs for every visible answer, so the last one sets the height: three answers
                 // give 600.
                 answersContent.sizeDelta = new Vector2(0f, (200f + (i * 200f)));
@@ -202,8 +202,8 @@ public class Reply : MonoBehaviour
         questionAndAnswers.SetActive(false);
 
         //есть 2 варианта ответа
-        int num = UnityEngine.Random.value > 0.5f ? 0 : 2;
-        int ansNum = 3 + (answer * 5) + 1 + num;
+        int variant = UnityEngine.Random.value > 0.5f ? 0 : 2;
+        int ansNum = 3 + (answer * 5) + 1 + variant;
         girlWords.text = questionAndAnswersCsv.GetWords(ansNum);
 
         GirlSay(ansNum);

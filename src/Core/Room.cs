@@ -669,9 +669,9 @@ namespace Core
 			questionAndAnswers.SetActive(false);
 
 			int variant = Random.value > 0.5f ? 0 : 2;
-			int ReadingLine = 3 + answer * 5 + 1 + variant;
-			girlWords.text = questionAndAnswersCsv.GetWords(ReadingLine);
-			int moodChange = System.Convert.ToInt32(questionAndAnswersCsv.GetWords(ReadingLine + 1));
+			int replyLine = 3 + answer * 5 + 1 + variant;
+			girlWords.text = questionAndAnswersCsv.GetWords(replyLine);
+			int moodChange = System.Convert.ToInt32(questionAndAnswersCsv.GetWords(replyLine + 1));
 
 			if (moodChange < 0)
 			{

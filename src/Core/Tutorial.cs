@@ -135,9 +135,9 @@ namespace Core
 
         public void StartTutorial ()
         {
-            string flag = gameController.GirlName + PlayerPrefs.GetString("SelectedRoom");
+            string heartsKey = gameController.GirlName + PlayerPrefs.GetString("SelectedRoom");
 
-            if (readingLine == 2 && PlayerPrefs.HasKey(flag) && PlayerPrefs.GetInt(flag) > 0)
+            if (readingLine == 2 && PlayerPrefs.HasKey(heartsKey) && PlayerPrefs.GetInt(heartsKey) > 0)
             {
                 readingLine = 3;
                 PlayerPrefs.SetInt("TutorialCanBoomBaloons", 1);
@@ -148,15 +148,15 @@ namespace Core
                 readingLine = 5;
             }
 
-            if (readingLine == 12 && PlayerPrefs.HasKey (flag) && PlayerPrefs.GetInt (flag) > 0)
+            if (readingLine == 12 && PlayerPrefs.HasKey (heartsKey) && PlayerPrefs.GetInt (heartsKey) > 0)
             {
                 readingLine = 13;
                 PlayerPrefs.SetInt("TutorialCanBoomBaloons", 0);
 
-                int pasteValue = gameController.OpenedRoomInRegime;                        
+                int savedRoomInRegime = gameController.OpenedRoomInRegime;                        
                 gameController.OpenedRoomInRegime = -1;
                 visit.StartTimer();
-                gameController.OpenedRoomInRegime = pasteValue;
+                gameController.OpenedRoomInRegime = savedRoomInRegime;
             }
 
             if (readingLine == 8 || readingLine == 9)
