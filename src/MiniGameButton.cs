@@ -60,16 +60,16 @@ public class MiniGameButton : MonoBehaviour {
     public void PressFromOtherRoom(string room)
     {
         PlayerPrefs.SetString(keyName, "true");
-        foreach (var _room in roomAndGames)
+        foreach (var roomAndGame in roomAndGames)
         {
-            bool isActiveGame = _room.GirlName == gameController.GirlName || _room.GirlName == "all";
-            if (room == _room.Room)
+            bool isActiveGame = roomAndGame.GirlName == gameController.GirlName || roomAndGame.GirlName == "all";
+            if (room == roomAndGame.Room)
             {
                 if (isActiveGame)
                 {
-                    PlayerPrefs.SetString("LastMiniGame", _room.Game);
-                    Debug.LogWarning("PlayerPrefs Save from othrer room LastMiniGame: " + _room.Game);
-                    SceneManager.LoadScene(_room.Game);
+                    PlayerPrefs.SetString("LastMiniGame", roomAndGame.Game);
+                    Debug.LogWarning("PlayerPrefs Save from othrer room LastMiniGame: " + roomAndGame.Game);
+                    SceneManager.LoadScene(roomAndGame.Game);
                 }
             }
         }
