@@ -34,7 +34,7 @@ public class Visit : MonoBehaviour
     private float time;
     private float timeOut;
     private int price;
-    private bool on = false;
+    private bool isCounting = false;
 
     public event Action OnBuy;
 
@@ -114,12 +114,12 @@ public class Visit : MonoBehaviour
         {
             window.SetActive (true);
             timerText.text = "--:--";
-            on = false;
+            isCounting = false;
         }
         else
         {
             int girlIndex = System.Convert.ToInt32(gameController.GirlName);
-            float timeGirl = gameController.regimes[1].regimes[girlIndex].girlsRegimes[gameController.OpenedRoomInRegime].Hour;
+            float timeGirl = gameController.regimes[gameController.CurrentRegime].regimes[girlIndex].girlsRegimes[gameController.OpenedRoomInRegime].Hour;
             float timeOut = regimeScroll.FindTimeOut(timeGirl);
             this.timeOut = timeOut;
             
@@ -128,7 +128,7 @@ public class Visit : MonoBehaviour
 
             float realTime = DateTime.Now.Hour + DateTime.Now.Minute / 60f + DateTime.Now.Second / 3600f;
 
-            on = false;
+            isCounting = false;
             timerText.text = "--:--";
 
             if (timeGirl > realTime)
@@ -136,13 +136,13 @@ public class Visit : MonoBehaviour
                 time = (timeGirl - realTime) * 3600;                
 
                 window.SetActive (true);
-                on = true;
+                isCounting = true;
             }
 
             if (timeOut < realTime)
             {
                 time = (timeGirl + 24 - realTime) * 3600;
-                on = true;
+                isCounting = true;
             }
 
             if (realTime > timeGirl && realTime < timeOut)
@@ -150,7 +150,7 @@ public class Visit : MonoBehaviour
                 if (gameController.IsVisitHasBought)
                 {
                     time = (timeGirl + 24 - realTime) * 3600;
-                    on = true;
+                    isCounting = true;
                 }                
             }
 
@@ -171,7 +171,7 @@ public class Visit : MonoBehaviour
                 if (PlayerPrefs.GetString("SelectedRoom") == "Changing" || PlayerPrefs.GetString("SelectedRoom") == "LateDinner")
                 {
                     timerText.text = "?";
-                    on = false;
+                    isCounting = false;
                 }
             }
         }
@@ -179,7 +179,7 @@ public class Visit : MonoBehaviour
 
     void Update()
     {
-        if (on)
+        if (isCounting)
         {
             if (time > 0)
             {
