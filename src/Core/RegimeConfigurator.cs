@@ -158,7 +158,7 @@ namespace Core
             {
                 // Only a finished day is handed to the controller and stamped with Today; the keys
                 // for each entry were already saved above.
-                gameController.regimes[1].regimes[Convert.ToInt32(gameController.GirlName)].girlsRegimes = girlsRegimes;
+                gameController.regimes[gameController.CurrentRegime].regimes[Convert.ToInt32(gameController.GirlName)].girlsRegimes = girlsRegimes;
                 PlayerPrefs.SetInt(gameController.GirlName + keyNameDayGenerateRegime, Today);
             }
         }
@@ -176,7 +176,7 @@ namespace Core
                 girlsRegimes[i].Hour = PlayerPrefs.GetFloat(gameController.GirlName + keyNameHour + i);
                 i++;
             }
-            gameController.regimes[1].regimes[Convert.ToInt32(gameController.GirlName)].girlsRegimes = girlsRegimes;
+            gameController.regimes[gameController.CurrentRegime].regimes[Convert.ToInt32(gameController.GirlName)].girlsRegimes = girlsRegimes;
         }
 
         private void Clear()

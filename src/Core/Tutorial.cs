@@ -526,7 +526,7 @@ namespace Core
         {
             int index = 0;
 
-            foreach (GirlRegime item in gameController.regimes[1].regimes[Convert.ToInt32(gameController.GirlName)].girlsRegimes)
+            foreach (GirlRegime item in gameController.regimes[gameController.CurrentRegime].regimes[Convert.ToInt32(gameController.GirlName)].girlsRegimes)
             {
                 if (item.RoomName == _roomName)
                 {
