@@ -11,7 +11,7 @@ public class TextScaler : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
-		float _cameraRatio = (float)Screen.height / (float)Screen.width;			
+		float _cameraRatio = (float)Screen.height / Screen.width;			
 		float _extraScal = (_cameraRatio - 1.33f) *580;
 
 
