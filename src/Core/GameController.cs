@@ -106,12 +106,12 @@ namespace Core
 		public string NextRoom() {
 			string nextRoom = string.Empty;
 			float theCurrentTime = System.DateTime.Now.Hour + System.DateTime.Now.Minute / 60.0f + System.DateTime.Now.Second / 3600.0f;
-			GirlRegime[] _array = regimes [CurrentRegime].regimes [int.Parse (GirlName)].girlsRegimes;
-			nextRoom = _array [_array.Length - 1].RoomName;
+			GirlRegime[] _girlRegimes = regimes [CurrentRegime].regimes [int.Parse (GirlName)].girlsRegimes;
+			nextRoom = _girlRegimes [_girlRegimes.Length - 1].RoomName;
 
-			for (int i = 0; i < _array.Length-1; i++) {
-				if (theCurrentTime < _array [i].Hour) {
-					return _array [i].RoomName;
+			for (int i = 0; i < _girlRegimes.Length-1; i++) {
+				if (theCurrentTime < _girlRegimes [i].Hour) {
+					return _girlRegimes [i].RoomName;
 				}
 			}
 			return nextRoom;
@@ -120,12 +120,12 @@ namespace Core
 		public float TimeToNextRoom {
 			get{
 				float theCurrentTime = System.DateTime.Now.Hour + System.DateTime.Now.Minute / 60.0f;
-				GirlRegime[] _array = regimes [CurrentRegime].regimes [int.Parse (GirlName)].girlsRegimes;
+				GirlRegime[] _girlRegimes = regimes [CurrentRegime].regimes [int.Parse (GirlName)].girlsRegimes;
 				float result = 0;
 
-				for (int i = 0; i < _array.Length; i++) {
-					if (theCurrentTime < _array [i].Hour) {
-						result = (_array [i].Hour-System.DateTime.Now.Hour)*3600-System.DateTime.Now.Minute*60-System.DateTime.Now.Second;
+				for (int i = 0; i < _girlRegimes.Length; i++) {
+					if (theCurrentTime < _girlRegimes [i].Hour) {
+						result = (_girlRegimes [i].Hour-System.DateTime.Now.Hour)*3600-System.DateTime.Now.Minute*60-System.DateTime.Now.Second;
 						return result;
 					}
 				}
