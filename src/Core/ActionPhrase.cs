@@ -15,7 +15,7 @@ namespace Core {
         }
 
         public string GetWords(int line) {
-            return string.Format(Box(gameController.CurrentLanguage, line), gameController.UserName);
+            return string.Format(Cell(gameController.CurrentLanguage, line), gameController.UserName);
         }
     }
 }

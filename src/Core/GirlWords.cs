@@ -35,7 +35,7 @@ namespace Core {
                 return string.Empty;
             }
 
-            return string.Format(Box(gameController.CurrentLanguage, line), gameController.UserName);
+            return string.Format(Cell(gameController.CurrentLanguage, line), gameController.UserName);
         }
 
         public string GetAvialableBackground(int line) {
@@ -44,19 +44,19 @@ namespace Core {
                 return "1";
             }
 
-            if (Box(0, line) == "1") {
+            if (Cell(0, line) == "1") {
                 return "1";
-            } else if (Box(0, line) == "2") {
+            } else if (Cell(0, line) == "2") {
                 return "2";
-            } else if (Box(0, line) == "3") {
+            } else if (Cell(0, line) == "3") {
                 return "3";
-            } else if (Box(0, line) == "1,2") {
+            } else if (Cell(0, line) == "1,2") {
                 return (UnityEngine.Random.value > 0.5f) ? "1" : "2";
-            } else if (Box(0, line) == "1,3") {
+            } else if (Cell(0, line) == "1,3") {
                 return (UnityEngine.Random.value > 0.5f) ? "1" : "3";
-            } else if (Box(0, line) == "2,3") {
+            } else if (Cell(0, line) == "2,3") {
                 return (UnityEngine.Random.value > 0.5f) ? "2" : "3";
-            } else if (Box(0, line) == "1,2,3") {
+            } else if (Cell(0, line) == "1,2,3") {
                 float value = UnityEngine.Random.value;
                 if (value < 0.33f) {
                     return "1";

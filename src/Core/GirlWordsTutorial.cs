@@ -22,7 +22,7 @@ namespace Core {
                     + line + "; файл (textAssetName): Tutorial; LinesCount = " + LinesCount);
                 return "-";
             }
-            return string.Format(Box(gameController.CurrentLanguage, line), gameController.UserName);
+            return string.Format(Cell(gameController.CurrentLanguage, line), gameController.UserName);
         }
     }
 }

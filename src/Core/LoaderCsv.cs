@@ -25,7 +25,7 @@ namespace Core {
         }
 
         // Lines count from 1.
-        public string Box(int column, int line) {
+        public string Cell(int column, int line) {
             if (line < 1 || line > rows.Length || column >= rows[line - 1].Length) {
                 return string.Empty;
             }

@@ -17,7 +17,7 @@ namespace Core {
 
         public string GetWords(int line) {
             GameController gameController = FindObjectOfType<GameController>();
-            return string.Format(Box(gameController.CurrentLanguage, line), gameController.UserName);
+            return string.Format(Cell(gameController.CurrentLanguage, line), gameController.UserName);
         }
 
         public void ResetCsv() {
