@@ -31,7 +31,7 @@ public class Message : MonoBehaviour {
 	}
 
     string TextParser(string SourceText){
-        int CountTransfer = 0;
+        int BreakCount = 0;
         
         for (int i = 18; i < SourceText.Length; i = i + 19)
         {
@@ -49,10 +49,10 @@ public class Message : MonoBehaviour {
             }else{
                 SourceText = SourceText.Insert(SpaceAfter, "\n");
             }
-            CountTransfer++;
+            BreakCount++;
         }
 
-        if (CountTransfer >= 2){
+        if (BreakCount >= 2){
             DialogBox.transform.localScale = new Vector3(0.6f, 0.5f, 1.0f);
         }
 
