@@ -84,7 +84,7 @@ public class GeoInfo : GeoProps
         if (Debugging)
             Debug.Log("#LWI# Successfully pulled Location Info");
 
-        JSONNode animalAddresComponent = null;
+        JSONNode addressResult = null;
 
 
         //let's pull the street_address
@@ -95,18 +95,18 @@ public class GeoInfo : GeoProps
             foreach (JSONNode child in rootRlt["types"].AsArray)
             {
                 if (child.Value == "street_address")
-                    animalAddresComponent = rootRlt;
+                    addressResult = rootRlt;
             }
         }
 
         //in case there are no result - for whatever reasons - get the first one
-        if (animalAddresComponent == null)
-            animalAddresComponent = root["results"][0];
+        if (addressResult == null)
+            addressResult = root["results"][0];
 
-        FullAddress = animalAddresComponent["formatted_address"];
+        FullAddress = addressResult["formatted_address"];
 
         //extract each address componnent and scraped the geo info
-        foreach (JSONNode rltAddComp in animalAddresComponent["address_components"].Childs)
+        foreach (JSONNode rltAddComp in addressResult["address_components"].Childs)
         {
             // One component can carry several types, such as locality together with political.
             // Each type is checked, and a later component with the same type overwrites an earlier
