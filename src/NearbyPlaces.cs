@@ -63,17 +63,17 @@ public class NearbyPlaces : NearbyPlacesProps
 		foreach(JSONNode jsonPlace in json["results"].Childs)
 		{
 			Place place = new Place();
-			place.Name = (string)jsonPlace["name"];
-			place.Vicinity = (string)jsonPlace["vicinity"];
+			place.Name = jsonPlace["name"];
+			place.Vicinity = jsonPlace["vicinity"];
 			foreach(JSONNode t in jsonPlace["types"].AsArray)
 			{
-				place.Types.Add((string)t);
+				place.Types.Add(t);
 			}
 			place.Latitude = jsonPlace["geometry"]["location"]["lat"].AsDouble;
 			place.Longitude = jsonPlace["geometry"]["location"]["lng"].AsDouble;
 			if(!string.IsNullOrEmpty(jsonPlace["rating"].Value))
 				place.Rating = jsonPlace["rating"].AsFloat;
-			place.IconUrl = (string)jsonPlace["icon"].Value;
+			place.IconUrl = jsonPlace["icon"].Value;
 			if(jsonPlace["opening_hours"].Count != 0)
 				place.Open = jsonPlace["opening_hours"]["open_now"].AsBool;
 		
