@@ -130,19 +130,19 @@ namespace Core
 				}
 
 				PlayerPrefs.SetString("LastWeather", gameController.WeatherPath);
-				GirlWords gw = FindObjectOfType<GirlWords>();
+				GirlWords girlWords = FindObjectOfType<GirlWords>();
 
-				if(gw != null)
+				if(girlWords != null)
 				{
-					gw.UpdateTexts();
+					girlWords.UpdateTexts();
 				}
 
 				hasMyWeather = true;
 				gameController.City = Weather.Info.City.Name;
 
-				int val = Weather.Info.City.Sun.Rise.Hour;
-				gameController.SunRiseHour = val;
-				PlayerPrefs.SetInt("SunRiseHour", val);
+				int sunRiseHour = Weather.Info.City.Sun.Rise.Hour;
+				gameController.SunRiseHour = sunRiseHour;
+				PlayerPrefs.SetInt("SunRiseHour", sunRiseHour);
 
 				gameController.SunSetHour = Weather.Info.City.Sun.Set.Hour;
 				PlayerPrefs.SetInt("SunSetHour", gameController.SunSetHour);
