@@ -70,7 +70,7 @@ public class BubbleGenerator : MonoBehaviour
 	{
         if (!IsGameFinished)
         {
-			GameObject bubbleObj = Instantiate(Bubbles[Random.Range(0, Mathf.Min(Level + 2, Bubbles.Length))], new Vector3(Random.Range(-550, 550), 1200, 0f), Quaternion.identity) as GameObject;
+			GameObject bubbleObj = Instantiate(Bubbles[Random.Range(0, Mathf.Min(Level + 2, Bubbles.Length))], new Vector3(Random.Range(-550, 550), 1200, 0f), Quaternion.identity);
 			bubbleObj.GetComponent<PianoBubble>().BubbleGenerator = this;
 			bubbleObj.GetComponent<Rigidbody2D>().gravityScale = gravity;
 			Invoke ("CreateBubble", Random.Range(intervalMin, intervalMax));

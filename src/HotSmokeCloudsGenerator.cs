@@ -29,6 +29,6 @@ public class HotSmokeCloudsGenerator : MonoBehaviour
             Invoke("CreateSmoke", interval);
             pos = new Vector3(Random.Range(-768, 768), transform.position.y, transform.position.z);
         }
-        GameObject obj = Instantiate(smokePrefabs[Random.Range(0, smokePrefabs.Length)], pos, Quaternion.identity) as GameObject;
+        Instantiate(smokePrefabs[Random.Range(0, smokePrefabs.Length)], pos, Quaternion.identity);
     }
 }

@@ -36,7 +36,7 @@ public class HotSmokeGenerator : MonoBehaviour
     {
         Vector3 pos = new Vector3(Random.Range(-768, 768), Random.Range(-1024, 1024), 0);
 
-        GameObject obj = Instantiate(hotGirls[currentGirl].SmokePrefabs[Random.Range(0, hotGirls[currentGirl].SmokePrefabs.Length)], pos, Quaternion.identity) as GameObject;
+        GameObject obj = Instantiate(hotGirls[currentGirl].SmokePrefabs[Random.Range(0, hotGirls[currentGirl].SmokePrefabs.Length)], pos, Quaternion.identity);
         obj.GetComponent<HotSmoke>().ScoreController = scoreController;
         partLayer ++ ;
     }

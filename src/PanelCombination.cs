@@ -26,7 +26,7 @@ public class PanelCombination : MonoBehaviour
 			Combination.Add( Random.Range( 0, Mathf.Min( bubbleGenerator.Level + 2, bubbleGenerator.Bubbles.Length ) ) );
 			GameObject bubbleObj = bubbleGenerator.Bubbles[Combination[i]];
 			Vector3 bubblePosition = startPosition.position + Vector3.right * i * 120f;
-			GameObject instance = Instantiate(bubbleObj, bubblePosition, Quaternion.identity) as GameObject;
+			GameObject instance = Instantiate(bubbleObj, bubblePosition, Quaternion.identity);
 
 			instance.GetComponent<PianoBubble>().Demo = true;
 		}

@@ -96,7 +96,7 @@ public class PaperGenerator : MonoBehaviour
         if (IsGameRunning)
         {
             Vector3 pos = new Vector3(Random.Range(-550, 500), 1200, 0);
-            GameObject obj = Instantiate(paperPrefs[Random.Range(0, paperPrefs.Length)], pos, Quaternion.identity) as GameObject;
+            GameObject obj = Instantiate(paperPrefs[Random.Range(0, paperPrefs.Length)], pos, Quaternion.identity);
             obj.GetComponent<Paper>().ParerGenerator = this;
             obj.GetComponent<Paper>().MaxSpeed = maxSpeed + Level * 20;
             Invoke("CreatePaper", Random.Range(0f, maxInterval));
