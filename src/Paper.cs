@@ -26,8 +26,7 @@ public class Paper : MonoBehaviour {
 
     private void OnMouseDown()
     {
-        float newTouchFactor = Screen.height;
-        touchFactor = 2048 / newTouchFactor;
+        touchFactor = 2048f / Screen.height;
         isTouch = true;
     }
 

@@ -43,7 +43,7 @@ public class PusherAI : MonoBehaviour
         {
             return _moveTo(x, y, px, py - puckRadius);
         }
-        _moveTo(x, y, systemWidth / 4f + systemWidth / 2f * (px / (1f * systemWidth)), systemHeight / 6f);
+        _moveTo(x, y, systemWidth / 4f + systemWidth / 2f * (px / systemWidth), systemHeight / 6f);
         return true;
     }
 

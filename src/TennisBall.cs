@@ -41,7 +41,7 @@ public class TennisBall : MonoBehaviour
 	{
 		if (IsGame)
 		{
-			stopTime = thisRigidbody2D.velocity.magnitude < 12 ? stopTime += Time.fixedDeltaTime : 0;
+			stopTime = thisRigidbody2D.velocity.magnitude < 12 ? stopTime + Time.fixedDeltaTime : 0;
 
 			if (stopTime > 3)
 			{
@@ -58,7 +58,7 @@ public class TennisBall : MonoBehaviour
 
 		if (mag < 500)
 		{
-			thisRigidbody2D.velocity = thisRigidbody2D.velocity = thisRigidbody2D.velocity.normalized * 500;
+			thisRigidbody2D.velocity = thisRigidbody2D.velocity.normalized * 500;
 		}
 
 		var posScale = 0f;

@@ -64,9 +64,7 @@ public class TennisVorota : MonoBehaviour
     {
         winUI.SetActive(true);
 
-        var love = 0;
-
-        love = ControllerSaveLove.GetLove();
+        var love = ControllerSaveLove.GetLove();
 
         love += addLoveForWin;
 
