@@ -50,13 +50,13 @@ public class PaperGenerator : MonoBehaviour
             if (currentAddLoveScore > addLoveScore)
             {
                 currentAddLoveScore -= addLoveScore;
-                var gold = 1;
+                var goldMultiplier = 1;
                 if (gameController != null)
                 {
-                    gold = (gameController.BoosterGoldTime <= 0) ? 1 : 2;
+                    goldMultiplier = (gameController.BoosterGoldTime <= 0) ? 1 : 2;
                 }
-                addGold += Mathf.Min(10 * gold, Level * gold);
-                Gold += Mathf.Min(10 * gold, Level * gold);
+                addGold += Mathf.Min(10 * goldMultiplier, Level * goldMultiplier);
+                Gold += Mathf.Min(10 * goldMultiplier, Level * goldMultiplier);
                 LevelComplete();
             }
             score = value;
@@ -130,12 +130,12 @@ public class PaperGenerator : MonoBehaviour
     {
         CancelInvoke();
         ShowUI(startUi);
-        var gold = 1;
+        var goldMultiplier = 1;
         if (gameController != null)
         {
-            gold = (gameController.BoosterGoldTime <= 0) ? 1 : 2;
+            goldMultiplier = (gameController.BoosterGoldTime <= 0) ? 1 : 2;
         }
-        goldIndicatorStart.text = Mathf.Min(10 * gold, Level * gold).ToString();
+        goldIndicatorStart.text = Mathf.Min(10 * goldMultiplier, Level * goldMultiplier).ToString();
         Level++;
         levelIndicator.text = Level.ToString();
         goldIndicatorStart.transform.parent.gameObject.SetActive(true);

@@ -103,13 +103,13 @@ namespace Curer
         private void OnFinish()
         {
             addGoldIndicator.SetActive(true);
-            int digger = 1;
+            int goldMultiplier = 1;
             if(gameController != null)
             {
-                digger = gameController.BoosterGoldTime <= 0 ? 1 : 2;
+                goldMultiplier = gameController.BoosterGoldTime <= 0 ? 1 : 2;
             }
             
-            int gold = Mathf.Min(20*digger, 10*digger + level * 2*digger);
+            int gold = Mathf.Min(20*goldMultiplier, 10*goldMultiplier + level * 2*goldMultiplier);
             addGoldIndicatorText.text = "+" + gold;
             Gold += gold;
             level++;
