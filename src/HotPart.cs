@@ -65,13 +65,13 @@ public class HotPart : MonoBehaviour
         texSize = size / 2000;
         Mesh msh = new Mesh();
         GetComponent<MeshFilter>().mesh = msh;
-        Vector3[] ve = { 
+        Vector3[] vertices = { 
             new Vector3(-size, size, 0), 
             new Vector3(size, size, 0), 
             new Vector3(size, -size, 0), 
             new Vector3(-size, -size, 0) 
         };
-        msh.vertices = ve;
+        msh.vertices = vertices;
         Vector2[] newUV1 =
         {
             new Vector2(0.5f + position.x/2000 - texSize,0.5f + position.y/2000 + texSize),

@@ -27,11 +27,11 @@ public class PictureController : MonoBehaviour
 
     public void GeneratePicture(int num)
     { 
-        int z = 0;
-        foreach (SpriteRenderer sprite in PartsInScene)
+        int partIndex = 0;
+        foreach (SpriteRenderer partRenderer in PartsInScene)
         {
-            sprite.sprite = pictureParts[num % pictureParts.Count].Parts[z];
-            z++;
+            partRenderer.sprite = pictureParts[num % pictureParts.Count].Parts[partIndex];
+            partIndex++;
         }
     }
 

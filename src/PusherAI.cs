@@ -27,8 +27,8 @@ public class PusherAI : MonoBehaviour
 
     void _makeDecision(float x, float y, float px, float py)
     {
-        bool flag = px < systemWidth / 5f || px > 4f * systemWidth / 5f;
-        if (flag && py < 2 * puckRadius) return;
+        bool puckNearSide = px < systemWidth / 5f || px > 4f * systemWidth / 5f;
+        if (puckNearSide && py < 2 * puckRadius) return;
         if (py < 9f * systemHeight / 20f)
         {
             _moveTo(x, y, px, py - puckRadius / 4f);

@@ -13,8 +13,8 @@ public class SwoordHotSmoke : MonoBehaviour
 
     private void Update()
     {
-        var screenPos = targetCamera.ScreenToWorldPoint(Input.mousePosition);
-        transform.position = new Vector3(screenPos.x, screenPos.y, 0);
+        var worldPos = targetCamera.ScreenToWorldPoint(Input.mousePosition);
+        transform.position = new Vector3(worldPos.x, worldPos.y, 0);
     }
 
     public bool On
