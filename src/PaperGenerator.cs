@@ -50,13 +50,13 @@ public class PaperGenerator : MonoBehaviour
             if (currentAddLoveScore > addLoveScore)
             {
                 currentAddLoveScore -= addLoveScore;
-                var gold = 1;
+                var goldMultiplier = 1;
                 if (gameController != null)
                 {
-                    gold = (gameController.BoosterGoldTime <= 0) ? 1 : 2;
+                    goldMultiplier = (gameController.BoosterGoldTime <= 0) ? 1 : 2;
                 }
-                addGold += Mathf.Min(10 * gold, Level * gold);
-                Gold += Mathf.Min(10 * gold, Level * gold);
+                addGold += Mathf.Min(10 * goldMultiplier, Level * goldMultiplier);
+                Gold += Mathf.Min(10 * goldMultiplier, Level * goldMultiplier);
                 LevelComplete();
             }
             score = value;
@@ -96,7 +96,7 @@ public class PaperGenerator : MonoBehaviour
         if (IsGameRunning)
         {
             Vector3 pos = new Vector3(Random.Range(-550, 500), 1200, 0);
-            GameObject obj = Instantiate(paperPrefs[Random.Range(0, paperPrefs.Length)], pos, Quaternion.identity) as GameObject;
+            GameObject obj = Instantiate(paperPrefs[Random.Range(0, paperPrefs.Length)], pos, Quaternion.identity);
             obj.GetComponent<Paper>().ParerGenerator = this;
             obj.GetComponent<Paper>().MaxSpeed = maxSpeed + Level * 20;
             Invoke("CreatePaper", Random.Range(0f, maxInterval));
@@ -130,12 +130,12 @@ public class PaperGenerator : MonoBehaviour
     {
         CancelInvoke();
         ShowUI(startUi);
-        var gold = 1;
+        var goldMultiplier = 1;
         if (gameController != null)
         {
-            gold = (gameController.BoosterGoldTime <= 0) ? 1 : 2;
+            goldMultiplier = (gameController.BoosterGoldTime <= 0) ? 1 : 2;
         }
-        goldIndicatorStart.text = Mathf.Min(10 * gold, Level * gold).ToString();
+        goldIndicatorStart.text = Mathf.Min(10 * goldMultiplier, Level * goldMultiplier).ToString();
         Level++;
         levelIndicator.text = Level.ToString();
         goldIndicatorStart.transform.parent.gameObject.SetActive(true);
