@@ -91,7 +91,7 @@ namespace Blackjack
         {
             foreach (GameObject coin in coins)
             {
-                Destroy(coin.gameObject);
+                Destroy(coin);
             }
             coins.Clear();
             bet = 0;

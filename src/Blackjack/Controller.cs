@@ -165,7 +165,7 @@ namespace Blackjack
 
         private bool yourStepComplete = false;
 
-        private bool[,] coloda = new bool[13,4];
+        private bool[,] dealtCards = new bool[13,4];
 
         private int youStep = 1;
 
@@ -289,7 +289,7 @@ namespace Blackjack
             {
                 for (var j = 0; j < 4; j++)
                 {
-                    coloda[i, j] = false;
+                    dealtCards[i, j] = false;
                 }
             }
 
@@ -312,14 +312,14 @@ namespace Blackjack
 
         private void GiveYouFirstCard()
         {
-            var pr = cardPropetries;
+            var pr = nextCard;
             StartCoroutine(AddScoreYou(pr.Points, 1 / config.CardSpeed));
             GiveCard(pr.Sprite, youCardPositions[0].position, true);
         }
 
         private void GiveGirlFirstCard()
         {
-            var pr = cardPropetries;
+            var pr = nextCard;
             pointsForGirlFirstCard = pr.Points;
 
             var card = GiveCard(pr.Sprite, girlCardPositions[0].position, false);
@@ -328,14 +328,14 @@ namespace Blackjack
 
         private void GiveYouSecondCard()
         {
-            var pr = cardPropetries;
+            var pr = nextCard;
             StartCoroutine(AddScoreYou(pr.Points, 1/ config.CardSpeed));
             GiveCard(pr.Sprite, youCardPositions[1].position, true);
         }
 
         private void GiveGirlSecondCard()
         {
-            var pr = cardPropetries;
+            var pr = nextCard;
             StartCoroutine(AddScoreGirl(pr.Points, 1/ config.CardSpeed));
             GiveCard(pr.Sprite, girlCardPositions[1].position, true);
         }
@@ -347,7 +347,7 @@ namespace Blackjack
 
         private GameObject GiveCard(Sprite _sprite, Vector3 _finishPosition, bool _open)
         {
-            GameObject thisCard = Instantiate(card, deckTransform .transform.position, Quaternion.identity);
+            GameObject thisCard = Instantiate(card, deckTransform.position, Quaternion.identity);
             var spriteRenderer = thisCard.GetComponent<SpriteRenderer>();
             spriteRenderer.sortingOrder = cardLayer;
             cardLayer++;
@@ -364,31 +364,31 @@ namespace Blackjack
             buttonStand.gameObject.SetActive(true);
         }
 
-        private CardPropetries cardPropetries
+        private CardPropetries nextCard
         {
             get
             {
-                var cPr = new CardPropetries();
+                var drawn = new CardPropetries();
                 Sprite sprite = null;
                 int points = 0;
                 bool complete = false;
                 while (!complete)
                 {
                     int rank = (int) (Random.value * 13);
-                    int m = (int) (Random.value * 4);
-                    if (coloda[rank,m] == false)
+                    int suit = (int) (Random.value * 4);
+                    if (dealtCards[rank,suit] == false)
                     {
-                        sprite = CardSprites[rank].Sprites[m];
+                        sprite = CardSprites[rank].Sprites[suit];
                         points = CardSprites[rank].Points;
-                        coloda[rank,m] = true;
+                        dealtCards[rank,suit] = true;
                         complete = true;
                     }
                 }
 
-                cPr.Sprite = sprite;
-                cPr.Points = points;
+                drawn.Sprite = sprite;
+                drawn.Points = points;
 
-                return cPr;
+                return drawn;
             }
         }
 
@@ -435,7 +435,7 @@ namespace Blackjack
             buttonStand.interactable = false;
 
             youStep++;
-            var pr = cardPropetries;
+            var pr = nextCard;
             StartCoroutine(AddScoreYou(pr.Points, 1));
             GiveCard(pr.Sprite, youCardPositions[youStep].position, true);
         }
@@ -531,7 +531,7 @@ namespace Blackjack
         private void GirlStep()
         {
             girlStep++;
-            var pr = cardPropetries;
+            var pr = nextCard;
             StartCoroutine(AddScoreGirl(pr.Points, 0.6f));
             GiveCard(pr.Sprite, girlCardPositions[girlStep].position, true);
         }
