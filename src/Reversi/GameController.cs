@@ -28,7 +28,7 @@ namespace Reversi
         /// </summary>
         public bool HavePossibleMoves()
         {
-            return board.GetPossibleMoves(currentPlayer).Count == 0 ? false : true;
+            return board.GetPossibleMoves(currentPlayer).Count != 0;
         }
 
         public void ResetGame()

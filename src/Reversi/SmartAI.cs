@@ -32,15 +32,14 @@ namespace Reversi
             if (difficulty == -1)
             {
                 var possibleMoves = gameController.board.GetPossibleMoves(gameController.currentPlayer);
-                if (possibleMoves.Count == 0 == false)
+                if (possibleMoves.Count != 0)
                     return possibleMoves[UnityEngine.Random.Range(0, possibleMoves.Count)];
             }
 
             SetAIParameters();
 
-            int INT_MAX = int.MaxValue;
-            int alpha = -INT_MAX;
-            int beta = INT_MAX;
+            int alpha = -int.MaxValue;
+            int beta = int.MaxValue;
 
             // The bounds are passed crosswise, so inside GetBestMove alpha starts at int.MaxValue
             // as White's ceiling and beta at -int.MaxValue as Black's floor.
@@ -93,7 +92,7 @@ namespace Reversi
                 Board newBoard = board.Clone();
                 newBoard.MakeMove(color, newMove.x, newMove.y);
 
-                int npieces = newBoard.WhiteCount - newBoard.BlackCount;
+                int discDifference = newBoard.WhiteCount - newBoard.BlackCount;
 
                 ChipType opponent = Board.OppositeChip(color);
                 int forfeit = 0;
@@ -117,10 +116,10 @@ namespace Reversi
                     {
                         // Final positions rank beyond any heuristic score: White 40 to Black 24
                         // gives maxRank + 16, and a draw gives 0.
-                        if (npieces < 0)
-                            newMove.rank = -maxRank + npieces;
-                        else if (npieces > 0)
-                            newMove.rank = maxRank + npieces;
+                        if (discDifference < 0)
+                            newMove.rank = -maxRank + discDifference;
+                        else if (discDifference > 0)
+                            newMove.rank = maxRank + discDifference;
                         else
                             newMove.rank = 0;
                     }
@@ -133,7 +132,7 @@ namespace Reversi
                                     + frontierWeight * (newBoard.BlackFrontierCount - newBoard.WhiteFrontierCount)
                                     + mobilityWeight * (int)color * (mobilityCount - opponentMoves.Count)
                                     + stabilityWeight * (newBoard.WhiteSafeCount - newBoard.BlackSafeCount)
-                                    + npieces;
+                                    + discDifference;
                     }
                 }
                 else

@@ -53,10 +53,10 @@ namespace Reversi
                 transform.position = Vector3.MoveTowards(transform.position, randomizedPosition, 0.01f);
 
                 // Соответственно вращаем шайбу
-                Quaternion a = transform.localRotation;
-                Quaternion b = Quaternion.Euler(0, 0, randomizedRotation);
+                Quaternion currentRotation = transform.localRotation;
+                Quaternion targetRotation = Quaternion.Euler(0, 0, randomizedRotation);
 
-                transform.localRotation = Quaternion.RotateTowards(a, b, 2f);
+                transform.localRotation = Quaternion.RotateTowards(currentRotation, targetRotation, 2f);
             }
         }
 

@@ -42,9 +42,9 @@ namespace Reversi
             uiBoard = new UIChip[gameController.BoardSize, gameController.BoardSize];
 
             // Создадим 8 на 8
-            for (int u = 0; u < 8; u++)
+            for (int u = 0; u < gameController.BoardSize; u++)
             {
-                for (int v = 0; v < 8; v++)
+                for (int v = 0; v < gameController.BoardSize; v++)
                 {
                     GameObject go = Instantiate(uiChip, transform);
                     go.name = "Chip_" + v + "_" + u;
@@ -108,10 +108,10 @@ namespace Reversi
                 if (Time.time - lastMoveTime > cooldownDuration)
                 {
                     // Если доступен ход, делаем выбор
-                    var steam = aiPlayer.MakeDecision(gameController);
+                    var aiMove = aiPlayer.MakeDecision(gameController);
 
                     // Обновляем доску
-                    gameController.MakeMove(steam);
+                    gameController.MakeMove(aiMove);
 
                     lastMoveTime = Time.time;
 
@@ -124,7 +124,6 @@ namespace Reversi
         public int GetRewardAmount()
         {
             int whitechips = gameController.board.WhiteCount;
-            int blackchips = gameController.board.BlackCount;
 
             // Возвращаем количество очков настроения
             return whitechips / chipsForHeart;
@@ -175,9 +174,9 @@ namespace Reversi
             var possibleMoves = gameController.board.GetPossibleMoves(gameController.currentPlayer);
 
             // Обновляем представление для каждой клетки на доске
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < gameController.BoardSize; i++)
             {
-                for (int j = 0; j < 8; j++)
+                for (int j = 0; j < gameController.BoardSize; j++)
                 {
                     bool possibleMove = possibleMoves.Any(point => point.x == j && point.y == i);
                     possibleMove = possibleMove && gameController.currentPlayer == ChipType.WHITE;
