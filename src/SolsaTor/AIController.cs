@@ -181,11 +181,11 @@ namespace SolsaTor
         {
             int x = movement.position.x;
             int y = movement.position.y;
-            var offset = 1157f;
+            var borderSize = 1157f;
             int size = 8;
             rectTransform.anchoredPosition = new Vector3(
-                x * offset / size,
-                -y * offset / size,
+                x * borderSize / size,
+                -y * borderSize / size,
                 0
             );
         }

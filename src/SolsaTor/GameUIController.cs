@@ -44,24 +44,24 @@ namespace SolsaTor
         public void SetSlot(Movement movement)
         {
             // Устанавливаем префаб
-            RectTransform offset = Instantiate(slotPrefabs[movement.figure - 1], slotsHolder);
-            offset.name = "Figure_" + movement.figure;
+            RectTransform slot = Instantiate(slotPrefabs[movement.figure - 1], slotsHolder);
+            slot.name = "Figure_" + movement.figure;
 
             // Устанавливаем его позицию
-            SetDesktopPosition(offset, movement.position.x, movement.position.y);
+            SetDesktopPosition(slot, movement.position.x, movement.position.y);
 
             // Устанавливаем его поворот
-            offset.GetComponent<DesktopSlot>().SetRotation(movement.rotation);
+            slot.GetComponent<DesktopSlot>().SetRotation(movement.rotation);
 
             // Делаем ход в таблице
             table.MakeMove(movement);
 
             // После этого определяем, остались ли ходы
             HideEmptySlot(movement.figure);
-            int pMovesCount = table.GetPossibleMovements().Count;
-            Debug.Log("Possible moves:" + pMovesCount);
+            int possibleMovesCount = table.GetPossibleMovements().Count;
+            Debug.Log("Possible moves:" + possibleMovesCount);
 
-            if (pMovesCount == 0) {
+            if (possibleMovesCount == 0) {
                 if (table.humanTurn)
                     // Игрок проиграл
                     lose();
@@ -121,11 +121,11 @@ namespace SolsaTor
 
         void SetDesktopPosition(RectTransform image, int x, int y)
         {
-            var offset = 1157f;
+            var borderSize = 1157f;
             int size = 8;
             image.anchoredPosition = new Vector3(
-                x * offset / size,
-                -y * offset / size,
+                x * borderSize / size,
+                -y * borderSize / size,
                 0
             );
         }

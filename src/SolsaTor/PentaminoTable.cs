@@ -83,9 +83,9 @@ namespace SolsaTor
 		{
 			var str = string.Empty;
 
-			for (int y = 0; y < 8; y++)
+			for (int y = 0; y < tableSize; y++)
 			{
-				for (int x = 0; x < 8; x++)
+				for (int x = 0; x < tableSize; x++)
 				{
 					str += cells[x, y].ToString("00") + " ";
 				}
