@@ -1,4 +1,3 @@
-using System.Xml.Schema;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -196,7 +195,7 @@ namespace TicTacToe
 			var tics = 0;
 			var tacs = 0;
 			var freePlace = -1;
-			var x = 0;
+			var index = 0;
 
 			foreach (var place in ToeFields[line].PlaceLine)
 			{
@@ -212,10 +211,10 @@ namespace TicTacToe
 
 				if (place.State == State.Free)
 				{
-					freePlace = x;
+					freePlace = index;
 				}
 
-				x++;
+				index++;
 			}
 
 			if (tics == 3 && freePlace != -1 && isAiStep)
@@ -252,7 +251,7 @@ namespace TicTacToe
 			var tics = 0;
 			var tacs = 0;
 			var freePlace = -1;
-			var y = 0;
+			var index = 0;
 
 			for (int i = 0; i < 4; i++)
 			{
@@ -268,10 +267,10 @@ namespace TicTacToe
 
 				if (ToeFields[i].PlaceLine[column].State == State.Free)
 				{
-					freePlace = y;
+					freePlace = index;
 				}
 
-				y++;
+				index++;
 			}
 
 			if (tics == 3 && freePlace != -1 && isAiStep)
@@ -308,7 +307,7 @@ namespace TicTacToe
 			var tics = 0;
 			var tacs = 0;
 			var freePlace = -1;
-			var num = 0;
+			var index = 0;
 
 			for (int i = 0; i < 4; i++)
 			{
@@ -324,10 +323,10 @@ namespace TicTacToe
 
 				if (ToeFields[i].PlaceLine[i].State == State.Free)
 				{
-					freePlace = num;
+					freePlace = index;
 				}
 
-				num++;
+				index++;
 			}
 
 			if (tics == 3 && freePlace != -1 && isAiStep)
@@ -362,7 +361,7 @@ namespace TicTacToe
 			var tics = 0;
 			var tacs = 0;
 			var freePlace = -1;
-			var num = 0;
+			var index = 0;
 
 			for (int i = 0; i < 4; i++)
 			{
@@ -378,10 +377,10 @@ namespace TicTacToe
 
 				if (ToeFields[i].PlaceLine[3 - i].State == State.Free)
 				{
-					freePlace = num;
+					freePlace = index;
 				}
 
-				num++;
+				index++;
 			}
 
 			if (tics == 3 && freePlace != -1 && isAiStep)
@@ -437,9 +436,7 @@ namespace TicTacToe
 		{
 			winUI.SetActive(true);
 
-            var love = 0;
-
-            love = ControllerSaveLove.GetLove();
+            var love = ControllerSaveLove.GetLove();
 
             love += addLoveForWin;
 
@@ -474,9 +471,7 @@ namespace TicTacToe
         {
             bothUI.SetActive(true);
 
-            var love = 0;
-
-            love = ControllerSaveLove.GetLove();
+            var love = ControllerSaveLove.GetLove();
 
             love ++;
 
@@ -504,9 +499,9 @@ namespace TicTacToe
 				Destroy(item.gameObject);
 			}
 
-			var tics = FindObjectsOfType<Place>();
+			var places = FindObjectsOfType<Place>();
 
-			foreach (var item in tics)
+			foreach (var item in places)
 			{
 				item.State = State.Free;
 			}

@@ -55,8 +55,7 @@ namespace TicTacToe
                     if (!isTaped)
 					{
 						isICDrawCircle = true;
-						GameObject circleObject = null;
-						circleObject = Instantiate(circlePrefab, Vector3.zero, Quaternion.identity);
+						GameObject circleObject = Instantiate(circlePrefab, Vector3.zero, Quaternion.identity);
 						circle = circleObject.GetComponentInChildren<TrailRenderer>().transform;
 						Invoke("ReturnIKcontroller", 1f);
 					}
