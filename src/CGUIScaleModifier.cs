@@ -12,11 +12,11 @@ public static class CGUIScaleModifier
     public static void apply_scale()
     {
         current_matrix = GUI.matrix;
-        float num = (float)Screen.height / 480f;
-        Vector3 s = Vector3.one;
-        s.x = num;
-        s.y = num;
-        GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, s);
+        float factor = Screen.height / 480f;
+        Vector3 scale = Vector3.one;
+        scale.x = factor;
+        scale.y = factor;
+        GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, scale);
     }
 
     // Восстанавливаем исходную матрицу

@@ -20,16 +20,16 @@ public class CPlayerAgent
             int best_score = -1;
             // Starts below any score, so the first reachable cell is taken even when every move
             // scores 0; only a strictly higher score replaces it, so ties keep the first in list order.
-            short  cell_the_best = 0;
+            short  best_cell = 0;
 
             List<short> available_cells = CHelper.find_available_cells(cell, board, players);
             available_cells.ForEach((to_cell) =>
             {
-                int his_score = this.calc_score(cell, to_cell, victim_cells);
-                if (best_score < his_score)
+                int score = this.calc_score(cell, to_cell, victim_cells);
+                if (best_score < score)
                 {
-                    cell_the_best = to_cell;
-                    best_score = his_score;
+                    best_cell = to_cell;
+                    best_score = score;
                 }
             });
 
@@ -40,7 +40,7 @@ public class CPlayerAgent
             CellInfo info = new CellInfo();
             info.score = best_score;
             info.from_cell = cell;
-            info.to_cell = cell_the_best;
+            info.to_cell = best_cell;
             cell_scores.Add(info);
         });
 

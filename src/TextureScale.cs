@@ -21,11 +21,11 @@ public class TextureScale : MonoBehaviour
 
 	private void OnEnable()
 	{
-		var startPoint = GameObject.Find("FingerPoint");
+		var fingerPointObject = GameObject.Find("FingerPoint");
 
-		if (startPoint != null)
+		if (fingerPointObject != null)
 		{
-			fingerPoint = startPoint.transform;
+			fingerPoint = fingerPointObject.transform;
 		}
 	}
 
